@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace BelnoFen.Game.Utility.WorldCell
+{
+    /// <summary>
+    /// Marker component with no behaviour.
+    /// </summary>
+    public class WorldToCellGroupe : MonoBehaviour
+    {
+    }
+}

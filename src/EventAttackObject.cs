@@ -1,0 +1,16 @@
+/// <summary>
+/// Values are stored as given; nothing keeps curValue within maxValue.
+/// </summary>
+public class EventAttackObject : WorldEvents
+{
+	public string name;
+	public float curValue;
+	public float maxValue;
+
+	public EventAttackObject(string name, float curValue, float maxValue)
+	{
+		this.name = name;
+		this.curValue = curValue;
+		this.maxValue = maxValue;
+	}
+}

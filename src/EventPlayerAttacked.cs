@@ -1,0 +1,12 @@
+/// <summary>
+/// Same shape as EventPetAttacked; only the type tells listeners apart.
+/// </summary>
+public class EventPlayerAttacked : WorldEvents
+{
+	public UniqueObject u_obj;
+
+	public EventPlayerAttacked(UniqueObject u_obj)
+	{
+		this.u_obj = u_obj;
+	}
+}

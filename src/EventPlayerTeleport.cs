@@ -1,0 +1,9 @@
+/// <summary>
+/// Payload-free signal; subscribe to this exact type to receive it.
+/// </summary>
+public class EventPlayerTeleport : WorldEvents
+{
+	public EventPlayerTeleport()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Carries an int id, unlike the payload-free EventCompleteQuest.
+/// </summary>
+public class EventQuestComplete : WorldEvents
+{
+	public int id;
+
+	public EventQuestComplete(int id)
+	{
+		this.id = id;
+	}
+}

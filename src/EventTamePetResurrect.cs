@@ -1,0 +1,12 @@
+/// <summary>
+/// Holds the NPCTemplate given by the raiser, unchecked for null.
+/// </summary>
+public class EventTamePetResurrect : WorldEvents
+{
+	public NPCTemplate Template;
+
+	public EventTamePetResurrect(NPCTemplate template)
+	{
+		Template = template;
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Carries one SkillsEnum value; same shape as EventNewSkill.
+/// </summary>
+public class EventUseSkill : WorldEvents
+{
+	public SkillsEnum skill;
+
+	public EventUseSkill(SkillsEnum skill)
+	{
+		this.skill = skill;
+	}
+}

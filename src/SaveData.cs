@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SaveData : MonoBehaviour {
+
+    void Start () {
+        
+    }
+	
+	void Update () {
+        
+    }
+}

@@ -1,0 +1,18 @@
+using DigitalOpus.MB.Core;
+using Survival.Obritra;
+using Survival.Installers;
+using UnityEngine;
+using Zenject;
+
+namespace Survival.Menu
+{
+    /// <summary>
+    /// Zenject installer for the menu. It binds nothing.
+    /// </summary>
+    public class MenuInstaller : MonoInstaller<MenuInstaller>
+    {
+        public override void InstallBindings()
+        {
+        }
+    }
+}

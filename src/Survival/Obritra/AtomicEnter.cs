@@ -1,0 +1,15 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Survival.Obritra
+{
+    /// <summary>
+    /// Marker event with only position and time.
+    /// </summary>
+    [Serializable]
+    [XmlType("atomic_enter")]
+    public class AtomicEnter : AtomicAction
+    {
+        
+    }
+}

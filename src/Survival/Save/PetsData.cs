@@ -1,0 +1,62 @@
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+using UnityEngine;
+
+namespace Survival.Save
+{
+    /// <summary>
+    /// XML root "pets_data". Holds the player's pet and the pet collection.
+    /// </summary>
+    [XmlTypeAttribute ("pets_data")]
+    public class PetsData
+    {
+        [XmlElementAttribute("player_pet")]
+        public SavePlayerPet PlayerPet;
+        [XmlElementAttribute("playet_pets_collection")]
+        public SavePlayerPetCollection PetCollection;
+
+        private static void NewTestCollections(string path)
+        {
+            PetsData offers = new PetsData();
+            XmlSerializer serializer = new XmlSerializer(typeof(BalanceDataCollection), new XmlRootAttribute("pets_data"));
+            // path is treated as a directory, and the file inside it is pets_data.xml.
+            TextWriter tw = new StreamWriter(path + "/" + "pets_data.xml", false);
+            serializer.Serialize(tw, offers);
+            tw.Close();
+        }
+
+        public static BalanceDataCollection LoadFromPersistentData(string path)
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(BalanceDataCollection), new XmlRootAttribute("balance"));
+            DirectoryInfo data = new DirectoryInfo(path);
+            if (!data.Exists)
+                data.Create();
+            // After this call, path is either the readable file chosen by CheckCurrentAndOld or
+            // the current file path.
+            if (!LoadSaveHelper.CheckCurrentAndOld("data/balance", out path, serializer))
+                NewTestCollections(path);
+            XmlReader reader = XmlReader.Create(path);
+            var res = serializer.Deserialize(reader) as BalanceDataCollection;
+            reader.Close();
+            return res;
+        }
+
+        public static void SaveCurrentBalance(BalanceDataCollection balance)
+        {
+            // nameof(balance) yields the root element name "balance".
+            LoadSaveHelper.SaveWithBackup(nameof(balance), balance, "data/balance");
+        }
+
+        public static void DeleteBalance()
+        {
+            var info = new FileInfo(Application.persistentDataPath + "/" + @"data/" + "balance" + ".xml");
+
+            if (info.Exists)
+            {
+                info.Delete();
+            }
+        }
+
+    }
+}

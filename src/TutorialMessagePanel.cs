@@ -1,0 +1,70 @@
+using DG.Tweening;
+using Survival.Interface.Game.Tutorial;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TutorialMessagePanel : MonoBehaviour
+{
+    public Text Message;
+
+    private TutorialStage _stage;
+
+    /// <summary>
+    /// Grows from zero to the current scale. SetUpdate(true) runs the tween on unscaled time, so it
+    /// still plays while Time.timeScale is 0.
+    /// </summary>
+    void Show()
+    {
+        transform.DOScale(Vector3.zero, 0.4f).From().SetEase(Ease.OutExpo).SetUpdate(true).Play();
+    }
+
+    void Hide()
+    {
+        // Restores full scale before deactivating, so the next Show's From() tween grows from zero
+        // to one rather than from zero to zero.
+        transform.DOScale(Vector3.zero, 0.1f).SetUpdate(true).Play().OnComplete(() =>
+            {
+                transform.localScale = Vector3.one;
+                gameObject.SetActive(false);
+            }
+        );
+    }
+
+    public void ShowMessage(string message, TutorialStage stage = TutorialStage.Main)
+    {
+        _stage = stage;
+        Show();
+        gameObject.SetActive(true);
+        Message.text = message;
+    }
+
+    public void OnButtonClick()
+    {
+        // Each stage advances its own controller step. A stage not listed only hides the panel.
+        switch (_stage)
+        {
+            case TutorialStage.Main:
+                SceneTutorial.instance.tutorialController.NextStep();
+                break;
+            case TutorialStage.Apple:
+                SceneTutorial.instance.tutorialController.NextStepQuest();
+                break;
+            case TutorialStage.Energy:
+                SceneTutorial.instance.tutorialController.NextStepEnergy();
+                break;
+            case TutorialStage.Rope:
+                SceneTutorial.instance.tutorialController.NextStepRope();
+                break;
+            case TutorialStage.Bonfire:
+                SceneTutorial.instance.tutorialController.NextStepBonFire();
+                break;
+            case TutorialStage.Hunt:
+                SceneTutorial.instance.tutorialController.NextStepHunt();
+                break;
+            case TutorialStage.Dino:
+                SceneTutorial.instance.tutorialController.NextStepDino();
+                break;
+        }
+        Hide();
+    }
+}
