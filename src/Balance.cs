@@ -1,5 +1,4 @@
 using UnityEngine;
-using BelnoFen.Save;
 
 /// <summary>
 /// Static access to ParseObjects.instance.CurrentBalance. Setters write the whole balance back and
@@ -164,12 +163,12 @@ public class Balance {
 		}
 	    // Change saving is off for every entry but the last. It is switched back on just before
 	    // the last Add, so only that Add runs with it enabled, even for a single entry.
-	    Survival.Save.ParseObjects.IsSaveWhenChange = false;
+	    ParseObjects.IsSaveWhenChange = false;
 		for(int i = 0; i < add_money.Length; i++)
 		{
 		    if (i + 1 == add_money.Length)
 		    {
-		        Survival.Save.ParseObjects.IsSaveWhenChange = true;
+		        ParseObjects.IsSaveWhenChange = true;
 		    }
 			Add(add_money[i].currency, (float)add_money[i].amount);
 		}

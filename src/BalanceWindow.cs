@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BelnoFen.Game.Window;
-using BelnoFen.Save;
 
 
 public class BalanceWindow : MonoBehaviour {
@@ -18,7 +16,7 @@ public class BalanceWindow : MonoBehaviour {
 
 	void Start () {
 		if(imgIcon != null) {
-			imgIcon.sprite = BelnoFen.Utility.MyLoad.GetIcon(currency);
+			imgIcon.sprite = MyLoad.GetIcon(currency);
 		}
 	}
 	

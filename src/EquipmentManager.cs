@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.Characters.ThirdPerson;
 
 /// <summary>
 /// Routes equip events to EquipmentController and runs the weapon switch with the character,

@@ -1,4 +1,3 @@
-using Soomla.Store;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

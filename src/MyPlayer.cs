@@ -638,7 +638,7 @@ public class MyPlayer
     /// also frees both hands, and equipping a one-hand item drops any two-handed item, so
     /// both-hands and single hands never stay equipped together.
     /// </summary>
-    public void EquipItem(PlayerItemsTemplate item, bool idEqip)
+    public void EquipItem(PlayerItemsTemplate item, bool idEqip = true)
     {
         UnEquipItem(item.itemInfo.slot, false);
         if (idEqip && item.itemInfo.slot == EquipedSlot.BothArm)
@@ -1284,7 +1284,7 @@ public class MyPlayer
                 UserControlPerson.instance.m_Character.SetDeathAnim(1f);
                 
                 // The game is frozen by timeScale 0 until Resurrect sets it back to 1.
-                Time.timeScale = 0;
+                UnityEngine.Time.timeScale = 0;
                 m_PlayerDie = true;
             }
         }
@@ -1381,8 +1381,8 @@ public class MyPlayer
         if (m_PlayerDie)
             m_PlayerDie = false;
 
-        if (Time.timeScale != 1)
-            Time.timeScale = 1;
+        if (UnityEngine.Time.timeScale != 1)
+            UnityEngine.Time.timeScale = 1;
 
         SceneController.instance.panelDie.Hide();
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using Survival.Core.ObjectComponents;
 
 public class NPCAnimalController : AnimalController
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Survival.Core.ObjectComponents;
 
 public class NPCFlyAnimalController : NPCAnimalController 
 {

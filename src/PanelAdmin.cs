@@ -1,6 +1,3 @@
-using Balance_Controller;
-using Developtools;
-using Lean.Localization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,11 +5,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using static AttackAnimal;
-using ShipMyAddon;
 using DG.Tweening;
 using System;
-using I2.MiniJSON;
-using Boomlagoon.JSON;
 using Survival.Obritra;
 #pragma warning disable
 

@@ -2,7 +2,6 @@ using System;
 using Survival.Interface.Game.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
-using Survival.TutorialSlider;
 using BelnoFen.Utility;
 
 /// <summary>

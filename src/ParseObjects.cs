@@ -1,10 +1,8 @@
-using Assets.Scripts.Parse.NewsCollection;
 using System.Collections.Generic;
 using Survival.Obritra;
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.Sales;
 using Survival.Interface.RewardedChest;
-using Survival.Legendary;
 using Survival.Save;
 using Survival.Timer;
 using UnityEngine;
@@ -328,7 +326,7 @@ public class ParseObjects
                 // or empty.
                 if (_currentUserObritras.Completed == null)
                 {
-                    _currentUserObritras.Completed = new Boo.Lang.List<UniRx.ReactiveCollection<Obritra>>();
+                    _currentUserObritras.Completed = new System.Collections.Generic.List<UniRx.ReactiveCollection<Obritra>>();
                     for (int i = 0; i < 3; i++)
                         _currentUserObritras.Completed.Add(new UniRx.ReactiveCollection<Obritra>());
                 }
@@ -340,7 +338,7 @@ public class ParseObjects
 
                 if (_currentUserObritras.Started == null)
                 {
-                    _currentUserObritras.Started = new Boo.Lang.List<UniRx.ReactiveCollection<Obritra>>();
+                    _currentUserObritras.Started = new System.Collections.Generic.List<UniRx.ReactiveCollection<Obritra>>();
                     for (int i = 0; i < 3; i++)
                         _currentUserObritras.Started.Add(new UniRx.ReactiveCollection<Obritra>());
                 }
@@ -352,7 +350,7 @@ public class ParseObjects
 
                 if (_currentUserObritras.Failed == null)
                 {
-                    _currentUserObritras.Failed = new Boo.Lang.List<UniRx.ReactiveCollection<Obritra>>();
+                    _currentUserObritras.Failed = new System.Collections.Generic.List<UniRx.ReactiveCollection<Obritra>>();
                     for (int i = 0; i < 3; i++)
                         _currentUserObritras.Failed.Add(new UniRx.ReactiveCollection<Obritra>());
                 }

@@ -62,7 +62,7 @@ public class PlayerItemsColection
 		UpdateItem(item, itemCount, itemDurability, isEquipped);
 	}
 
-	public void UpdateItem(PlayerItemsTemplate item, int itemCount, int itemDurability, bool isEquipped)
+	public void UpdateItem(PlayerItemsTemplate item, int itemCount, int itemDurability, bool isEquipped = false)
 	{
 		if (item != null)
 		{

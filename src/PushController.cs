@@ -52,7 +52,7 @@ public class PushController : MonoBehaviour
     {
     }
 
-    public static void ScheduleLocalNotification(int id, string title, string message, int seconds, int repeatDelaySecond)
+    public static void ScheduleLocalNotification(int id, string title, string message, int seconds, int repeatDelaySecond = 0)
     {
     }
 

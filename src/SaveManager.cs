@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using System.Collections.Generic;
-using AssemblyCSharp;
 using Survival.Interface.Game.Offer;
 using System;
-using Debug = Framework.Debug;
 using Survival.Interface.Game.Tutorial;
 
 /// <summary>

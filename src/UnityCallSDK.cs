@@ -3,14 +3,8 @@ using System.Threading;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Survival.Instance;
-using Survival.Game.Platforms;
-using Survival.Interface.Home.General;
-using Survival.Instance.Emotion;
-using Survival.Game.Player;
-using Survival.Instance.Boss;
 using Survival.Interface.Game.Offer;
-using cfg;
+using Assets.Sdk.Scripts;
 public class UnityCallSDK : MonoBehaviour
 {
     public int mapId;//地图类型(1:地表;2:异星;3:海底)
@@ -84,7 +78,7 @@ public class UnityCallSDK : MonoBehaviour
         }
     }
 
-    public static void U3dCallSDKGameProgress(string funcName, string arg1, string arg2, string arg3, string arg4)
+    public static void U3dCallSDKGameProgress(string funcName, string arg1, string arg2 = null, string arg3 = null, string arg4 = null)
     {
         try
         {

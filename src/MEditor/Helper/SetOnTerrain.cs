@@ -30,7 +30,7 @@ namespace MEditor.Helper
             Set(transform, hightRaycast, isRotate, UpCorrect);
         }
 
-        public static void Set(Transform obj, float hight, bool isRotate, float UpCorrect = 0)
+        public static void Set(Transform obj, float hight, bool isRotate = false, float UpCorrect = 0)
         {
             TerrainPoint point = GetPoint(obj, hight);
 

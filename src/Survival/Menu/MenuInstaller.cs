@@ -1,6 +1,5 @@
 using DigitalOpus.MB.Core;
 using Survival.Obritra;
-using Survival.Installers;
 using UnityEngine;
 using Zenject;
 

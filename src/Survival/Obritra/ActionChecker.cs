@@ -30,6 +30,16 @@ namespace Survival.Obritra
             Instance = this;
         }
 
+        /// <summary>
+        /// Registers this checker and loads the player's atomic action log that the conditions are
+        /// checked against.
+        /// </summary>
+        private void LoadActions()
+        {
+            Init();
+            var actionsLog = ParseObjects.instance.ActionsLog;
+        }
+
         // Use this for initialization
         void Start ()
         {

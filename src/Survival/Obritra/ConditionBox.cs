@@ -1,8 +1,5 @@
 namespace Survival.Obritra
 {
-    using Boo.Lang;
-    using MetaData;
-    using Migration;
     using System.Xml.Serialization;
     using UniRx;
     using UniRx.Triggers;

@@ -1,6 +1,5 @@
 namespace Survival.Obritra
 {
-    using Migration;
     using System.IO;
     using System.Xml;
     using System.Xml.Serialization;

@@ -1,7 +1,6 @@
 namespace Survival.Obritra
 {
-    using Boo.Lang;
-    using Migration;
+    using System.Collections.Generic;
     using System.IO;
     using System.Xml;
     using System.Xml.Serialization;

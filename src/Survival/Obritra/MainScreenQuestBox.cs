@@ -7,7 +7,6 @@ namespace Survival.Obritra
 	using System;
 	using System.Collections.Generic;
 	using frame8.Logic.Misc.Visual.UI;
-	using frame8.Logic.Misc.Visual.UI.MyScrollView;
 	using Survival.Interface.Game.Tutorial;
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using frame8.Logic.Misc.Visual.UI;
+using frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace Survival.Obritra
 	public class MainScreenQuestScroll : MonoBehaviour {
 		#region Serializable class
 		[Serializable]
-		public class MyParams : ScrollRectItemsAdapter.BaseParams {
+		public class MyParams : BaseParams {
 			public RectTransform prefab;
 			public List<QuestModel> data = new List<QuestModel>();
 		}
@@ -31,7 +32,7 @@ namespace Survival.Obritra
 		#endregion
 
 		#region ViewsHolder
-		public class QuestViewsHolder : ScrollRectItemsAdapter.BaseItemViewsHolder {
+		public class QuestViewsHolder : BaseItemViewsHolder {
 			public MainScreenQuestBox QuestPrefab;
 
 
@@ -48,7 +49,7 @@ namespace Survival.Obritra
 		/// Recycling adapter for the quest strip; every item has the prefab's size along the scroll
 		/// axis.
 		/// </summary>
-		public class MyScrollRectAdapter : ScrollRectItemsAdapter.ScrollRectItemsAdapter8<MyParams, QuestViewsHolder> {
+		public class MyScrollRectAdapter : ScrollRectItemsAdapter8<MyParams, QuestViewsHolder> {
 			public MainScreenQuestScroll Scroll;
 			private float[] sizes;
 

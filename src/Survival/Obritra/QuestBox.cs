@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.ProceduralImage;
 using UniRx;
 using UniRx.Triggers;
 using DG.Tweening;
 using Survival.Obritra;
 using Survival.Interface.Game.Tutorial;
-using Localization = Survival.Interface.Localization.YandexLocalization;
 using Debug = UnityEngine.Debug;
 
 namespace Survival.Obritra {

@@ -10,7 +10,6 @@ using System;
 using System.Linq;
 using DG.Tweening;
 using Survival.Interface.Game.Tutorial;
-using Localization = Survival.Interface.Localization.YandexLocalization;
 
 namespace Survival.Obritra {
 	/// <summary>
@@ -99,13 +98,13 @@ namespace Survival.Obritra {
 		}
 
 		[Serializable]
-		public class MyParams : ScrollRectItemsAdapter.BaseParams
+		public class MyParams : BaseParams
 		{
 			public RectTransform prefab;
 			public List<ConditionModel> data = new List<ConditionModel> ();
 		}
 
-		public class QuestViewsHolder : ScrollRectItemsAdapter.BaseItemViewsHolder
+		public class QuestViewsHolder : BaseItemViewsHolder
 		{
 			public ConditionBox ConditionPrefab;
 

@@ -32,7 +32,7 @@ namespace Survival.Obritra
         #endregion
         #region MyScrollRectAdapter
         [Serializable]
-        public class MyParams : ScrollRectItemsAdapter.BaseParams
+        public class MyParams : BaseParams
         {
             public RectTransform prefab; // The UI representation of each item (item == cell == view holder)
             public List<QuestModel> data = new List<QuestModel>();
@@ -55,11 +55,11 @@ namespace Survival.Obritra
         /// <summary>
         /// Holds the QuestBox found on each instantiated row root.
         /// </summary>
-        public class QuestViewsHolder : ScrollRectItemsAdapter.BaseItemViewsHolder
+        public class QuestViewsHolder : BaseItemViewsHolder
         {
             public QuestBox QuestPrefab;
 
-            public void CollectViews()
+            public override void CollectViews()
             {
                 base.CollectViews();
                 QuestPrefab = root.GetComponent<QuestBox>();

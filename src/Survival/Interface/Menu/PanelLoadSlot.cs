@@ -1,4 +1,3 @@
-using Survival.Data.Core;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using DG.Tweening;
 using Survival.Obritra;
-using Survival.Interface.Game.InputHandler;
 using Survival.Interface.Game.Tutorial;
 using UniRx;
 using UnityEngine;
@@ -59,7 +58,7 @@ namespace Survival.Interface.Game.Offer
         public GameObject[] InterfaceVariants;
         private Dictionary<string, int> _offerVariantsNameToPos;
         private Dictionary<AwardInterfaceType, int> _cinemaUiDictionary;
-        private Dictionary<int, Action> _offerVariantsDictionary;
+        private Dictionary<int, System.Action> _offerVariantsDictionary;
         public Image[] TimerScreenImages;
         public GameObject AncillaryPanel;
         public Image BaseVideoImage;
@@ -800,7 +799,7 @@ namespace Survival.Interface.Game.Offer
         void Awake()
         {
             Instance = this;
-            _offerVariantsDictionary = new Dictionary<int, Action>();
+            _offerVariantsDictionary = new Dictionary<int, System.Action>();
             // Unsubscribed in ClearDisposables on the first scene unload, so that handler runs at
             // most once per Awake.
             SceneManager.sceneUnloaded += ClearDisposables;

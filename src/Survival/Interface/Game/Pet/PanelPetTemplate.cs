@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Survival.Interface.Game.Tutorial;
 
 namespace Survival.Interface.Game.Pet
 {

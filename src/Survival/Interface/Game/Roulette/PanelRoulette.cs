@@ -69,7 +69,7 @@ namespace Survival.Interface.Game.Roulette
         {
             this.Hide();
             SceneOption.instance.panelOption.ShowGroup(OptionTabs.Shop);
-            if (currency == Currency.Gold)
+            if (currency == Currency.GOLD)
             {
                 SceneOption.instance.panelShop.SetSelectType(ShopItemType.GOLD);
             }

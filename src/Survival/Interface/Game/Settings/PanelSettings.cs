@@ -1,7 +1,5 @@
 using DG.Tweening;
-using Obritra.Common;
 using Survival.Obritra;
-using Survival.Interface.Game.UI;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

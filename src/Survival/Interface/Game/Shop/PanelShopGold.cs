@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Plugins.Analytics;
 using Survival.Obritra;
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.Sales;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Plugins.Analytics;
 using Survival.Obritra;
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.Sales;

@@ -1,4 +1,3 @@
-using Plugins.Analytics;
 using Survival.Obritra;
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.Sales;

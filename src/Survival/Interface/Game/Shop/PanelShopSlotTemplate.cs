@@ -1,5 +1,4 @@
 using Survival.Interface.Game.Sales;
-using Survival.Interface.Game.UI;
 using System;
 using System.Linq;
 using UnityEngine;

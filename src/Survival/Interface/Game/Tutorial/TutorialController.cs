@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using BelnoFen.Event;
 using Survival.Obritra;
 using Survival.Interface.Game.Offer;
 using UnityEngine;

@@ -1,0 +1,4 @@
+public enum AnimalIndicatorState
+{
+	Default, None, Hp, Mode, State
+}

@@ -1,0 +1,5 @@
+// AMBIENT tracks play in their hours; BATTLE while a fight lasts (MusicController).
+public enum BackMusicType
+{
+	AMBIENT, BATTLE
+}

@@ -1,0 +1,4 @@
+public enum CellAction
+{
+	LOAD_STATIC, LOAD_UNIQUE, LOAD_ANIMAL
+}

@@ -1,0 +1,4 @@
+public enum CheckConditionVisualState
+{
+	None, Check, Cost
+}

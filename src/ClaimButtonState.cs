@@ -1,0 +1,4 @@
+public enum ClaimButtonState
+{
+	Buy, Claim, Locked, Disabled
+}

@@ -1,0 +1,4 @@
+public enum Currency
+{
+	GOLD, CRYSTAL_EGG, REAL, ADS, ANCILLARY, ELEMENT
+}

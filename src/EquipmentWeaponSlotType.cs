@@ -1,0 +1,4 @@
+public enum EquipmentWeaponSlotType
+{
+	Prefab, Active, Material
+}

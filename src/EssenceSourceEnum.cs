@@ -1,0 +1,4 @@
+public enum EssenceSourceEnum
+{
+	none, shop, offers, dino, gold_gacha, crystal_gacha
+}

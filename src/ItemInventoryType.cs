@@ -1,0 +1,4 @@
+public enum ItemInventoryType
+{
+	All, Weapon, Armor, Building, Other
+}

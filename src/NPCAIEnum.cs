@@ -1,0 +1,4 @@
+public enum NPCAIEnum
+{
+	AGGRESSIVE, RUNAWAY, GUARD, INDIFFERENT, SHY
+}

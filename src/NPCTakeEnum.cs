@@ -1,0 +1,4 @@
+public enum NPCTakeEnum
+{
+	crystal_gacha, gold_gacha, offers
+}

@@ -1,0 +1,4 @@
+public enum QuestIndicatorState
+{
+	None, Time, Alert, Question, Complete, Repeat
+}

@@ -1,0 +1,2 @@
+// No quest thing is named by the code.
+public enum QuestsType { }

@@ -1,0 +1,4 @@
+public enum SaleType
+{
+	Item, Gold, Egg
+}

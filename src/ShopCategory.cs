@@ -1,0 +1,4 @@
+public enum ShopCategory
+{
+	Weapons, Clothes, Instruments, Resources, Buildings, GOLD, CRYSTAL_EGG
+}

@@ -1,0 +1,4 @@
+public enum ShopItemType
+{
+	ITEM, GOLD, EGG
+}

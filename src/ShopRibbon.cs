@@ -1,0 +1,5 @@
+// A value v above NONE lights PanelShopSlotTemplate.bestPurchase[v - 1].
+public enum ShopRibbon
+{
+	NONE
+}

@@ -1,0 +1,4 @@
+public enum ShopTemplateCategory
+{
+	None, Item, Pet, CrystalEgg, Gold, Ancillary
+}

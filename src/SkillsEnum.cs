@@ -1,0 +1,4 @@
+public enum SkillsEnum
+{
+	Heal, Fireboll, Speed, OpenMap
+}
