@@ -43,6 +43,7 @@ using UnityEngine;
                 instance.saveData = saveData;
                 instance.playedTime = playedTime;
                 Debug.Log("Saving progress to the cloud... "+filename);
+                PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
             }
         }
         catch
@@ -61,6 +62,7 @@ using UnityEngine;
                 instance.saveIcon = saveIcon;
                 instance.playedTime = playedTime;
                 Debug.Log("Saving progress to the cloud... " + filename);
+                PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
             }
         }
         catch
@@ -81,6 +83,7 @@ using UnityEngine;
                 instance.isBusy = true;
                 instance.callbackData = callbackData;
                 instance.callbackURL = callbackURL;
+                PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution(saveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, LoadGameOpened);
             }
         }
         catch
@@ -102,6 +105,7 @@ using UnityEngine;
                 instance.isBusy = true;
                 MyAppodeal.SetShow(true);
                 instance.callbackURL = callbackFileName;
+                PlayGamesPlatform.Instance.SavedGame.ShowSelectSavedGameUI("Save game progress", 4, true, true, SavedGameSelected);
             }
         }
         catch
@@ -118,6 +122,7 @@ using UnityEngine;
             {
                 MyAppodeal.SetShow(true);
                 instance.callbackURL = callbackFileName;
+                PlayGamesPlatform.Instance.SavedGame.ShowSelectSavedGameUI("Select saved game", 4, false, true, LoadGameSelected);
             }
         }
             catch
@@ -188,7 +193,7 @@ using UnityEngine;
                 // catch reports it as a load error.
                 Debug.Log("Data size " + instance.saveData.Length);
 
-                builder.Build();
+                PlayGamesPlatform.Instance.SavedGame.CommitUpdate(game, builder.Build(), instance.saveData, SavedGameWritten);
             }
             else
             {
@@ -257,6 +262,7 @@ using UnityEngine;
                 // On success, only the cover image URL is delivered, and isBusy stays set until
                 // LoadGameLoaded clears it.
                 instance.callbackURL(game.CoverImageURL);
+                PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(game, LoadGameLoaded);
             }
             else
             {

@@ -27,7 +27,7 @@ public class MyAppodeal
 		if (isInit)
 			return;
 		isInit = true;
-		// TODO(issue 7): initialise the ad network stand-in (the native SDK bridge of MyAppodeal).
+		AdNetwork.Initialize();
 	}
 
 	public static void SetShow(bool value)
@@ -107,9 +107,7 @@ public class MyAppodeal
 		}
 	}
 
-	// TODO(issue 7): ask the ad network stand-in; until it is there an ad is available once ads are initialised.
-	private static bool NetworkHasAd(bool rewarded) { return isInit; }
+	private static bool NetworkHasAd(bool rewarded) { return AdNetwork.IsLoaded(rewarded); }
 
-	// TODO(issue 7): the ad network stand-in shows the ad and reports its end; until it is there it completes at once.
-	private static void NetworkShow(bool rewarded, string placement, Action<bool> onFinished) { onFinished(true); }
+	private static void NetworkShow(bool rewarded, string placement, Action<bool> onFinished) { AdNetwork.Show(rewarded, placement, onFinished); }
 }

@@ -22,7 +22,6 @@ public class MyIAP
 		if (isInit)
 			return;
 		isInit = true;
-		// TODO(issue 7): connect to the billing stand-in, which reports paid purchases through OnPurchased.
 		UpdateIssuePurchase();
 	}
 
@@ -31,8 +30,7 @@ public class MyIAP
 		if (!isInit)
 			Init();
 		Analytics.BuyInapp(productId);
-		// TODO(issue 7): send the request to the billing stand-in; it answers through OnPurchased or OnPurchaseFailed.
-		OnPurchaseFailed(productId, "unpaid");
+		Billing.Purchase(productId, OnPurchased, OnPurchaseFailed);
 	}
 
 	// The billing's answer for a paid purchase.

@@ -21,7 +21,8 @@ public class NISTDate: MonoBehaviour
 		Debug.Log("NetworkTime " + isNetTime + " " + dt.ToString());
 	}
 
-	static string[] servers = new string[]
+	public static int port = 123;
+	public static string[] servers = new string[]
 	{
 		"ntp1.stratum2.ru",
 		"ntp2.stratum2.ru",
@@ -63,10 +64,10 @@ public class NISTDate: MonoBehaviour
 			
 			// Only the first resolved address is used, and the socket is IPv4, so an IPv6-only
 			// first address fails into the catch.
-			var addresses = System.Net.Dns.GetHostEntry(ntpServer).AddressList;
+			var addresses = IPAddress.TryParse(ntpServer, out var ip) ? new[] { ip } : System.Net.Dns.GetHostEntry(ntpServer).AddressList;
 			
 			//The UDP port number assigned to NTP is 123
-			var ipEndPoint = new IPEndPoint(addresses[0], 123);
+			var ipEndPoint = new IPEndPoint(addresses[0], port);
 			//NTP uses UDP
 			
 			var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);

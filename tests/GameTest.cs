@@ -25,6 +25,5 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         EngineHost.Reset(DataPath);
-        try { Directory.Delete(DataPath, true); } catch (IOException) { }
     }
 }

@@ -39,9 +39,10 @@ namespace UnityEngine
         public WebTransfer(string url)
         {
             this.url = url;
-            string kind = Classify(url);
+            string mapped = WebHost.Resolve(url);
+            string kind = mapped != null ? "file" : Classify(url);
             isLocal = kind == "file";
-            task = Task.Run(() => Run(kind));
+            task = Task.Run(() => Run(kind, mapped));
         }
 
         public bool isDone => done;
@@ -92,7 +93,7 @@ namespace UnityEngine
             return Uri.UnescapeDataString(p);
         }
 
-        async Task Run(string kind)
+        async Task Run(string kind, string mapped)
         {
             byte[] d = Array.Empty<byte>();
             string e = null;
@@ -108,7 +109,7 @@ namespace UnityEngine
                     e = "Unsupported protocol: " + url;
                 else if (kind == "file")
                 {
-                    string path = LocalPath(url);
+                    string path = mapped ?? LocalPath(url);
                     if (!File.Exists(path)) e = "Cannot open file: " + path;
                     else d = await File.ReadAllBytesAsync(path, cancel.Token).ConfigureAwait(false);
                 }

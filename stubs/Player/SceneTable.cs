@@ -1,0 +1,238 @@
+// The scene table: what each scene the code loads holds, as Unity's scene files would (DESIGN.md, "The Player").
+// Each object is a list of component types of src/; auto-wiring (Wiring.cs) fills the serialized references;
+// only the inspector values the code cannot run without are set here.
+using System;
+using NORBENIA.GDPR;
+using Survival.Interface.Menu;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Zenject;
+
+public static partial class SceneTable
+{
+    public static void Register()
+    {
+        var s = EngineHost.Scenes;
+        s.Clear();
+        s[GamePlayer.FirstScene] = Build.Scene(Logo);
+        s["SceneLoader"] = Build.Scene(Loader);
+        s["Menu"] = Build.Scene(Menu);
+        s["Island"] = s["Island_low"] = Build.Scene(Island);
+        foreach (var (name, body) in UiScenes)
+            s[name] = s[name + "_low"] = Build.Scene(body);
+    }
+
+    static GameObject Camera(Build b) => b.Root("Main Camera", typeof(Camera)).Tagged("MainCamera");
+    static GameObject Canvas(Build b, string name = "Canvas") => b.Root(name, typeof(Canvas));
+    static GameObject EventSystem(Build b) => b.Root("EventSystem", typeof(EventSystem));
+
+    // The first scene: the logo, and the objects that live on through every scene (native SDK bridge, main-thread queue,
+    // cross-promotion banner list, push, Google Play sign-in).
+    static void Logo(Build b)
+    {
+        Camera(b);
+        EventSystem(b);
+        Canvas(b).Add("Logo", typeof(Image), typeof(Logo));
+        var sdk = b.Root("UnityCallSDK", typeof(UnityCallSDK));
+        var overlay = sdk.Add("SdkCanvas", typeof(Canvas));
+        overlay.Add("MaskMgr", typeof(MaskMgr));
+        overlay.Add("DialogMgr", typeof(DialogMgr));
+        b.Root("DoOnMainThread", typeof(DoOnMainThread));
+        b.Root("BannerManager", typeof(BannerManager)).Set<BannerManager>(m => m.BundleID = "com.tordarix.arkofcraftsdinosaurs");
+        b.Root("AppMetricaPush", typeof(AppMetricaPush));
+        b.Root("GPGSLogin", typeof(GPGSLogin));
+    }
+
+    static void Loader(Build b)
+    {
+        Camera(b);
+        Canvas(b).Add("Loading", typeof(SceneLoader));
+    }
+
+    static void Menu(Build b)
+    {
+        Camera(b);
+        EventSystem(b);
+        var root = b.Root("SceneMenu", typeof(SceneMenu), typeof(SceneContext), typeof(Survival.Menu.MenuInstaller), typeof(SceneLoadManager), typeof(SaveManager))
+            .Set<SceneContext>(c => c.autoRun = false)
+            .NoWire<SaveManager>(nameof(SaveManager.cellLoader), nameof(SaveManager.spawnResourceController), nameof(SaveManager.spawnAnimalController));
+        var canvas = Canvas(b);
+        var menu = canvas.Add("PanelMenu", typeof(PanelMenu));
+        var newGame = canvas.Add("PanelNewGame", typeof(PanelNewGame)).Inactive();
+        var slots = new PanelMenuSlot[3];
+        for (int i = 0; i < slots.Length; i++)
+        {
+            var slot = newGame.Add("Slot" + (i + 1), typeof(Button), typeof(PanelNewGameSlot));
+            slots[i] = slot.GetComponent<PanelNewGameSlot>();
+            slots[i].id = i;
+        }
+        newGame.Set<PanelNewGame>(p => p.slots = slots);
+        var load = canvas.Add("PanelLoad", typeof(PanelLoad)).Inactive();
+        var loadSlots = new PanelMenuSlot[3];
+        for (int i = 0; i < loadSlots.Length; i++)
+        {
+            var slot = load.Add("Slot" + (i + 1), typeof(Button), typeof(PanelLoadSlot));
+            loadSlots[i] = slot.GetComponent<PanelLoadSlot>();
+            loadSlots[i].id = i;
+        }
+        load.Set<PanelLoad>(p => p.slots = loadSlots);
+        menu.Field<PanelMenu>("PixelOffer", canvas.Add("PixelOffer", typeof(MenuOffer)).Inactive());
+        // The banner loader of the menu: shows the cross-promotion banner of the BannerManager that the first scene keeps.
+        b.Root("BannerLoaderMenu", typeof(BannerLoaderMenu))
+            .Set<BannerLoaderMenu>(l => { l.nextScene = ""; l.ShowBanner = true; l.bannerManager = UnityEngine.Object.FindObjectOfType<BannerManager>(); });
+        b.Root("PushController", typeof(PushController));
+    }
+
+    // The UI scenes SceneLoadManager loads additively into the island, in this order (scenelist); the last one also
+    // holds the island's Zenject SceneContext, which then sees the installers of all of them.
+    public static readonly string[] IslandScenes = { "SceneLoading", "SceneOption", "SceneOther", "SceneRoulette", "SceneTutorial", "SceneNews", "SceneOffer", "SceneQuest" };
+
+    static void Island(Build b)
+    {
+        EventSystem(b);
+        var ground = b.Root("Ground", typeof(BoxCollider)).Set<BoxCollider>(c => { c.center = new Vector3(0, -0.5f, 0); c.size = new Vector3(2000, 1, 2000); });
+        Camera(b).AddComponents(typeof(ThirdPersonCameraController), typeof(CameraClipLayer));
+        b.Root("Directional Light", typeof(Light));
+        var player = b.Root("Player", typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(ThirdPersonCharacter), typeof(UserControlPerson),
+                typeof(PlayerAutoTarget), typeof(PlayerMoveSound), typeof(PlayerSound), typeof(ShootController))
+            .Tagged("Player")
+            .Set<UserControlPerson>(u => u.groundPlane = ground.transform);
+        player.transform.position = new Vector3(0, 0.1f, 0);
+        var island = b.Root("Island", typeof(SceneIsland), typeof(SceneLoadManager), typeof(SaveManager), typeof(AutoSave), typeof(AverageFPS), typeof(PullObjects),
+                typeof(MusicController), typeof(MenuSound), typeof(ClickSound), typeof(DistanceToAnimals))
+            .Set<SceneIsland>(i => i.player = player.transform)
+            .Set<SceneLoadManager>(m => m.scenelist = new System.Collections.Generic.List<string>(IslandScenes));
+        // The pet is spawned at run time (TameManager.SpawnPet).
+        island.Add("TameManager", typeof(TameManager)).NoWire<TameManager>(nameof(TameManager.Pet), nameof(TameManager.petController));
+        var rain = b.Root("Rain", typeof(AudioSource), typeof(RainController))
+            .Set<RainController>(r => { r.Player = player.transform; r.AFPS = island.GetComponent<AverageFPS>(); });
+        rain.Add("RainParticles", typeof(ParticleSystem));
+        b.Root("Sky", typeof(TOD_Sky), typeof(TOD_Weather), typeof(WeatherUpdateer), typeof(UpdateGameTime), typeof(StatsCounter), typeof(SkyboxSwap))
+            .Set<TOD_Weather>(w => w.rainController = rain.GetComponent<RainController>())
+            .Set<SkyboxSwap>(k => { k.DayTextures = Blank(6); k.NightTextures = Blank(6); k.EveningTextures = Blank(6); });
+
+        // The HUD: SceneController holds the in-game panels; what the player sees while playing sits under PanelController,
+        // which StartGame shows.
+        var canvas = Canvas(b, "HUD").AddComponents(typeof(SceneController));
+        canvas.Add("PanelOnPointerEvent", typeof(PanelOnPointerEvent));
+        var hud = canvas.Add("PanelController", typeof(PanelController)).Inactive();
+        foreach (var t in new[] { typeof(SlidersController), typeof(PanelJoystick), typeof(JoystickController), typeof(PanelInteraction), typeof(TargetUI),
+                     typeof(BalanceWindow), typeof(PanelSystemMsg), typeof(NoAdsOffer), typeof(Survival.Interface.Game.LowHP.PanelLowHP),
+                     typeof(Survival.Interface.Game.PlayerAttacked.PanelPlayerAttacked), typeof(Survival.Interface.Game.TargetHP) })
+            hud.Add(t.Name, t);
+        var fast = hud.Add("PanelInventoryFast", typeof(Survival.Interface.Game.Inventory.PanelInventoryFast));
+        fast.Set<Survival.Interface.Game.Inventory.PanelInventoryFast>(f => f.fastInventoryslot = fast.Many<Survival.Interface.Game.Inventory.PanelFastInventorySlot>("Slot", 6));
+        // Shown while a tamed pet is near, and while riding it.
+        hud.Add("PanelInteractionTame", typeof(PanelInteractionTame)).Inactive();
+        hud.Add("PanelInteractionRide", typeof(PanelInteractionRide)).Inactive();
+        canvas.Set<SceneController>(c =>
+        {
+            c.panelController = hud.GetComponent<PanelController>();
+            c.OfferButton = hud.Add("OfferButton", typeof(Image), typeof(Button)).GetComponent<Button>();
+            c.NewsButtonIndicator = hud.Add("NewsButtonIndicator", typeof(Image));
+            c.CraftButtonTransform = hud.Add("CraftButton", typeof(Image), typeof(Button)).transform;
+            c.DinoButtonTransform = hud.Add("DinoButton", typeof(Image), typeof(Button)).transform;
+        });
+        canvas.Add("BuildScript", typeof(BuildScript)).Inactive();
+    }
+
+    static System.Collections.Generic.List<Texture> Blank(int n)
+    {
+        var l = new System.Collections.Generic.List<Texture>();
+        for (int i = 0; i < n; i++) l.Add(new Texture2D(8, 8));
+        return l;
+    }
+
+    static readonly (string, Action<Build>)[] UiScenes =
+    {
+        ("SceneLoading", b => Canvas(b, "SceneLoading").AddComponents(typeof(SceneLoading))),
+        ("SceneOption", OptionScene),
+        ("SceneOther", b => Canvas(b, "SceneOther").AddComponents(typeof(SceneOther), typeof(Survival.Interface.RewardedChest.RewardedVideoChecker))),
+        ("SceneRoulette", b => Canvas(b, "SceneRoulette").AddComponents(typeof(SceneRoulette))),
+        ("SceneTutorial", TutorialScene),
+        ("SceneNews", b => Canvas(b, "SceneNews").AddComponents(typeof(SceneNews))),
+        ("SceneOffer", OfferScene),
+        ("SceneQuest", QuestScene),
+    };
+
+    // The in-game menu: PanelOption's tabs (toggleGroup[i] shows panelGroup[i]; tab 3, the quests, opens SceneQuest's panel
+    // through its EventTrigger, OptionTabs gives the others).
+    static void OptionScene(Build b)
+    {
+        var root = Canvas(b, "SceneOption").AddComponents(typeof(SceneOption), typeof(Survival.Interface.Game.Pet.PetInstaller), typeof(Survival.Interface.Game.Sales.SalesChecker));
+        var option = root.Add("PanelOption", typeof(Survival.Interface.Game.PanelOption)).Inactive();
+        var tabs = option.Add("Tabs", typeof(ToggleGroup));
+        Type[] pages = { typeof(Survival.Interface.Game.Player.PanelPlayer), typeof(Survival.Interface.Game.Inventory.PanelInventory), typeof(Survival.Interface.Game.Craft.PanelCraft), null,
+            typeof(Survival.Interface.Game.Shop.PanelShop), typeof(PanelMap), typeof(Survival.Interface.Game.Settings.PanelSettings), typeof(Survival.Interface.Game.Pet.PanelPet) };
+        var toggles = tabs.Many<Toggle>("Tab", pages.Length, typeof(Image), typeof(Toggle));
+        toggles[3].gameObject.AddComponent<EventTrigger>();
+        var texts = new GameObject[pages.Length];
+        var panels = new GameObject[pages.Length];
+        for (int i = 0; i < pages.Length; i++)
+        {
+            texts[i] = toggles[i].gameObject.Add("Text", typeof(Text));
+            if (pages[i] != null) panels[i] = option.Add(pages[i].Name, pages[i]).Inactive();
+        }
+        var panelOption = option.GetComponent<Survival.Interface.Game.PanelOption>();
+        panelOption.toggleGroup = toggles;
+        panelOption.toggleTextGroup = texts;
+        panelOption.panelGroup = panels;
+        toggles[0].isOn = true;
+        foreach (var t in toggles)
+        {
+            t.group = tabs.GetComponent<ToggleGroup>();
+            t.onValueChanged.AddListener(on => { if (on) panelOption.ToogleOnValueChanged(); });
+        }
+    }
+
+    static void TutorialScene(Build b)
+    {
+        var root = Canvas(b, "SceneTutorial").AddComponents(typeof(SceneTutorial));
+        // StartGame switches the tutorial on.
+        var tutorial = root.Add("TutorialController", typeof(Survival.Interface.Game.Tutorial.TutorialController)).Inactive();
+        tutorial.Set<Survival.Interface.Game.Tutorial.TutorialController>(t => t.GlowEffectGameObject = tutorial.Add("GlowEffect", typeof(Image)));
+    }
+
+    // PanelOfferBuy shows and hides its parent window.
+    static void OfferScene(Build b)
+    {
+        var root = Canvas(b, "SceneOffer").AddComponents(typeof(Survival.Interface.Game.Offer.SceneOffer), typeof(Survival.Interface.Game.Offer.OfferInstaller));
+        var panel = root.Add("OfferWindow").Inactive().Add("PanelOffer", typeof(Survival.Interface.Game.Offer.PanelOfferBuy))
+            // One entry per interface variant (PanelOfferBuy maps 13 variant names to indexes), six goods boxes, four cinema sprites.
+            .Arrays<Survival.Interface.Game.Offer.PanelOfferBuy>(13, "TextsTime", "TextsCost", "TextsOffer", "CurrencyImages", "IntervalTexts", "OldCostTexts",
+                "OldCostContainers", "WatchButton", "ClaimButtons", "BuyButtons", "ClaimButtonTexts", "ClaimButtonDisabledTexts", "NewRewardedWatchTimer",
+                "NotRewardedContainer", "InterfaceVariants", "CinemaScreens", "TimerScreenImages")
+            .Arrays<Survival.Interface.Game.Offer.PanelOfferBuy>(6, "OfferGoodBoxes", "OfferCardBoxes")
+            .Arrays<Survival.Interface.Game.Offer.PanelOfferBuy>(4, "CinemaSprites", "CurrencySprites");
+        var scroll = panel.Add("OffersScroll", typeof(UniRx.Triggers.ObservableEndDragTrigger), typeof(UniRx.Triggers.ObservableDragTrigger), typeof(Survival.Interface.Game.Offer.OfferScroll));
+        scroll.Set<Survival.Interface.Game.Offer.OfferScroll>(o => o.adapterParams = new Survival.Interface.Game.Offer.OfferScroll.MyParams { prefab = (RectTransform)scroll.Add("OfferBoxPrefab", typeof(RectTransform), typeof(UniRx.Triggers.ObservablePointerClickTrigger), typeof(Survival.Interface.Game.Offer.OfferBox)).Inactive().transform });
+        root.Set<Survival.Interface.Game.Offer.SceneOffer>(o => o.PanelOffer = panel.GetComponent<Survival.Interface.Game.Offer.PanelOfferBuy>());
+    }
+
+    static void QuestScene(Build b)
+    {
+        // The last UI scene: its SceneContext (run on load) installs the installers of all the island's scenes and injects.
+        var root = Canvas(b, "SceneQuest").AddComponents(typeof(Survival.Obritra.SceneQuest), typeof(Survival.Obritra.ObritraInstaller), typeof(SceneContext));
+        var panel = root.Add("PanelQuest", typeof(Survival.Obritra.PanelQuest)).Inactive();
+        // Three folder tabs: toggles, their icons and the icons' two sprites, indexed together.
+        var folders = panel.Add("Folders");
+        var toggles = folders.Many<Image>("Folder", 3);
+        var icons = new Image[3];
+        for (int i = 0; i < 3; i++) icons[i] = toggles[i].gameObject.Add("Icon", typeof(Image)).GetComponent<Image>();
+        panel.Set<Survival.Obritra.PanelQuest>(q =>
+        {
+            q.ButtonFolderToggles = new System.Collections.Generic.List<Image>(toggles);
+            q.ButtonFolderIcons = new System.Collections.Generic.List<Image>(icons);
+            q.ButtonIconActiveSprites = Sprites(3);
+            q.ButtonIconInActiveSprites = Sprites(3);
+        });
+    }
+
+    static System.Collections.Generic.List<Sprite> Sprites(int n)
+    {
+        var l = new System.Collections.Generic.List<Sprite>();
+        for (int i = 0; i < n; i++) l.Add(Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f)));
+        return l;
+    }
+}
