@@ -37,8 +37,6 @@ public static class GamePlayer
 
     public static void Frames(int n) => EngineHost.Frames(n);
 
-    public static bool InMenu => SceneMenu.instance != null && SceneManager.GetActiveScene().name == "Menu";
-
     public static string Execute(string line)
     {
         var a = Split(line);

@@ -1,7 +1,13 @@
 // The prefab table: the prefabs src loads by path through Resources.Load<GameObject>, as the Resources folder held them.
+// GDPRCanvas; and PullObjects' prefab/<folder>/<name> objects, one for each name the game's data gives (buildings,
+// ammunition and weapons from data/items, pets and wild animals from data/npcs, resources from data/resources).
 using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using NORBENIA.GDPR;
+using Survival.Building;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.UI;
 
 public static partial class PrefabTable
@@ -13,9 +19,57 @@ public static partial class PrefabTable
         p["GDPRCanvas"] = Build.Prefab(b =>
         {
             var canvas = b.Root("GDPRCanvas", typeof(Canvas), typeof(GDPRCanvas));
-            canvas.Add("Text", typeof(Text)).Set<Text>(t => t.text = "#GDPR");
-            canvas.Add("BtnAccept", typeof(Button));
-            canvas.Add("BtnOk", typeof(Button));
+            canvas.Add("Text", typeof(Text));
+            canvas.Add("BtnAccept", typeof(Image), typeof(Button));
+            canvas.Add("BtnOk", typeof(Image), typeof(Button));
         });
+        Try(() =>
+        {
+            var items = ParseObjects.instance.items;
+            foreach (var item in items.Items)
+            {
+                string name = item.itemName;
+                if (item.type.ToString().StartsWith("Buildings"))
+                    p["prefab/Buildings/" + name] = Build.Prefab(b => Building(b, name));
+                else if (item.type == WeaponType.Ammunition)
+                    p["prefab/Bullet/" + name] = Build.Prefab(b => b.Root(name, typeof(Rigidbody), typeof(BoxCollider), typeof(Bullet)).Set<Bullet>(x => x.itemName = name));
+                else if (items.Properties.ContainsInList(ItemGlobalPropertiesListType.weapon, item.type))
+                    p["prefab/Weapon/" + name] = Build.Prefab(b => b.Root(name, typeof(MeshRenderer)));
+            }
+        });
+        Try(() =>
+        {
+            foreach (var npc in ParseObjects.instance.npcs.NPCs)
+            {
+                int id = npc.npc_id;
+                p["prefab/Dinos/" + npc.name] = Build.Prefab(b => b.Root(npc.name, typeof(NavMeshAgent), typeof(Animator), typeof(CapsuleCollider),
+                    typeof(AnimalObject), typeof(AnimalComponentManager)).Set<AnimalObject>(a => a.typeId = id));
+            }
+        });
+        Try(() =>
+        {
+            foreach (var res in ParseObjects.instance.resources.Resources)
+            {
+                int id = res.resource_id;
+                p["prefab/Resources/" + res.name] = Build.Prefab(b => b.Root(res.name, typeof(BoxCollider), typeof(MeshRenderer), typeof(ResourceObject))
+                    .Set<ResourceObject>(r => r.typeId = id));
+            }
+        });
+    }
+
+    static void Try(Action register)
+    {
+        try { register(); }
+        catch (Exception e) { Debug.LogWarning("PrefabTable: data not readable, its prefabs are left out: " + (e.InnerException ?? e).Message); }
+    }
+
+    // BuildScript's own mapping from a building's name to its block type (0 foundation, 1 wall, 2 window, 3 floor, 4 roof, 5-7 interiors).
+    static readonly MethodInfo FindBuildType = typeof(BuildScript).GetMethod("FindBuildType", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    static void Building(Build b, string name)
+    {
+        byte kind = (byte)FindBuildType.Invoke(RuntimeHelpers.GetUninitializedObject(typeof(BuildScript)), new object[] { name });
+        var block = Type.GetType("Survival.Building.BuildBlockType" + kind + ", Assembly-CSharp") ?? typeof(BuildBlock);
+        b.Root(name, typeof(BoxCollider), typeof(MeshRenderer), typeof(NavMeshObstacle), block);
     }
 }

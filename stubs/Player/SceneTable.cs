@@ -2,7 +2,7 @@
 // Each object is a list of component types of src/; auto-wiring (Wiring.cs) fills the serialized references;
 // only the inspector values the code cannot run without are set here.
 using System;
-using NORBENIA.GDPR;
+using System.Collections.Generic;
 using Survival.Interface.Menu;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -37,7 +37,9 @@ public static partial class SceneTable
         var sdk = b.Root("UnityCallSDK", typeof(UnityCallSDK));
         var overlay = sdk.Add("SdkCanvas", typeof(Canvas));
         overlay.Add("MaskMgr", typeof(MaskMgr));
-        overlay.Add("DialogMgr", typeof(DialogMgr));
+        var dialog = overlay.Add("DialogMgr", typeof(DialogMgr));
+        var panel = dialog.Add("Panel", typeof(Image));
+        dialog.Set<DialogMgr>(d => { d.panel = panel; d.text = panel.Add("Text", typeof(Text)).GetComponent<Text>(); });
         b.Root("DoOnMainThread", typeof(DoOnMainThread));
         b.Root("BannerManager", typeof(BannerManager)).Set<BannerManager>(m => m.BundleID = "com.tordarix.arkofcraftsdinosaurs");
         b.Root("AppMetricaPush", typeof(AppMetricaPush));
@@ -54,33 +56,38 @@ public static partial class SceneTable
     {
         Camera(b);
         EventSystem(b);
+        // The banner loader of the menu: shows the cross-promotion banner of the BannerManager that the first scene keeps;
+        // first in the scene, so that it listens before the menu's SceneLoadManager reports the UI loaded.
+        var bigCanvas = Canvas(b, "BannerCanvas");
+        var small = bigCanvas.Add("PanelBanner").Inactive();
+        var big = bigCanvas.Add("PanelBannerBig").Inactive();
+        var bigBack = big.Add("ImageBannerBigBack", typeof(Image));
+        b.Root("BannerLoaderMenu", typeof(BannerLoaderMenu)).Set<BannerLoaderMenu>(l =>
+        {
+            l.nextScene = "";
+            l.ShowBanner = true;
+            l.BigCanvas = bigCanvas;
+            l.PanelBanner = small;
+            l.ImageBannerSmall = small.Add("ImageBannerSmall", typeof(Image), typeof(Button)).GetComponent<Image>();
+            l.PanelBannerBig = big;
+            l.ImageBannerBigBack = bigBack;
+            l.ImageBannerBig = bigBack.Add("ImageBannerBig", typeof(Image), typeof(Button)).GetComponent<Image>();
+            l.bannerManager = UnityEngine.Object.FindObjectOfType<BannerManager>();
+        });
         var root = b.Root("SceneMenu", typeof(SceneMenu), typeof(SceneContext), typeof(Survival.Menu.MenuInstaller), typeof(SceneLoadManager), typeof(SaveManager))
             .Set<SceneContext>(c => c.autoRun = false)
             .NoWire<SaveManager>(nameof(SaveManager.cellLoader), nameof(SaveManager.spawnResourceController), nameof(SaveManager.spawnAnimalController));
         var canvas = Canvas(b);
         var menu = canvas.Add("PanelMenu", typeof(PanelMenu));
+        // Three save slots, ids 0 to 2.
         var newGame = canvas.Add("PanelNewGame", typeof(PanelNewGame)).Inactive();
-        var slots = new PanelMenuSlot[3];
-        for (int i = 0; i < slots.Length; i++)
-        {
-            var slot = newGame.Add("Slot" + (i + 1), typeof(Button), typeof(PanelNewGameSlot));
-            slots[i] = slot.GetComponent<PanelNewGameSlot>();
-            slots[i].id = i;
-        }
-        newGame.Set<PanelNewGame>(p => p.slots = slots);
+        var slots = newGame.Many<PanelNewGameSlot>("Slot", 3, typeof(Button), typeof(PanelNewGameSlot));
         var load = canvas.Add("PanelLoad", typeof(PanelLoad)).Inactive();
-        var loadSlots = new PanelMenuSlot[3];
-        for (int i = 0; i < loadSlots.Length; i++)
-        {
-            var slot = load.Add("Slot" + (i + 1), typeof(Button), typeof(PanelLoadSlot));
-            loadSlots[i] = slot.GetComponent<PanelLoadSlot>();
-            loadSlots[i].id = i;
-        }
+        var loadSlots = load.Many<PanelLoadSlot>("Slot", 3, typeof(Button), typeof(PanelLoadSlot));
+        for (int i = 0; i < 3; i++) slots[i].id = loadSlots[i].id = i;
+        newGame.Set<PanelNewGame>(p => p.slots = slots);
         load.Set<PanelLoad>(p => p.slots = loadSlots);
         menu.Field<PanelMenu>("PixelOffer", canvas.Add("PixelOffer", typeof(MenuOffer)).Inactive());
-        // The banner loader of the menu: shows the cross-promotion banner of the BannerManager that the first scene keeps.
-        b.Root("BannerLoaderMenu", typeof(BannerLoaderMenu))
-            .Set<BannerLoaderMenu>(l => { l.nextScene = ""; l.ShowBanner = true; l.bannerManager = UnityEngine.Object.FindObjectOfType<BannerManager>(); });
         b.Root("PushController", typeof(PushController));
     }
 
@@ -102,7 +109,7 @@ public static partial class SceneTable
         var island = b.Root("Island", typeof(SceneIsland), typeof(SceneLoadManager), typeof(SaveManager), typeof(AutoSave), typeof(AverageFPS), typeof(PullObjects),
                 typeof(MusicController), typeof(MenuSound), typeof(ClickSound), typeof(DistanceToAnimals))
             .Set<SceneIsland>(i => i.player = player.transform)
-            .Set<SceneLoadManager>(m => m.scenelist = new System.Collections.Generic.List<string>(IslandScenes));
+            .Set<SceneLoadManager>(m => m.scenelist = new List<string>(IslandScenes));
         // The pet is spawned at run time (TameManager.SpawnPet).
         island.Add("TameManager", typeof(TameManager)).NoWire<TameManager>(nameof(TameManager.Pet), nameof(TameManager.petController));
         var rain = b.Root("Rain", typeof(AudioSource), typeof(RainController))
@@ -118,28 +125,59 @@ public static partial class SceneTable
         canvas.Add("PanelOnPointerEvent", typeof(PanelOnPointerEvent));
         var hud = canvas.Add("PanelController", typeof(PanelController)).Inactive();
         foreach (var t in new[] { typeof(SlidersController), typeof(PanelJoystick), typeof(JoystickController), typeof(PanelInteraction), typeof(TargetUI),
-                     typeof(BalanceWindow), typeof(PanelSystemMsg), typeof(NoAdsOffer), typeof(Survival.Interface.Game.LowHP.PanelLowHP),
+                     typeof(BalanceWindow), typeof(PanelSystemMsg), typeof(Survival.Interface.Game.LowHP.PanelLowHP),
                      typeof(Survival.Interface.Game.PlayerAttacked.PanelPlayerAttacked), typeof(Survival.Interface.Game.TargetHP) })
             hud.Add(t.Name, t);
+        var noAds = hud.Add("NoAdsOffer", typeof(NoAdsOffer));
+        var noAdsPanel = noAds.Add("Panel", typeof(Image), typeof(Button)).Inactive();
+        noAds.Set<NoAdsOffer>(n => { n.panel = noAdsPanel; n.textTimer = noAdsPanel.Add("TextTimer", typeof(Text)).GetComponent<Text>(); });
         var fast = hud.Add("PanelInventoryFast", typeof(Survival.Interface.Game.Inventory.PanelInventoryFast));
         fast.Set<Survival.Interface.Game.Inventory.PanelInventoryFast>(f => f.fastInventoryslot = fast.Many<Survival.Interface.Game.Inventory.PanelFastInventorySlot>("Slot", 6));
         // Shown while a tamed pet is near, and while riding it.
         hud.Add("PanelInteractionTame", typeof(PanelInteractionTame)).Inactive();
         hud.Add("PanelInteractionRide", typeof(PanelInteractionRide)).Inactive();
+        // The HUD's buttons, with the calls their inspector wiring makes.
+        var menu = hud.Add("PanelSliderMenu", typeof(Animator), typeof(PanelSliderMenu)).GetComponent<PanelSliderMenu>();
+        var joystick = hud.GetComponentInChildren<JoystickController>(true);
+        GameObject Btn(string name, UnityEngine.Events.UnityAction click = null)
+        {
+            var go = hud.Add(name, typeof(Image), typeof(Button));
+            if (click != null) go.GetComponent<Button>().onClick.AddListener(click);
+            return go;
+        }
+        var action = hud.GetComponentInChildren<PanelInteraction>(true);
         canvas.Set<SceneController>(c =>
         {
             c.panelController = hud.GetComponent<PanelController>();
-            c.OfferButton = hud.Add("OfferButton", typeof(Image), typeof(Button)).GetComponent<Button>();
-            c.NewsButtonIndicator = hud.Add("NewsButtonIndicator", typeof(Image));
-            c.CraftButtonTransform = hud.Add("CraftButton", typeof(Image), typeof(Button)).transform;
-            c.DinoButtonTransform = hud.Add("DinoButton", typeof(Image), typeof(Button)).transform;
+            c.OfferButton = Btn("OfferButton").GetComponent<Button>();
+            c.NewsButtonIndicator = c.OfferButton.gameObject.Add("NewsButtonIndicator", typeof(Image));
+            c.CraftButtonTransform = Btn("CraftButton", menu.OpenCraft).transform;
+            c.DinoButtonTransform = Btn("DinoButton", menu.OpenPet).transform;
+            c.tutorialObject = new TutorialObjectStruct
+            {
+                btnInventory = Btn("BtnInventory", menu.OpenInventory),
+                BtnSettings = Btn("BtnSettings", menu.OpenSettings),
+                SpecialButton = Btn("BtnMenu", menu.BtnClick),
+                BtnJump = Btn("BtnJump", joystick.JumpButtonClick),
+                BtnRun = Btn("BtnRun", joystick.SpeedButtonSwith),
+                BtnRoulette = Btn("BtnRoulette", joystick.OpenRouletteEgg),
+                BtnSwitchCamera = Btn("BtnSwitchCamera", joystick.SwitchAnimator),
+                BtnAction = action.gameObject,
+                BtnOpenOffer = c.OfferButton.gameObject,
+                PanelFastInventory = fast,
+                panelJoystick = hud.GetComponentInChildren<PanelJoystick>(true).gameObject,
+                PanelSliders = hud.GetComponentInChildren<SlidersController>(true).gameObject,
+                bntbuild = Btn("BtnBuild"),
+                BuildButton = Btn("BuildButton"),
+                MountButton = Btn("MountButton"),
+            };
         });
         canvas.Add("BuildScript", typeof(BuildScript)).Inactive();
     }
 
-    static System.Collections.Generic.List<Texture> Blank(int n)
+    static List<Texture> Blank(int n)
     {
-        var l = new System.Collections.Generic.List<Texture>();
+        var l = new List<Texture>();
         for (int i = 0; i < n; i++) l.Add(new Texture2D(8, 8));
         return l;
     }
@@ -160,7 +198,7 @@ public static partial class SceneTable
     // through its EventTrigger, OptionTabs gives the others).
     static void OptionScene(Build b)
     {
-        var root = Canvas(b, "SceneOption").AddComponents(typeof(SceneOption), typeof(Survival.Interface.Game.Pet.PetInstaller), typeof(Survival.Interface.Game.Sales.SalesChecker));
+        var root = Canvas(b, "SceneOption").AddComponents(typeof(SceneOption), typeof(Survival.Interface.Game.Pet.PetInstaller));
         var option = root.Add("PanelOption", typeof(Survival.Interface.Game.PanelOption)).Inactive();
         var tabs = option.Add("Tabs", typeof(ToggleGroup));
         Type[] pages = { typeof(Survival.Interface.Game.Player.PanelPlayer), typeof(Survival.Interface.Game.Inventory.PanelInventory), typeof(Survival.Interface.Game.Craft.PanelCraft), null,
@@ -178,6 +216,24 @@ public static partial class SceneTable
         panelOption.toggleGroup = toggles;
         panelOption.toggleTextGroup = texts;
         panelOption.panelGroup = panels;
+        // The bag's grid (5 columns of its 15 cells a page) and cell template; the craft book's page template of 20 recipe slots.
+        var bag = panels[1];
+        var grid = bag.Add("Content", typeof(GridLayoutGroup)).Set<GridLayoutGroup>(g => g.constraintCount = 5);
+        var cell = bag.Add("CellTemplate", typeof(Survival.Interface.Game.Inventory.PanelInventoySlotTemplate)).Inactive();
+        var fastPanel = bag.Add("FastPanel", typeof(Survival.Interface.Game.Inventory.PanelInventoryFastPanel));
+        fastPanel.Set<Survival.Interface.Game.Inventory.PanelInventoryFastPanel>(f => f.fastSlots = fastPanel.Many<Survival.Interface.Game.Inventory.PanelInventoryFastSlot>("Slot", 6));
+        bag.Set<Survival.Interface.Game.Inventory.PanelInventory>(p => { p.panelContentRectTransform = (RectTransform)grid.transform; p.panelTemplateRectTransform = (RectTransform)cell.transform; });
+        var recipes = panels[2].Add("CraftRecipe", typeof(Survival.Interface.Game.Craft.PanelCraftRecipe));
+        var page = recipes.Add("PageTemplate", typeof(Survival.Interface.Game.Craft.PanelCraftPage)).Inactive();
+        page.Many<Survival.Interface.Game.Craft.PanelCraftSlotTemplate>("Slot", 20);
+        recipes.Set<Survival.Interface.Game.Craft.PanelCraftRecipe>(r => r.panelCraftPageTemplate = (RectTransform)page.transform);
+        panels[4].AddComponents(typeof(Survival.Interface.Game.Sales.SalesPanelAddon));
+        var pets = panels[7];
+        var petRow = pets.Add("RowTemplate", typeof(Survival.Interface.Game.Pet.PanelPetTemplate)).Inactive();
+        pets.Set<Survival.Interface.Game.Pet.PanelPet>(p => p.panelTemplateRectTransform = (RectTransform)petRow.transform);
+        // After the option panel, so that it shares the shop's sales addon; its button shows while a sale runs.
+        root.Add("SalesChecker", typeof(Survival.Interface.Game.Sales.SalesChecker))
+            .Set<Survival.Interface.Game.Sales.SalesChecker>(c => c.SalesButton = root.Add("SalesButton", typeof(Image), typeof(Button)).Inactive().GetComponent<Button>());
         toggles[0].isOn = true;
         foreach (var t in toggles)
         {
@@ -191,7 +247,23 @@ public static partial class SceneTable
         var root = Canvas(b, "SceneTutorial").AddComponents(typeof(SceneTutorial));
         // StartGame switches the tutorial on.
         var tutorial = root.Add("TutorialController", typeof(Survival.Interface.Game.Tutorial.TutorialController)).Inactive();
-        tutorial.Set<Survival.Interface.Game.Tutorial.TutorialController>(t => t.GlowEffectGameObject = tutorial.Add("GlowEffect", typeof(Image)));
+        tutorial.Set<Survival.Interface.Game.Tutorial.TutorialController>(t =>
+        {
+            t.GlowEffectGameObject = tutorial.Add("GlowEffect", typeof(Image));
+            t.Hand = tutorial.Add("Hand", typeof(Image), typeof(HandTween)).GetComponent<HandTween>();
+            var back = tutorial.Add("TextBack", typeof(Image));
+            t.TextBack = back;
+            t.Description = back.Add("Description", typeof(Text)).GetComponent<Text>();
+            t.TextBackButton = back.Add("TextBackButton", typeof(Image), typeof(Button)).GetComponent<Button>();
+            var next = tutorial.Add("TextBackNext", typeof(Image), typeof(TutorialNextStepPanel)).Inactive();
+            t.TextBackNext = next.GetComponent<TutorialNextStepPanel>();
+            t.DescriptionNext = next.Add("DescriptionNext", typeof(Text)).GetComponent<Text>();
+            var goal = tutorial.Add("GoalSlider", typeof(Slider)).Inactive();
+            t.GoalSlider = goal.GetComponent<Slider>();
+            t.GoalText = goal.Add("GoalText", typeof(Text)).GetComponent<Text>();
+            t.MessagePanel = tutorial.Add("MessagePanel", typeof(TutorialMessagePanel)).Inactive().GetComponent<TutorialMessagePanel>();
+            t.SmallMessagePanel = tutorial.Add("SmallMessagePanel", typeof(TutorialMessagePanel)).Inactive().GetComponent<TutorialMessagePanel>();
+        });
     }
 
     // PanelOfferBuy shows and hides its parent window.
@@ -208,6 +280,7 @@ public static partial class SceneTable
         var scroll = panel.Add("OffersScroll", typeof(UniRx.Triggers.ObservableEndDragTrigger), typeof(UniRx.Triggers.ObservableDragTrigger), typeof(Survival.Interface.Game.Offer.OfferScroll));
         scroll.Set<Survival.Interface.Game.Offer.OfferScroll>(o => o.adapterParams = new Survival.Interface.Game.Offer.OfferScroll.MyParams { prefab = (RectTransform)scroll.Add("OfferBoxPrefab", typeof(RectTransform), typeof(UniRx.Triggers.ObservablePointerClickTrigger), typeof(Survival.Interface.Game.Offer.OfferBox)).Inactive().transform });
         root.Set<Survival.Interface.Game.Offer.SceneOffer>(o => o.PanelOffer = panel.GetComponent<Survival.Interface.Game.Offer.PanelOfferBuy>());
+        root.Add("GoToShop", typeof(Survival.Interface.Game.Offer.GoToShop)).Inactive();
     }
 
     static void QuestScene(Build b)
@@ -222,16 +295,16 @@ public static partial class SceneTable
         for (int i = 0; i < 3; i++) icons[i] = toggles[i].gameObject.Add("Icon", typeof(Image)).GetComponent<Image>();
         panel.Set<Survival.Obritra.PanelQuest>(q =>
         {
-            q.ButtonFolderToggles = new System.Collections.Generic.List<Image>(toggles);
-            q.ButtonFolderIcons = new System.Collections.Generic.List<Image>(icons);
+            q.ButtonFolderToggles = new List<Image>(toggles);
+            q.ButtonFolderIcons = new List<Image>(icons);
             q.ButtonIconActiveSprites = Sprites(3);
             q.ButtonIconInActiveSprites = Sprites(3);
         });
     }
 
-    static System.Collections.Generic.List<Sprite> Sprites(int n)
+    static List<Sprite> Sprites(int n)
     {
-        var l = new System.Collections.Generic.List<Sprite>();
+        var l = new List<Sprite>();
         for (int i = 0; i < n; i++) l.Add(Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f)));
         return l;
     }

@@ -112,7 +112,6 @@ public static class BuildExtensions
 
     public static GameObject Inactive(this GameObject go) { go.SetActive(false); return go; }
     public static GameObject Tagged(this GameObject go, string tag) { go.tag = tag; return go; }
-    public static GameObject Layer(this GameObject go, int layer) { go.layer = layer; return go; }
 }
 
 public static class Wiring
@@ -224,9 +223,11 @@ public static class Wiring
             {
                 if (value == null) f.SetValue(target, Activator.CreateInstance(ft));
             }
-            else if (ft.IsSerializable && !ft.IsPrimitive && !ft.IsGenericType && !ft.IsEnum && !typeof(Delegate).IsAssignableFrom(ft) && !ft.IsAbstract
+#pragma warning disable SYSLIB0050 // Unity's own test of a serializable class
+            else if ((ft.Attributes & TypeAttributes.Serializable) != 0 && !ft.IsPrimitive && !ft.IsGenericType && !ft.IsEnum && !typeof(Delegate).IsAssignableFrom(ft) && !ft.IsAbstract
                      && !typeof(IDictionary).IsAssignableFrom(ft) && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null))
             {
+#pragma warning restore SYSLIB0050
                 if (value == null)
                 {
                     if (depth >= MaxDepth) continue;
@@ -294,7 +295,6 @@ public static class Wiring
     static GameObject NewChild(Context ctx, GameObject host, string name, Type type = null)
     {
         var types = type == null || type == typeof(Transform) ? Type.EmptyTypes : new[] { type };
-        if (Environment.GetEnvironmentVariable("WIRE_DEBUG") != null) Console.Error.WriteLine("WIRE " + UIHost.PathOf(host.transform) + " / " + name + " : " + type?.Name);
         var go = host.Add(name, types);
         ctx.Take(go);
         return go;

@@ -1,0 +1,61 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    static string Active => SceneManager.GetActiveScene().name;
+
+    [Fact]
+    public void FirstSceneReachesMenuThenNewGameReachesIslandWithUILoaded()
+    {
+        FreshData();
+        int uiLoaded = 0;
+        Events.EventDelegate<EventUILoaded> onUi = e => uiLoaded++;
+        Events.instance.AddListener(onUi);
+        try
+        {
+            GamePlayer.Boot(DataPath);
+            Assert.Equal(GamePlayer.FirstScene, Active);
+            Assert.NotNull(Object.FindObjectOfType<Logo>());
+
+            // Logo waits 3 s, GDPRCanvas.Show passes on (no dialog before the GDPR check), SceneLoader loads the menu.
+            GamePlayer.Execute("frames 120");
+            Assert.Equal("Menu", Active);
+            Assert.Equal(1, uiLoaded);
+            Assert.True(SceneMenu.instance.Context.HasRun);
+            Assert.NotNull(UnityCallSDK.Instance);
+
+            // A new game on the first slot, as the menu's buttons do it.
+            Assert.Equal("PanelNewGameSlot.ClickSlot done", GamePlayer.Execute("call PanelNewGameSlot.ClickSlot"));
+            GamePlayer.Execute("call PanelNewGame.SetDifficult 0");
+            GamePlayer.Execute("call PanelNewGame.NoTutorial");
+            GamePlayer.Execute("frames 60");
+
+            Assert.Equal("Island", Active);
+            var loaded = EngineHost.LoadedScenes.Select(s => s.name).ToList();
+            Assert.All(SceneTable.IslandScenes, name => Assert.Contains(name, loaded));
+            Assert.Equal(2, uiLoaded);
+            Assert.Null(Object.FindObjectOfType<SceneLoading>());
+            Assert.True(Survival.Obritra.SceneQuest.Instance.Checker.gameObject.activeSelf);
+            Assert.Same(SceneController.instance.OfferButton.gameObject, Survival.Interface.Game.Offer.SceneOffer.Instance.Checker.OfferButtonObject);
+            Assert.True(SceneController.instance.panelController.gameObject.activeSelf);
+            Assert.False(MyPlayer.instance.inMenu);
+            Assert.True(File.Exists(SaveController.GetPathData(0)));
+        }
+        finally
+        {
+            Events.instance.RemoveListener(onUi);
+            // The game writes its XML side files on background threads: let them end before the folder goes.
+            for (int i = 0; i < 50 && Directory.EnumerateFiles(DataPath, "*Temp*", SearchOption.AllDirectories).Any() | i == 0; i++) Thread.Sleep(100);
+            FreshData();
+        }
+    }
+
+    // A first run: the data singleton (which also caches the balance, past ParseObjects.Reset) starts empty, and is left so.
+    static void FreshData() => typeof(ParseObjects).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+}
