@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts the engine from a fresh persistentDataPath.</summary>
+/// <summary>Each test starts the engine, and the game's data singleton, from a fresh persistentDataPath.</summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath;
@@ -13,17 +16,36 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         DataPath = Path.Combine(Path.GetTempPath(), "survival-test-" + Guid.NewGuid().ToString("N"));
+        FreshData();
         EngineHost.Reset(DataPath);
-        ParseObjects.Reset();
     }
+
+    /// <summary>Starts the game as the Player does: its first scene, then frames until the menu is up.</summary>
+    protected void BootToMenu()
+    {
+        GamePlayer.Boot(DataPath);
+        for (int i = 0; i < 300 && !InMenu; i++) EngineHost.Frame();
+        Assert.True(InMenu);
+    }
+
+    static bool InMenu => SceneMenu.instance != null && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu";
+
+    protected static string Run(string command) => GamePlayer.Execute(command);
 
     protected static void Frames(int n)
     {
         for (int i = 0; i < n; i++) EngineHost.Frame();
     }
 
+    // The data singleton also caches the balance past ParseObjects.Reset: a first run starts without it.
+    static void FreshData() => typeof(ParseObjects).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
     public void Dispose()
     {
+        // The game writes its XML side files on background threads: let them end first.
+        for (int i = 0; i < 50 && Directory.Exists(DataPath) && Directory.EnumerateFiles(DataPath, "*Temp*", SearchOption.AllDirectories).Any(); i++) Thread.Sleep(100);
+        Thread.Sleep(100);
         EngineHost.Reset(DataPath);
+        FreshData();
     }
 }

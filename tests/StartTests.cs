@@ -1,7 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,7 +11,6 @@ public class StartTests : GameTest
     [Fact]
     public void FirstSceneReachesMenuThenNewGameReachesIslandWithUILoaded()
     {
-        FreshData();
         int uiLoaded = 0;
         Events.EventDelegate<EventUILoaded> onUi = e => uiLoaded++;
         Events.instance.AddListener(onUi);
@@ -50,12 +47,6 @@ public class StartTests : GameTest
         finally
         {
             Events.instance.RemoveListener(onUi);
-            // The game writes its XML side files on background threads: let them end before the folder goes.
-            for (int i = 0; i < 50 && Directory.EnumerateFiles(DataPath, "*Temp*", SearchOption.AllDirectories).Any() | i == 0; i++) Thread.Sleep(100);
-            FreshData();
         }
     }
-
-    // A first run: the data singleton (which also caches the balance, past ParseObjects.Reset) starts empty, and is left so.
-    static void FreshData() => typeof(ParseObjects).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 }
