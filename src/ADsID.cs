@@ -1,4 +1,4 @@
-// The function ids that UnityCallSDK passes to the native SDK (com.xstargame.sdk.U3dPlugin). An ad
+// The function ids that UnityCallSDK passes to the native SDK. An ad
 // or a payment answers through UnityCallSDK.SDKCallU3D with the same code as its id ("50|0" after
 // the resurrect video, "6|0" after paying for coinpack1), as SDKCallU3D's switch reads them.
 public static class ADsID

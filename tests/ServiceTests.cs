@@ -158,7 +158,7 @@ public class ServiceTests : GameTest
         Services.Install();
         EngineHost.BeginDefer();
         var manager = new GameObject("BannerManager").AddComponent<BannerManager>();
-        manager.BundleID = "com.tordarix.arkofcraftsdinosaurs";
+        manager.BundleID = "com.example.survival";
         EngineHost.EndDefer();
         for (int i = 0; i < 100 && !manager.isInit; i++) { Frames(1); Thread.Sleep(10); }
 

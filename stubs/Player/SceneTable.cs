@@ -41,7 +41,7 @@ public static partial class SceneTable
         var panel = dialog.Add("Panel", typeof(Image));
         dialog.Set<DialogMgr>(d => { d.panel = panel; d.text = panel.Add("Text", typeof(Text)).GetComponent<Text>(); });
         b.Root("DoOnMainThread", typeof(DoOnMainThread));
-        b.Root("BannerManager", typeof(BannerManager)).Set<BannerManager>(m => m.BundleID = "com.tordarix.arkofcraftsdinosaurs");
+        b.Root("BannerManager", typeof(BannerManager)).Set<BannerManager>(m => m.BundleID = "com.example.survival");
         b.Root("AppMetricaPush", typeof(AppMetricaPush));
         b.Root("GPGSLogin", typeof(GPGSLogin));
     }

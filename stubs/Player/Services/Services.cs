@@ -4,7 +4,7 @@
 // - network time: NISTDate asks a TimeServer on 127.0.0.1 (ntpHostPort null or "": one on a free port, kept for the process;
 //   "127.0.0.1:<port>" or "localhost:<port>": one on that port; "off": none, so isNetworkTime stays false; another
 //   "host:port": that server);
-// - the native SDK behind UnityCallSDK (NativeSdk, registered for com.xstargame.sdk.U3dPlugin).
+// - the native SDK behind UnityCallSDK (NativeSdk, registered for the Java class UnityCallSDK calls).
 using System;
 using System.IO;
 using System.Net;

@@ -1,4 +1,4 @@
-// Stand-in for the native SDK behind UnityCallSDK (Java class com.xstargame.sdk.U3dPlugin, reached through
+// Stand-in for the native SDK behind UnityCallSDK (the Java class UnityCallSDK calls, reached through
 // AndroidJavaClass.CallStatic). Register it with AndroidJavaHost.Register(NativeSdk.JavaClass, NativeSdk.Call).
 // State queries: an ad is available ("1"), a payment may be requested ("0"), the customer-service line is on ("2").
 // An ad shows and completes: its code comes back to UnityCallSDK.SDKCallU3D ("50|0" after Resurrect) on the main
