@@ -603,6 +603,12 @@ public class GPGSLogin : MonoBehaviour
         if (steps > maxStep)
             steps = maxStep;
         float save = PlayerPrefs.GetFloat("IncrementAchievement_" + achievementId, 0);
+        if (steps <= save)
+            return;
+        PlayerPrefs.SetFloat("IncrementAchievement_" + achievementId, steps);
+        // The tier's reward is paid once, on the step that reaches its target.
+        if (steps >= maxStep && RewardAction != null)
+            RewardAction();
     }
     //計算合成被放置數量
     static int GetCountCreateItem(Dictionary<string, int> CreateDict, string name, int max)

@@ -9,6 +9,7 @@ public class Logo : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         MApplication.instance.Init();      
+        GDPRCanvasInit();
 
         // The scene loads by itself after SHOW_DELAY seconds if nobody taps.
         Invoke("LoadScene", SHOW_DELAY);        
@@ -28,6 +29,7 @@ public class Logo : MonoBehaviour {
 
     void GDPRCanvasInit()
     {        
+        GDPRCanvas.instance.Init();
     }
 
     void LoadScene()

@@ -45,6 +45,7 @@ public class OtherAppManager : MonoBehaviour
         }
         // The random query suffix makes each request URL differ, so a cached copy is not reused.
         string ConfigURL = MarketSettings.OtherApp + BundleID + ".txt?" + Random.Range(0, int.MaxValue);
+        StartCoroutine(ParseConfig(ConfigURL));
     }
     IEnumerator ParseConfig(string ConfigURL)
     {

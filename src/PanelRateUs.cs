@@ -32,6 +32,7 @@ public class PanelRateUs : MonoBehaviour {
 
     private void ShowRateUsListener(EventShowRateUs arg) {
         if (MyGameManager.rateUs != -1) return;
+        ShowPanel();
     }
 
     public void ShowPanel() {

@@ -48,7 +48,7 @@ public class RouletteAwardsTemplate
 
         for (int k = 0; k < count; k++)
         {
-            int value = UnityEngine.Random.Range(1, weight);
+            int value = UnityEngine.Random.Range(1, weight + 1);
             if (value > 0 && money != null)
             {
                 foreach (var itm in money)

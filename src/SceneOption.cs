@@ -22,10 +22,11 @@ public class SceneOption : MonoBehaviour
 
 
     /// <summary>
-    /// Registered and removed on enable and disable but does nothing.
+    /// Once the UI has loaded, starts the sales checker (its sale and the 3 s check).
     /// </summary>
     private void GetRef(EventUILoaded arg)
     {
+        Survival.Interface.Game.Sales.SalesChecker.Instance.Init();
     }
 
 

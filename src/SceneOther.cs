@@ -25,5 +25,6 @@ public class SceneOther : MonoBehaviour
         panelShare.Init();
         panelWaitLoading.Init();
         panelBigSystemMsg.Init();
+        dailyRewardManager.Init();
     }
 }

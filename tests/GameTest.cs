@@ -24,8 +24,16 @@ public abstract class GameTest : IDisposable
     protected void BootToMenu()
     {
         GamePlayer.Boot(DataPath);
-        for (int i = 0; i < 300 && !InMenu; i++) EngineHost.Frame();
+        for (int i = 0; i < 300 && !InMenu; i++)
+        {
+            EngineHost.Frame();
+            // A first start asks for GDPR consent: the player accepts, as the dialog's buttons do.
+            var gdpr = UnityEngine.Object.FindObjectOfType<NORBENIA.GDPR.GDPRCanvas>();
+            if (gdpr != null) { gdpr.ClickBtnAccept(); gdpr.ClickBtnOk(); }
+        }
         Assert.True(InMenu);
+        // The menu's first frame runs its Start: PanelMenu.Show and the UI-loaded event.
+        EngineHost.Frame();
     }
 
     static bool InMenu => SceneMenu.instance != null && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu";
@@ -38,7 +46,18 @@ public abstract class GameTest : IDisposable
     }
 
     // The data singleton also caches the balance past ParseObjects.Reset: a first run starts without it.
-    static void FreshData() => typeof(ParseObjects).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    // The game's event bus is static too: a reset destroys objects without OnDisable, so their listeners would stay on it.
+    static void FreshData()
+    {
+        typeof(ParseObjects).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(Events).GetField("instanceInternal", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // The loader's next scene is static as well: a fresh start goes to the menu, not to the scene a last test left in it.
+        SceneLoader.NextScene = "Menu";
+        // And the player: a last test's equipped weapons would start a weapon switch in the next one's new game.
+        typeof(MyPlayer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // So is the sound list, which its sounds leave only in OnDestroy: a destroyed one would break MySound.volume.
+        MySound.sounds = MySound.soundsResume = null;
+    }
 
     public void Dispose()
     {

@@ -20,8 +20,11 @@ public class StartTests : GameTest
             Assert.Equal(GamePlayer.FirstScene, Active);
             Assert.NotNull(Object.FindObjectOfType<Logo>());
 
-            // Logo waits 3 s, GDPRCanvas.Show passes on (no dialog before the GDPR check), SceneLoader loads the menu.
+            // Logo waits 3 s, GDPRCanvas.Show asks a first start for consent; once accepted SceneLoader loads the menu.
             GamePlayer.Execute("frames 120");
+            GamePlayer.Execute("call GDPRCanvas.ClickBtnAccept");
+            GamePlayer.Execute("call GDPRCanvas.ClickBtnOk");
+            GamePlayer.Execute("frames 30");
             Assert.Equal("Menu", Active);
             Assert.Equal(1, uiLoaded);
             Assert.True(SceneMenu.instance.Context.HasRun);

@@ -48,7 +48,7 @@ public static class GamePlayer
                 case "frames": Frames(Int(a, 1)); return "frames " + Time.frameCount + ", time " + Time.time.ToString("0.00", Inv);
                 case "seconds": Frames(Mathf.CeilToInt(Float(a, 1) / EngineHost.FrameStep)); return "frames " + Time.frameCount + ", time " + Time.time.ToString("0.00", Inv);
                 case "call": return Call(a);
-                case "click": return Click(Arg(a, 1));
+                case "click": return Click(Arg(a, 1), a.Count > 3 ? new Vector2(Float(a, 2), Float(a, 3)) : (Vector2?)null);
                 case "tap": EngineHost.Tap(new Vector2(Float(a, 1), Float(a, 2))); Frames(2); return "tapped";
                 case "key": return Key(Arg(a, 1));
                 case "axis": EngineHost.SetAxis(Arg(a, 1), Float(a, 2)); return "axis " + a[1] + " = " + a[2];
@@ -56,7 +56,7 @@ public static class GamePlayer
                 case "tree": return Tree(a.Count > 1 ? a[1] : null);
                 case "scenes": return string.Join("\n", EngineHost.LoadedScenes.Select(s => s.name + (s == SceneManager.GetActiveScene() ? " (active)" : "")));
                 case "quit": EngineHost.Quit(); return "bye";
-                case "help": return "commands: frames N | seconds S | call Type.Method [args] | click <name or path> | tap X Y | key <KeyCode> | axis <name> <value> | ui | tree [path] | scenes | quit";
+                case "help": return "commands: frames N | seconds S | call Type.Method [args] | click <name or path> [X Y] | tap X Y | key <KeyCode> | axis <name> <value> | ui | tree [path] | scenes | quit";
                 default: return "unknown command '" + a[0] + "' (help lists them)";
             }
         }
@@ -125,11 +125,11 @@ public static class GamePlayer
         return EngineHost.AllGameObjects.Where(g => g.activeInHierarchy && (g.name == nameOrPath || UIHost.PathOf(g.transform).EndsWith(suffix, StringComparison.Ordinal) || UIHost.PathOf(g.transform) == nameOrPath));
     }
 
-    static string Click(string nameOrPath)
+    static string Click(string nameOrPath, Vector2? at = null)
     {
         var found = Active(nameOrPath).OrderBy(g => g.GetComponent<IPointerClickHandler>() != null || g.GetComponent<IPointerDownHandler>() != null ? 0 : 1).FirstOrDefault();
         if (found == null) return "no active object " + nameOrPath;
-        bool took = UIHost.Click(found);
+        bool took = UIHost.Click(found, at);
         Frames(1);
         return (took ? "clicked " : "nothing took the click on ") + UIHost.PathOf(found.transform);
     }

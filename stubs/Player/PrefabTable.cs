@@ -20,8 +20,16 @@ public static partial class PrefabTable
         {
             var canvas = b.Root("GDPRCanvas", typeof(Canvas), typeof(GDPRCanvas));
             canvas.Add("Text", typeof(Text));
-            canvas.Add("BtnAccept", typeof(Image), typeof(Button));
-            canvas.Add("BtnOk", typeof(Image), typeof(Button));
+            var accept = canvas.Add("BtnAccept", typeof(Image), typeof(Button));
+            var ok = canvas.Add("BtnOk", typeof(Image), typeof(Button));
+            // The tick on the accept button, and the OK button, shown only while consent is on; the buttons' calls.
+            canvas.Set<GDPRCanvas>(g =>
+            {
+                g.imageAccept = accept.Add("ImageAccept", typeof(Image));
+                g.btnOkEnable = ok;
+                InspectorCall.On(accept, g, nameof(GDPRCanvas.ClickBtnAccept));
+                InspectorCall.On(ok, g, nameof(GDPRCanvas.ClickBtnOk));
+            });
         });
         Try(() =>
         {
@@ -32,7 +40,8 @@ public static partial class PrefabTable
                 if (item.type.ToString().StartsWith("Buildings"))
                     p["prefab/Buildings/" + name] = Build.Prefab(b => Building(b, name));
                 else if (item.type == WeaponType.Ammunition)
-                    p["prefab/Bullet/" + name] = Build.Prefab(b => b.Root(name, typeof(Rigidbody), typeof(BoxCollider), typeof(Bullet)).Set<Bullet>(x => x.itemName = name));
+                    p["prefab/Bullet/" + name] = Build.Prefab(b => b.Root(name, typeof(Rigidbody), typeof(BoxCollider), typeof(Bullet)).Set<Bullet>(x => x.itemName = name)
+                        .Set<Rigidbody>(r => r.isKinematic = true));
                 else if (items.Properties.ContainsInList(ItemGlobalPropertiesListType.weapon, item.type))
                     p["prefab/Weapon/" + name] = Build.Prefab(b => b.Root(name, typeof(MeshRenderer)));
             }
@@ -41,18 +50,14 @@ public static partial class PrefabTable
         {
             foreach (var npc in ParseObjects.instance.npcs.NPCs)
             {
-                int id = npc.npc_id;
-                p["prefab/Dinos/" + npc.name] = Build.Prefab(b => b.Root(npc.name, typeof(NavMeshAgent), typeof(Animator), typeof(CapsuleCollider),
-                    typeof(AnimalObject), typeof(AnimalComponentManager)).Set<AnimalObject>(a => a.typeId = id));
+                p["prefab/Dinos/" + npc.name] = Build.Prefab(b => Animal(b, npc));
             }
         });
         Try(() =>
         {
             foreach (var res in ParseObjects.instance.resources.Resources)
             {
-                int id = res.resource_id;
-                p["prefab/Resources/" + res.name] = Build.Prefab(b => b.Root(res.name, typeof(BoxCollider), typeof(MeshRenderer), typeof(ResourceObject))
-                    .Set<ResourceObject>(r => r.typeId = id));
+                p["prefab/Resources/" + res.name] = Build.Prefab(b => Resource(b, res));
             }
         });
     }
@@ -70,6 +75,6 @@ public static partial class PrefabTable
     {
         byte kind = (byte)FindBuildType.Invoke(RuntimeHelpers.GetUninitializedObject(typeof(BuildScript)), new object[] { name });
         var block = Type.GetType("Survival.Building.BuildBlockType" + kind + ", Assembly-CSharp") ?? typeof(BuildBlock);
-        b.Root(name, typeof(BoxCollider), typeof(MeshRenderer), typeof(NavMeshObstacle), block);
+        BuildingParts(b.Root(name, typeof(BoxCollider), typeof(MeshRenderer), typeof(NavMeshObstacle), block), name);
     }
 }

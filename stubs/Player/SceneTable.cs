@@ -44,6 +44,7 @@ public static partial class SceneTable
         b.Root("BannerManager", typeof(BannerManager)).Set<BannerManager>(m => m.BundleID = "com.example.survival");
         b.Root("AppMetricaPush", typeof(AppMetricaPush));
         b.Root("GPGSLogin", typeof(GPGSLogin));
+        LogoInfo(b);
     }
 
     static void Loader(Build b)
@@ -88,6 +89,8 @@ public static partial class SceneTable
         newGame.Set<PanelNewGame>(p => p.slots = slots);
         load.Set<PanelLoad>(p => p.slots = loadSlots);
         menu.Field<PanelMenu>("PixelOffer", canvas.Add("PixelOffer", typeof(MenuOffer)).Inactive());
+        MenuInfo(canvas, menu);
+        MenuSaves(canvas, slots, loadSlots);
         b.Root("PushController", typeof(PushController));
     }
 
@@ -124,7 +127,9 @@ public static partial class SceneTable
         var canvas = Canvas(b, "HUD").AddComponents(typeof(SceneController));
         canvas.Add("PanelOnPointerEvent", typeof(PanelOnPointerEvent));
         var hud = canvas.Add("PanelController", typeof(PanelController)).Inactive();
-        foreach (var t in new[] { typeof(SlidersController), typeof(PanelJoystick), typeof(JoystickController), typeof(PanelInteraction), typeof(TargetUI),
+        // The HUD's joystick controller sits on PanelController itself (ThirdPersonCharacter finds it there when the player swims).
+        hud.AddComponents(typeof(JoystickController));
+        foreach (var t in new[] { typeof(SlidersController), typeof(PanelJoystick), typeof(PanelInteraction), typeof(TargetUI),
                      typeof(BalanceWindow), typeof(PanelSystemMsg), typeof(Survival.Interface.Game.LowHP.PanelLowHP),
                      typeof(Survival.Interface.Game.PlayerAttacked.PanelPlayerAttacked), typeof(Survival.Interface.Game.TargetHP) })
             hud.Add(t.Name, t);
@@ -133,9 +138,6 @@ public static partial class SceneTable
         noAds.Set<NoAdsOffer>(n => { n.panel = noAdsPanel; n.textTimer = noAdsPanel.Add("TextTimer", typeof(Text)).GetComponent<Text>(); });
         var fast = hud.Add("PanelInventoryFast", typeof(Survival.Interface.Game.Inventory.PanelInventoryFast));
         fast.Set<Survival.Interface.Game.Inventory.PanelInventoryFast>(f => f.fastInventoryslot = fast.Many<Survival.Interface.Game.Inventory.PanelFastInventorySlot>("Slot", 6));
-        // Shown while a tamed pet is near, and while riding it.
-        hud.Add("PanelInteractionTame", typeof(PanelInteractionTame)).Inactive();
-        hud.Add("PanelInteractionRide", typeof(PanelInteractionRide)).Inactive();
         // The HUD's buttons, with the calls their inspector wiring makes.
         var menu = hud.Add("PanelSliderMenu", typeof(Animator), typeof(PanelSliderMenu)).GetComponent<PanelSliderMenu>();
         var joystick = hud.GetComponentInChildren<JoystickController>(true);
@@ -172,7 +174,11 @@ public static partial class SceneTable
                 MountButton = Btn("MountButton"),
             };
         });
+        PetControls(hud);
         canvas.Add("BuildScript", typeof(BuildScript)).Inactive();
+        IslandInfo(b, island);
+        IslandWorld(b, player, island, action);
+        IslandBuildAndWorld(b, canvas, hud, player);
     }
 
     static List<Texture> Blank(int n)
@@ -186,10 +192,10 @@ public static partial class SceneTable
     {
         ("SceneLoading", b => Canvas(b, "SceneLoading").AddComponents(typeof(SceneLoading))),
         ("SceneOption", OptionScene),
-        ("SceneOther", b => Canvas(b, "SceneOther").AddComponents(typeof(SceneOther), typeof(Survival.Interface.RewardedChest.RewardedVideoChecker))),
-        ("SceneRoulette", b => Canvas(b, "SceneRoulette").AddComponents(typeof(SceneRoulette))),
+        ("SceneOther", b => OtherEconomy(b, OtherScenePanels(Canvas(b, "SceneOther").AddComponents(typeof(SceneOther), typeof(Survival.Interface.RewardedChest.RewardedVideoChecker))))),
+        ("SceneRoulette", RouletteScene),
         ("SceneTutorial", TutorialScene),
-        ("SceneNews", b => Canvas(b, "SceneNews").AddComponents(typeof(SceneNews))),
+        ("SceneNews", NewsScene),
         ("SceneOffer", OfferScene),
         ("SceneQuest", QuestScene),
     };
@@ -228,12 +234,14 @@ public static partial class SceneTable
         page.Many<Survival.Interface.Game.Craft.PanelCraftSlotTemplate>("Slot", 20);
         recipes.Set<Survival.Interface.Game.Craft.PanelCraftRecipe>(r => r.panelCraftPageTemplate = (RectTransform)page.transform);
         panels[4].AddComponents(typeof(Survival.Interface.Game.Sales.SalesPanelAddon));
-        var pets = panels[7];
-        var petRow = pets.Add("RowTemplate", typeof(Survival.Interface.Game.Pet.PanelPetTemplate)).Inactive();
-        pets.Set<Survival.Interface.Game.Pet.PanelPet>(p => p.panelTemplateRectTransform = (RectTransform)petRow.transform);
+        ShopPage(panels[4]);
+        PetPanel(panels[7]);
+        SettingsPage(panels[6]);
         // After the option panel, so that it shares the shop's sales addon; its button shows while a sale runs.
         root.Add("SalesChecker", typeof(Survival.Interface.Game.Sales.SalesChecker))
             .Set<Survival.Interface.Game.Sales.SalesChecker>(c => c.SalesButton = root.Add("SalesButton", typeof(Image), typeof(Button)).Inactive().GetComponent<Button>());
+        OptionBagAndCraft(panels);
+        OptionInventory(panels[1], panels[0]);
         toggles[0].isOn = true;
         foreach (var t in toggles)
         {
@@ -264,6 +272,7 @@ public static partial class SceneTable
             t.MessagePanel = tutorial.Add("MessagePanel", typeof(TutorialMessagePanel)).Inactive().GetComponent<TutorialMessagePanel>();
             t.SmallMessagePanel = tutorial.Add("SmallMessagePanel", typeof(TutorialMessagePanel)).Inactive().GetComponent<TutorialMessagePanel>();
         });
+        TutorialParts(tutorial);
     }
 
     // PanelOfferBuy shows and hides its parent window.
@@ -280,6 +289,8 @@ public static partial class SceneTable
         var scroll = panel.Add("OffersScroll", typeof(UniRx.Triggers.ObservableEndDragTrigger), typeof(UniRx.Triggers.ObservableDragTrigger), typeof(Survival.Interface.Game.Offer.OfferScroll));
         scroll.Set<Survival.Interface.Game.Offer.OfferScroll>(o => o.adapterParams = new Survival.Interface.Game.Offer.OfferScroll.MyParams { prefab = (RectTransform)scroll.Add("OfferBoxPrefab", typeof(RectTransform), typeof(UniRx.Triggers.ObservablePointerClickTrigger), typeof(Survival.Interface.Game.Offer.OfferBox)).Inactive().transform });
         root.Set<Survival.Interface.Game.Offer.SceneOffer>(o => o.PanelOffer = panel.GetComponent<Survival.Interface.Game.Offer.PanelOfferBuy>());
+        root.Set<Survival.Interface.Game.Offer.SceneOffer>(o => o.RewardPanel = RewardCanvas(b));
+        OfferButtons(panel.GetComponent<Survival.Interface.Game.Offer.PanelOfferBuy>());
         root.Add("GoToShop", typeof(Survival.Interface.Game.Offer.GoToShop)).Inactive();
     }
 
@@ -300,6 +311,7 @@ public static partial class SceneTable
             q.ButtonIconActiveSprites = Sprites(3);
             q.ButtonIconInActiveSprites = Sprites(3);
         });
+        QuestPanels(root, panel);
     }
 
     static List<Sprite> Sprites(int n)

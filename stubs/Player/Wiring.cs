@@ -190,7 +190,8 @@ public static class Wiring
             if (c is AudioSource audio && audio.clip == null) audio.clip = (AudioClip)Placeholder(typeof(AudioClip), c.name);
             if (c.GetType().Assembly != Engine) WireObject(ctx, c, c.gameObject, 0);
         }
-        Skip.Clear();
+        // Only this build's entries: a prefab built while a scene is being built is wired first, and leaves the scene's alone.
+        Skip.RemoveWhere(s => s.Item1 is Component k && ctx.All.Contains(k));
     }
 
     static void WireObject(Context ctx, object target, GameObject host, int depth)

@@ -3,7 +3,7 @@
 //   through WWW (stubs/FileServer: server.example is MarketSettings.ServerURL, downloads.example the agreement texts of AboutUI);
 // - network time: NISTDate asks a TimeServer on 127.0.0.1 (ntpHostPort null or "": one on a free port, kept for the process;
 //   "127.0.0.1:<port>" or "localhost:<port>": one on that port; "off": none, so isNetworkTime stays false; another
-//   "host:port": that server);
+//   "host:port": that server); the game's clock (MyNetworkTime) starts its first query then;
 // - the native SDK behind UnityCallSDK (NativeSdk, registered for the Java class UnityCallSDK calls).
 using System;
 using System.IO;
@@ -54,6 +54,9 @@ public static class Services
         }
         NISTDate.servers = new[] { host };
         NISTDate.port = port;
+        // The game's clock starts asking now, so that it holds network time (when there is a server) by the time the
+        // island's panels first check it, as on a device that is online.
+        _ = MyNetworkTime.Instance;
     }
 
     static void StopTime()

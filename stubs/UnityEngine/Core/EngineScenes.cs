@@ -30,6 +30,7 @@ namespace UnityEngine
             s_DontDestroyScene = null;
             s_BuildingScene = null;
             s_PendingLoads.Clear();
+            SceneManagement.SceneManager.ClearEvents();
         }
 
         static SceneData NewScene(string name)

@@ -46,6 +46,14 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
+        // A reset starts a fresh engine: the handlers of the objects it dropped (without OnDestroy) go with them.
+        internal static void ClearEvents()
+        {
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
+        }
+
         internal static void RaiseLoaded(Scene s, LoadSceneMode m)
         {
             if (sceneLoaded == null) return;

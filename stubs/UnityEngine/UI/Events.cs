@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events (UnityAction delegates, UnityEvent) (Unity engine), written from the calls src/ makes.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -23,6 +24,39 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() { m_Calls?.Clear(); }
         public int GetListenerCount() { return m_Calls == null ? 0 : m_Calls.Count; }
+
+        // Calls wired in the inspector (persistent calls): serialized, so in a clone they point at the clone's objects.
+        [SerializeField] private List<PersistentCall> m_PersistentCalls;
+
+        public int GetPersistentEventCount() { return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count; }
+        public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].m_MethodName; }
+        public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].m_Target; }
+
+        internal void AddPersistentCall(Object target, string method) { (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { m_Target = target, m_MethodName = method }); }
+
+        // Each persistent call, before the runtime listeners: the target's public method of that name, given the event's
+        // arguments when it takes them (a dynamic call), else none.
+        protected void InvokePersistent(object[] args)
+        {
+            if (m_PersistentCalls == null) return;
+            foreach (var c in m_PersistentCalls.ToArray())
+            {
+                if (c.m_Target == null) continue;
+                MethodInfo m = null;
+                foreach (var x in c.m_Target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+                    if (x.Name == c.m_MethodName && (x.GetParameters().Length == args.Length || x.GetParameters().Length == 0) && (m == null || x.GetParameters().Length > 0)) m = x;
+                if (m == null) throw new MissingMethodException(c.m_Target.GetType().Name, c.m_MethodName);
+                try { m.Invoke(c.m_Target, m.GetParameters().Length == 0 ? null : args); }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
+    }
+
+    [Serializable]
+    internal sealed class PersistentCall
+    {
+        [SerializeField] internal Object m_Target;
+        [SerializeField] internal string m_MethodName;
     }
 
     [Serializable]
@@ -30,7 +64,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { AddCall(call); }
         public void RemoveListener(UnityAction call) { RemoveCall(call); }
-        public void Invoke() { foreach (var d in Snapshot()) ((UnityAction)d)(); }
+        public void Invoke() { InvokePersistent(Array.Empty<object>()); foreach (var d in Snapshot()) ((UnityAction)d)(); }
     }
 
     [Serializable]
@@ -38,7 +72,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0) { foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(new object[] { arg0 }); foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
     }
 
     [Serializable]
@@ -46,6 +80,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+        public void Invoke(T0 arg0, T1 arg1) { InvokePersistent(new object[] { arg0, arg1 }); foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
     }
 }

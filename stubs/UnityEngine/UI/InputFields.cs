@@ -13,8 +13,8 @@ namespace UnityEngine.UI
         private string m_Text = string.Empty;
         private int m_CharacterLimit;
         private Text m_TextComponent;
-        [NonSerialized] private OnChangeEvent m_OnValueChanged;
-        [NonSerialized] private SubmitEvent m_OnEndEdit;
+        private OnChangeEvent m_OnValueChanged;
+        private SubmitEvent m_OnEndEdit;
 
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged ??= new OnChangeEvent(); } set { m_OnValueChanged = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit ??= new SubmitEvent(); } set { m_OnEndEdit = value; } }
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
         private List<OptionData> m_Options = new List<OptionData>();
         private int m_Value;
         private Text m_CaptionText;
-        [NonSerialized] private DropdownEvent m_OnValueChanged;
+        private DropdownEvent m_OnValueChanged;
 
         public List<OptionData> options { get { return m_Options ??= new List<OptionData>(); } set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged ??= new DropdownEvent(); } set { m_OnValueChanged = value; } }

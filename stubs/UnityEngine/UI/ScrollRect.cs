@@ -18,7 +18,7 @@ namespace UnityEngine.UI
         private Vector2 m_Normalized = new Vector2(0f, 1f);
         private Vector2 m_PrevNormalized = new Vector2(0f, 1f);
         private Vector2 m_ContentStart;
-        [NonSerialized] private ScrollRectEvent m_OnValueChanged;
+        private ScrollRectEvent m_OnValueChanged;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }

@@ -73,7 +73,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public partial class ButtonClickedEvent : UnityEvent { }
 
-        [NonSerialized] private ButtonClickedEvent m_OnClick;
+        private ButtonClickedEvent m_OnClick;
         public ButtonClickedEvent onClick { get { return m_OnClick ??= new ButtonClickedEvent(); } set { m_OnClick = value; } }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -91,7 +91,7 @@ namespace UnityEngine.UI
 
         private bool m_IsOn;
         private ToggleGroup m_Group;
-        [NonSerialized] private ToggleEvent m_OnValueChanged;
+        private ToggleEvent m_OnValueChanged;
 
         public ToggleTransition toggleTransition { get; set; } = ToggleTransition.Fade;
         public Graphic graphic { get; set; }
@@ -168,7 +168,7 @@ namespace UnityEngine.UI
         private float m_MaxValue = 1f;
         private bool m_WholeNumbers;
         private float m_Value;
-        [NonSerialized] private SliderEvent m_OnValueChanged;
+        private SliderEvent m_OnValueChanged;
 
         public RectTransform fillRect { get; set; }
         public RectTransform handleRect { get; set; }

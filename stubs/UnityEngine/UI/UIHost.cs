@@ -8,15 +8,29 @@ namespace UnityEngine.UI
 {
     public static partial class UIHost
     {
+        // Wires the event to a method of a scene object as the inspector does (a persistent call, kept in clones):
+        // e.g. AddPersistentListener(toggle.onValueChanged, (Events.UnityAction)slot.BtnClick).
+        public static void AddPersistentListener(Events.UnityEventBase ev, Delegate call)
+        {
+            if (!(call.Target is Object target)) throw new ArgumentException("a persistent call targets a UnityEngine.Object");
+            ev.AddPersistentCall(target, call.Method.Name);
+        }
+
+        public static void AddPersistentCall(Events.UnityEventBase ev, Object target, string method) => ev.AddPersistentCall(target, method);
+
         // What EventSystem.IsPointerOverGameObject answers; the Player sets it.
         public static bool PointerOverGameObject { get; set; }
 
         // A tap on the object: enter, down, up, click, exit, each to the nearest object up the
         // hierarchy that handles it, as Unity's input module does. Returns whether a down, up or click handler took it.
-        public static bool Click(GameObject go)
+        public static bool Click(GameObject go) { return Click(go, null); }
+
+        // The same at a screen point of the object (e.g. a spot of a full-screen touch panel); the mouse is there too.
+        public static bool Click(GameObject go, Vector2? at)
         {
             if (go == null || !go.activeInHierarchy) return false;
-            var data = NewData(go, ScreenPoint(go));
+            if (at.HasValue) EngineHost.SetMousePosition(at.Value);
+            var data = NewData(go, at ?? ScreenPoint(go));
             MoveOver(data, go);
             bool took = false;
 

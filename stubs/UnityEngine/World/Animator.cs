@@ -15,6 +15,10 @@ namespace UnityEngine
     public partial class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        // Host hook (not Unity): the asset's transitions (e.g. a parameter value that cross-fades into a state), checked
+        // at each update of an animator using it and when an int, bool or trigger parameter is set (input comes between
+        // frames here, so Unity's animator update of that frame would have seen the value); null gives none.
+        public Action<Animator> transitions { get; set; }
     }
 
     public partial struct AnimatorClipInfo
@@ -123,18 +127,18 @@ namespace UnityEngine
         public float GetFloat(int id) => m_Floats.TryGetValue(id, out float v) ? v : 0f;
 
         public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-        public void SetInteger(int id, int value) => m_Ints[id] = value;
+        public void SetInteger(int id, int value) { m_Ints[id] = value; Transitions(); }
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => m_Ints.TryGetValue(id, out int v) ? v : 0;
 
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
-        public void SetBool(int id, bool value) => m_Bools[id] = value;
+        public void SetBool(int id, bool value) { m_Bools[id] = value; Transitions(); }
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => m_Bools.TryGetValue(id, out bool v) && v;
 
         // No state machine consumes a trigger here, so it stays set until ResetTrigger.
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetTrigger(int id) => m_Bools[id] = true;
+        public void SetTrigger(int id) { m_Bools[id] = true; Transitions(); }
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => m_Bools[id] = false;
 
@@ -213,6 +217,8 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => Clips(GetLayer(layerIndex).current);
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => Clips(GetLayer(layerIndex).next);
 
+        void Transitions() => runtimeAnimatorController?.transitions?.Invoke(this);
+
         // ---- the animation update (after the components' Update) ----
 
         internal static void TickAll()
@@ -224,6 +230,7 @@ namespace UnityEngine
         {
             float step = dt * speed;
             if (m_Layers.Count == 0) GetLayer(0);
+            Transitions();
             foreach (var l in m_Layers)
             {
                 l.current.time += step;

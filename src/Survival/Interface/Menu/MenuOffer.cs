@@ -6,9 +6,12 @@ namespace Survival.Interface.Menu
     public class MenuOffer : MonoBehaviour
     {
         [SerializeField] Text OfferCost;
+        [SerializeField] Game.Offer.RewardPanel rewardPanel;
         bool isInit;
         void Start()
         {
+            // The menu's reward panel is the one RewardPanel.Instance shows while no island is loaded.
+            rewardPanel.Init();
             // Listener is removed in OnDestroy so a destroyed offer gets no purchase events.
             Events.instance.AddListener<EventBuyItem>(BuyItemListener);
         }

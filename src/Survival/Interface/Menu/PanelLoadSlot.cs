@@ -13,8 +13,8 @@ namespace Survival.Interface.Menu
         public override void UpdateSlot()
         {
             base.UpdateSlot();
-            // The cloud button stays hidden once a slot has data.
-            btnCloudLoad.SetActive(false);
+            // The cloud button shows only on an empty slot.
+            btnCloudLoad.SetActive(data == null);
         }
 
         public override void HideSlot()

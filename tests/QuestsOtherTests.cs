@@ -1,0 +1,557 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Survival.Interface.Game.Offer;
+using Survival.Interface.Game.Tutorial;
+using Survival.Obritra;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Time = UnityEngine.Time;
+
+// Quests, tutorial, news, rate us, share, about, other apps, Google Play Games, analytics, admin panel and native ads
+// (issue 14, J31-J44): from the menu through the game's own handlers, as the Player joins them.
+public class QuestsOtherTests : GameTest
+{
+    static MyPlayer P => MyPlayer.instance;
+    static CurrentObritrasCollection Quests => ParseObjects.instance.CurrentUserObritras;
+    static Obritra StartedQuest(string name) => Quests.Started[0].FirstOrDefault(q => q.Name == name);
+    static Obritra CompletedQuest(string name) => Quests.Completed[0].FirstOrDefault(q => q.Name == name);
+    static int Count(string item) => P.items.GetItemCountByTemplateId(item);
+    static T Live<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>(true).First();
+    static T World<T>(string name) where T : Component => UnityEngine.Object.FindObjectsOfType<T>(true).First(c => c.name == name);
+
+    // A new game on slot 0 from the menu, as its buttons start one; the offers window a game without the tutorial opens is closed.
+    void NewGame(bool tutorial = false, bool boot = true)
+    {
+        if (boot) BootToMenu();
+        Run("call PanelNewGameSlot.ClickSlot");
+        Run("call PanelNewGame.SetDifficult 0");
+        Run(tutorial ? "call PanelNewGame.YesTutorial" : "call PanelNewGame.NoTutorial");
+        Frames(60);
+        if (!tutorial) Run("call PanelOfferBuy.Hide");
+        Frames(20);
+        Assert.False(P.inMenu);
+    }
+
+    // Frames until the condition holds (a download runs on a thread of its own), at most about five seconds.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 100 && !done(); i++) { Frames(1); Thread.Sleep(50); }
+    }
+
+    // The action button and the animation events of the swing it starts (start, hit, end).
+    static void Action()
+    {
+        Run("click btnAction");
+        Run("call ShootControllerCharacter.OnAttackStart");
+        Run("call ShootControllerCharacter.PlayerActionActionEvent");
+        Run("call ShootControllerCharacter.OnAttackEnd");
+        Frames(40);
+    }
+
+    // Gathers apples from the bushes: the tree ahead goes first (the action keeps its target while it stands), then a walk
+    // to the left turns the player to the apple bushes.
+    static void GatherApples(int apples)
+    {
+        var tree = World<ResourceObject>("Tree");
+        for (int i = 0; i < 10 && tree.gameObject.activeSelf; i++) Action();
+        Run("axis Horizontal -1");
+        Frames(35);
+        Run("axis Horizontal 0");
+        Frames(10);
+        for (int i = 0; i < 8 && Count("Apple") < apples; i++) Action();
+        Assert.True(Count("Apple") >= apples, "apples " + Count("Apple"));
+    }
+
+    // The quest window from the strip's quest button, and the quest's row in it (which shows its info page).
+    static void OpenQuest(string name)
+    {
+        Assert.StartsWith("clicked", Run("click OpenMenuButton"));
+        Frames(10);
+        Assert.StartsWith("clicked", Run("click [" + name + "]"));
+        Frames(40);
+        Assert.Equal(name, Live<QuestInfoPanel>().CurrentObritra.Name);
+    }
+
+    [Fact]
+    public void J31_QuestStartsTracksTheActionLogCompletesAndItsRewardIsClaimed()
+    {
+        NewGame();
+        // The berries a new game gives start the first quest.
+        Assert.NotNull(StartedQuest("quest_001"));
+        GatherApples(3);
+        Frames(60);
+        Assert.NotNull(CompletedQuest("quest_001"));
+        Assert.Null(StartedQuest("quest_001"));
+
+        float gold = Balance.golds;
+        OpenQuest("quest_001");
+        Assert.Contains("QuestInfoPanel/ProgressPercent: 100%", Run("ui"));
+        Assert.StartsWith("clicked", Run("click ClaimButton"));
+        Frames(30);
+        Assert.True(CompletedQuest("quest_001").Quest.Claimed);
+        // The reward panel shows what the quest gives; its button takes it.
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<RewardPanel>(), r => r.isActiveAndEnabled);
+        Run("call RewardPanel.ClaimReward");
+        Frames(30);
+        Assert.Equal(gold + 50, Balance.golds);
+        // The claim is logged, which starts the next quest.
+        Assert.NotNull(StartedQuest("quest_002"));
+    }
+
+    // The saves are written on background threads: wait until their temp files are swapped in.
+    void Settle()
+    {
+        Frames(2);
+        Thread.Sleep(100);
+        for (int i = 0; i < 100 && Directory.EnumerateFiles(DataPath, "*", SearchOption.AllDirectories).Any(f => Path.GetFileName(f).Contains("emp")); i++) Thread.Sleep(50);
+    }
+
+    // Save and exit from the settings page, back to the menu.
+    void SaveAndExit()
+    {
+        Run("click BtnSettings");
+        Run("call PanelSettings.SaveAndExit");
+        Frames(60);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Settle();
+    }
+
+    // The game closes and starts again: a new process, so the game's process-wide singletons start anew.
+    void Restart()
+    {
+        Settle();
+        Run("quit");
+        foreach (var t in new[] { typeof(ParseObjects), typeof(MApplication), typeof(MyPlayer) })
+            t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        MySound.sounds = MySound.soundsResume = null;
+        BootToMenu();
+    }
+
+    // The first slot of the load panel, as its button loads it.
+    static void LoadFirstSlot()
+    {
+        Run("call PanelLoad.Show");
+        Assert.StartsWith("clicked", Run("click PanelLoad/Slot1"));
+        Frames(60);
+        Assert.Equal("Island", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void J31_QuestsAndTheirLoggedProgressSurviveASaveAndARestart()
+    {
+        NewGame();
+        GatherApples(1);
+        Frames(40);
+        float progress = ObritraChecker.Instance.ComputeCompletionPercentage(StartedQuest("quest_001"));
+        Assert.Equal(1f / 3, progress, 3);
+        SaveAndExit();
+
+        Restart();
+        LoadFirstSlot();
+        Frames(40);
+        Assert.Single(Quests.Started[0], q => q.Name == "quest_001");
+        Assert.Equal(progress, ObritraChecker.Instance.ComputeCompletionPercentage(StartedQuest("quest_001")), 3);
+    }
+
+    [Fact]
+    public void J31_SkipRepeatAndAddTimeSpendTheirCostOrOpenTheShopWhenShort()
+    {
+        NewGame();
+        // The side quest starts two minutes into the game.
+        Run("seconds 125");
+        var quest = StartedQuest("quest_010");
+        Assert.NotNull(quest);
+        var tame = quest.Completes[0].Actions[0];
+        var shop = Live<GoToShop>();
+
+        // Skipping its tame step costs 30 gold: with none the shop opens and the quest windows close.
+        OpenQuest("quest_010");
+        Assert.StartsWith("clicked", Run("click SkipButton"));
+        Frames(10);
+        Assert.False(tame.Check);
+        Assert.True(shop.gameObject.activeSelf);
+        Assert.False(Live<QuestInfoPanel>().gameObject.activeSelf);
+        Run("call GoToShop.PanelHide");
+        Frames(30);
+        Balance.Add(Currency.GOLD, 100);
+        OpenQuest("quest_010");
+        Run("click SkipButton");
+        Frames(10);
+        Assert.True(tame.Check);
+        Assert.Equal(70, Balance.golds);
+        Run("call QuestInfoPanel.Hide");
+        Run("call PanelQuest.Hide");
+        Frames(30);
+
+        // A paid repeat, from the quest strip's repeat dialog: 20 gold, the next one costs half as much again, and one of the
+        // three repeats is used.
+        var strip = Live<MenuQuestContainer>();
+        strip.RepeatPanel.Show(quest);
+        Balance.golds = 10;
+        Assert.StartsWith("clicked", Run("click StripRepeatPanel/BtnRepeat"));
+        Assert.Equal(10, Balance.golds);
+        Assert.Equal(20f, quest.Properties.Repeats.Cost);
+        Assert.True(shop.gameObject.activeSelf);
+        Run("call GoToShop.PanelHide");
+        Balance.golds = 50;
+        strip.RepeatPanel.Show(quest);
+        Run("click StripRepeatPanel/BtnRepeat");
+        Frames(10);
+        Assert.Equal(30, Balance.golds);
+        Assert.Equal(30f, quest.Properties.Repeats.Cost);
+        Assert.Equal(2, quest.Properties.Repeats.Count);
+
+        // More time costs 5 crystal eggs (the price doubles); without them the shop opens on the egg page.
+        quest = StartedQuest("quest_010");
+        strip.AddTimePanel.Show(quest);
+        Assert.StartsWith("clicked", Run("click StripAddTimePanel/BtnAddTime"));
+        Assert.Equal(5f, quest.Properties.Timer.Cost);
+        Assert.True(shop.gameObject.activeSelf);
+        Assert.Equal(Localization.GetText("#NotEnoughCrystalEggs"), shop.MsgText.text);
+        Run("call GoToShop.PanelHide");
+        Balance.Add(Currency.CRYSTAL_EGG, 7);
+        float eggs = Balance.crystalEgg;
+        strip.AddTimePanel.Show(quest);
+        Run("click StripAddTimePanel/BtnAddTime");
+        Assert.Equal(eggs - 5, Balance.crystalEgg);
+        Assert.Equal(10f, quest.Properties.Timer.Cost);
+    }
+
+    // A swipe over the screen: a touch that goes down on the HUD's pointer panel, moves, and lifts.
+    static void Swipe()
+    {
+        var panel = Live<PanelOnPointerEvent>();
+        var data = new PointerEventData(EventSystem.current) { position = new Vector2(900, 300) };
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = data.position, phase = TouchPhase.Began });
+        Frames(1);
+        panel.OnPointerDown(data);
+        for (int i = 1; i <= 6; i++)
+        {
+            EngineHost.SetTouches(new Touch { fingerId = 0, position = data.position + new Vector2(20 * i, 0), phase = TouchPhase.Moved });
+            Frames(1);
+        }
+        panel.OnPointerUp(data);
+        Frames(15);
+    }
+
+    [Fact]
+    public void J32_TutorialWalksItsStepsAsThePlayerActsAndSkippingEndsIt()
+    {
+        NewGame(tutorial: true);
+        var t = P.tutorial;
+        var hud = SceneController.instance.tutorialObject;
+        Assert.Equal(TutorialSteps.CameraMovement, t.TutorialStep);
+        Assert.False(hud.BtnJump.activeSelf);
+        Assert.False(hud.btnInventory.activeSelf);
+
+        Swipe();
+        Assert.Equal(TutorialSteps.PlayerMovement, t.TutorialStep);
+        Assert.True(hud.panelJoystick.activeSelf);
+        Run("axis Vertical 1");
+        Frames(10);
+        Run("axis Vertical 0");
+        Frames(20);
+        Assert.Equal(TutorialSteps.OpenInventory1, t.TutorialStep);
+        Assert.StartsWith("clicked", Run("click BtnInventory"));
+        Frames(5);
+        Assert.Equal(TutorialSteps.OpenCraft, t.TutorialStep);
+        Run("call PanelOption.ToogleCraftClick");
+        Assert.Equal(TutorialSteps.SwitchToWeaponCategiry, t.TutorialStep);
+
+        // Before the tutorial ends, the achievements button opens nothing.
+        int loadings = 0;
+        Events.EventDelegate<EventStartLoading> onLoading = e => loadings++;
+        Events.instance.AddListener(onLoading);
+        Run("call PanelQuest.ButtonAchievement");
+        Assert.Equal(0, loadings);
+
+        Run("call TutorialController.SkipTutorial");
+        Frames(10);
+        Assert.Equal(TutorialSteps.End, t.TutorialStep);
+        Assert.True(t.tutorialQuest);
+        Assert.True(hud.BtnJump.activeSelf && hud.btnInventory.activeSelf && hud.panelJoystick.activeSelf);
+        Run("call PanelQuest.ButtonAchievement");
+        Assert.Equal(1, loadings);
+        Events.instance.RemoveListener(onLoading);
+    }
+
+    [Fact]
+    public void J32_TheAppleQuestTutorialAdvancesOnTheQuestWindowsActions()
+    {
+        NewGame();
+        var t = P.tutorial;
+        Assert.Equal(AppleQuestTutorialStep.PressQuestMenu, t.AppleQuestTutorialStep);
+        Run("click OpenMenuButton");
+        Frames(10);
+        Assert.Equal(AppleQuestTutorialStep.SelectQuestInfo, t.AppleQuestTutorialStep);
+        Run("click [quest_001]");
+        Frames(40);
+        Assert.Equal(AppleQuestTutorialStep.QuestConditionInfo, t.AppleQuestTutorialStep);
+        Run("call TutorialController.NextStepQuest");
+        Run("call TutorialController.NextStepQuest");
+        Assert.Equal(AppleQuestTutorialStep.CloseQuest, t.AppleQuestTutorialStep);
+        Run("call QuestInfoPanel.Hide");
+        Assert.Equal(AppleQuestTutorialStep.Progress, t.AppleQuestTutorialStep);
+    }
+
+    [Fact]
+    public void J34_NewsPanelListsTheNewsMarksUnseenOnesAndRemembersWhatWasSeen()
+    {
+        NewGame();
+        var indicator = SceneController.instance.NewsButtonIndicator;
+        Assert.True(indicator.activeSelf);
+        Run("call JoystickController.ShowNewsPanel");
+        Frames(10);
+        var rows = Live<PanelNews>().GetComponentsInChildren<PanelNewsTemplate>().Where(r => r.name.StartsWith("Item_")).ToList();
+        Assert.Equal(new[] { "news_001", "news_002" }, rows.Select(r => r.News.Name));
+        Assert.Equal("欢迎来到小岛", rows[0].NewsName.text);
+        // The first one shows as the panel opens; the second stays new until selected.
+        Assert.False(rows[0].News.IsNew);
+        Assert.True(rows[1].News.IsNew && rows[1].Indicator.gameObject.activeSelf);
+        Assert.StartsWith("clicked", Run("click Item_1"));
+        Frames(40);
+        Assert.False(rows[1].News.IsNew || rows[1].Indicator.gameObject.activeSelf);
+        Assert.Contains("翼龙和沧龙来了！", Run("ui"));
+        Assert.False(indicator.activeSelf);
+        Run("call PanelNews.Hide");
+        Frames(30);
+        Assert.Equal(1f, Time.timeScale);
+
+        Run("call SceneNews.SaveNews");
+        var saved = CurrentUserNews.LoadFromPersistentData(Path.Combine(DataPath, "data"));
+        Assert.Equal(2, saved.CurrentNews.Length);
+        Assert.All(saved.CurrentNews, n => Assert.False(n.IsNew));
+    }
+
+    [Fact]
+    public void J35_RateUsOpensWhenRaisedAndFourOrFiveStarsOpenTheReview()
+    {
+        NewGame();
+        var rate = Live<PanelRateUs>();
+        WorldEvents.ShowRateUs();
+        Assert.True(rate.gameObject.activeSelf);
+        Assert.False(rate.RateButton.interactable);
+        Run("call PanelRateUs.StarButtonClick 4");
+        Run("call PanelRateUs.RateButtonClick");
+        Assert.False(rate.gameObject.activeSelf);
+        Assert.Equal(5, MyGameManager.rateUs);
+        Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("details?id="));
+        // A player who rated is not asked again.
+        WorldEvents.ShowRateUs();
+        Assert.False(rate.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J35_OneToThreeStarsThankThePlayerWithoutTheStore()
+    {
+        NewGame();
+        var rate = Live<PanelRateUs>();
+        WorldEvents.ShowRateUs();
+        Run("call PanelRateUs.StarButtonClick 2");
+        Assert.True(rate.stars[2].activeSelf && !rate.stars[3].activeSelf);
+        Run("call PanelRateUs.RateButtonClick");
+        Assert.True(rate.ThanksPanel.activeSelf);
+        Assert.Equal(3, MyGameManager.rateUs);
+        Assert.Empty(EngineHost.OpenedUrls);
+        Run("call PanelRateUs.ThanksButtonClick");
+        Assert.False(rate.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J36_ShareTakesAScreenshotAndShowsThePromoText()
+    {
+        NewGame();
+        var saves = SceneIsland.instance.saveManager;
+        var busy = typeof(SaveManager).GetField("isSaveScreanShot", BindingFlags.NonPublic | BindingFlags.Instance);
+        var cam = SceneIsland.instance.CameraScreenShot;
+        Run("call JoystickController.TakeScreenShot");
+        Assert.True((bool)busy.GetValue(saves));
+        Frames(3);
+        Assert.False((bool)busy.GetValue(saves));
+        Assert.False(cam.gameObject.activeSelf);
+        Assert.Null(cam.targetTexture);
+        Assert.True(Camera.main.gameObject.activeSelf);
+
+        Run("call PanelShare.Show");
+        var share = Live<PanelShare>();
+        Assert.Equal("我在岛上生存了0天！", share.Main.text);
+        Assert.True(MApplication.pause);
+        Run("call PanelShare.Buttonshare");
+        Assert.False(share.gameObject.activeSelf);
+        Assert.False(MApplication.pause);
+    }
+
+    [Fact]
+    public void J37_AboutShowsTheAgreementTextsFromTheFileServerAndTheServiceLine()
+    {
+        BootToMenu();
+        var about = Live<AboutUI>();
+        Until(() => about.xy.text != "" && about.zc.text != "");
+        string texts = Path.Combine(AppContext.BaseDirectory, "FileServer", "downloads.example", "apk", "raw", "None");
+        Assert.Equal(File.ReadAllText(Path.Combine(texts, "yhxy.txt")), about.xy.text);
+        Assert.Equal(File.ReadAllText(Path.Combine(texts, "yszc.txt")), about.zc.text);
+        Assert.Equal("公司名称：" + NativeSdk.CompanyName, about.companyName.text);
+        Assert.Equal("客服电话：4000000000", Live<kefu>().GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void J38_OtherAppsListComesFromTheFileServerAndASlotOpensItsLink()
+    {
+        BootToMenu();
+        Until(() => OtherAppManager.instance.isInit);
+        Assert.StartsWith("clicked", Run("click btnNormalOtherApp"));
+        Frames(10);
+        var slot = Live<PanelOtherApps>().content.GetComponentInChildren<PanelOtherAppsSlotTemplate>();
+        Assert.Equal("1. Other App", slot.TextName.text);
+        Assert.Equal("Free", slot.TextCost.text);
+        Assert.False(Live<PanelOtherApps>().txtNotWork.activeSelf);
+        Assert.StartsWith("clicked", Run("click \"PanelOtherApps 0\""));
+        Assert.Contains("https://play.google.com/store/apps/details?id=com.example.otherapp", EngineHost.OpenedUrls);
+    }
+
+    [Fact]
+    public void J38_WithoutTheServerTheOtherAppsPanelSaysItDoesNotWork()
+    {
+        // The server answers nothing: its host serves an empty folder.
+        string empty = Path.Combine(DataPath, "noserver");
+        Directory.CreateDirectory(empty);
+        WebHost.MapHost(new Uri(MarketSettings.ServerURL).Host, empty);
+        GamePlayer.Boot(DataPath, new PlayerOptions { FilesPath = empty });
+        for (int i = 0; i < 300 && SceneManager.GetActiveScene().name != "Menu"; i++)
+        {
+            Frames(1);
+            var gdpr = UnityEngine.Object.FindObjectOfType<NORBENIA.GDPR.GDPRCanvas>();
+            if (gdpr != null) { gdpr.ClickBtnAccept(); gdpr.ClickBtnOk(); }
+        }
+        Thread.Sleep(300);
+        Frames(5);
+        Run("click btnNormalOtherApp");
+        Frames(10);
+        var panel = Live<PanelOtherApps>();
+        Assert.False(OtherAppManager.instance.isInit);
+        Assert.True(panel.txtNotWork.activeSelf);
+        Assert.Empty(panel.content.GetComponentsInChildren<PanelOtherAppsSlotTemplate>());
+    }
+
+    [Fact]
+    public void J39_SignInRaisesTheLoginEventCountersGrowAndCrystalEggTiersPayOnce()
+    {
+        var logins = new System.Collections.Generic.List<bool>();
+        Events.EventDelegate<EventGPGSLogin> onLogin = e => logins.Add(e.authenticated);
+        Events.instance.AddListener(onLogin);
+        NewGame();
+        Events.instance.RemoveListener(onLogin);
+        Assert.Equal(new[] { true }, logins);
+        Assert.True(GPGSLogin.authenticated);
+        Assert.Equal(1, GPGSLogin.LaunchGame);
+
+        Run("seconds 65");
+        Assert.True(GPGSLogin.TimeM >= 1);
+
+        // Collecting crystal eggs (resource type 9): the fifth pays the first tier's 2 eggs, once.
+        float eggs = Balance.crystalEgg;
+        for (int i = 0; i < 4; i++) P.statistic.AddResources(9);
+        Assert.Equal(eggs, Balance.crystalEgg);
+        P.statistic.AddResources(9);
+        Assert.Equal(eggs + 2, Balance.crystalEgg);
+        P.statistic.AddResources(9);
+        Assert.Equal(eggs + 2, Balance.crystalEgg);
+
+        int loadings = 0;
+        Events.EventDelegate<EventStartLoading> onLoading = e => loadings++;
+        Events.instance.AddListener(onLoading);
+        Run("call PanelQuest.ButtonAchievement");
+        Run("call PanelQuest.ButtonLeaderBoard");
+        Events.instance.RemoveListener(onLoading);
+        Assert.Equal(2, loadings);
+    }
+
+    [Fact]
+    public void J42_GameActionsSendTheirEventsToAnalyticsAndPushStarts()
+    {
+        BootToMenu();
+        // The menu's push controller schedules its notifications once and switches itself off.
+        Assert.False(Live<PushController>().gameObject.activeSelf);
+        NewGame(boot: false);
+        bool Sent(string name, string key, string value) => AppMetrica.ReportedEvents.Any(e => e.Name == name && e.Parameters != null && e.Parameters.TryGetValue(key, out var v) && Equals(v, value));
+        Assert.True(Sent("Retention", "First_play", "Begin"));
+        Assert.True(Sent("Game", "Difficult", "EASY"));
+        Assert.True(Sent("Tutorial", "SKIP", "SKIP"));
+        Assert.True(Sent("Quest", "Start", "quest_001"));
+        Assert.Contains(NativeSdk.Progress, p => p[0] == "LoadingTimes");
+        Assert.True(((YandexAppMetricaPushDummy)AppMetricaPush.Instance).Initialized);
+    }
+
+    [Fact]
+    public void J43_AdminPanelAddsItemsAndGoldTeleportsSetsWeatherAndCompletesQuests()
+    {
+        NewGame();
+        Assert.True(BuildSettings.isDebug);
+        Run("call JoystickController.ShowPanelAdmin");
+        var admin = Live<PanelAdmin>();
+        Assert.True(admin.gameObject.activeSelf);
+
+        int rock = Array.FindIndex(ParseObjects.instance.items.Items, i => i.itemName == "Rock");
+        UIHost.Choose(admin.itemDropDown.gameObject, rock);
+        Run("call PanelAdmin.ItemDropDownOnValueChanged");
+        Run("call PanelAdmin.BtnAddItem");
+        Assert.Equal(ParseObjects.instance.items.Items[rock].max_stack, Count("Rock"));
+
+        UIHost.Type(admin.goldInputField.gameObject, "500");
+        Run("call PanelAdmin.BtnSetGold");
+        Assert.Equal(500, Balance.golds);
+
+        Run("call PanelAdmin.BtnTeleportPosition");
+        Assert.Equal(admin.points[0].position, UserControlPerson.instance.position);
+
+        admin.ToggleUseCustomWeather.isOn = true;
+        admin.ToggleRainNow.isOn = true;
+        Run("call PanelAdmin.ToggleUseCustomWeatherOnValueChanged");
+        Assert.True(SceneIsland.instance.weatherUpdater.use && SceneIsland.instance.weatherUpdater.isRainNow);
+
+        Run("call PanelQuestAdmin.Show");
+        Frames(2);
+        var row = UnityEngine.Object.FindObjectsOfType<PanelAdminQuestPrefab>().First(r => r.Obritra.Name == "quest_002");
+        row.QuestToggle.isOn = true;
+        Assert.NotNull(CompletedQuest("quest_002"));
+    }
+
+    [Fact]
+    public void J44_NativeAdsWaitForTheFirstTwoMinutesThenTheInterstitialPausesAndResumes()
+    {
+        NewGame();
+        Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsIDS.CheckFirstInGame));
+        Run("click BtnInventory");
+        Frames(5);
+        Assert.DoesNotContain(ADsID.PackPannel, NativeSdk.Calls);
+        Run("call PanelOption.Close");
+        Run("seconds 110");
+        Assert.DoesNotContain(ADsID.OpenBannerTop, NativeSdk.Calls);
+
+        Run("seconds 15");
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsIDS.CheckFirstInGame));
+        Assert.Contains(ADsID.OpenBannerTop, NativeSdk.Calls);
+        Run("click BtnInventory");
+        Frames(5);
+        Assert.Contains(ADsID.PackPannel, NativeSdk.Calls);
+        Run("call PanelOption.Close");
+
+        // The next island load shows the loading ad; 50 seconds after it the interstitial pauses the game until it closes.
+        SaveAndExit();
+        LoadFirstSlot();
+        Assert.Contains(ADsID.Loading, NativeSdk.Calls);
+        Run("seconds 45");
+        Assert.DoesNotContain(ADsID.InsertAD_01, NativeSdk.Calls);
+        for (int i = 0; i < 600 && !NativeSdk.Calls.Contains(ADsID.InsertAD_01); i++) Frames(1);
+        Assert.Contains(ADsID.InsertAD_01, NativeSdk.Calls);
+        Assert.Equal(0f, Time.timeScale);
+        Frames(2);
+        Assert.Equal(1f, Time.timeScale);
+    }
+}
