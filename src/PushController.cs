@@ -50,10 +50,12 @@ public class PushController : MonoBehaviour
 
     public static void CancelAllLocalNotifications()
     {
+        LocalNotifications.CancelAll();
     }
 
     public static void ScheduleLocalNotification(int id, string title, string message, int seconds, int repeatDelaySecond = 0)
     {
+        LocalNotifications.Schedule(id, title, message, seconds, repeatDelaySecond);
     }
 
     public static void ToastNotification(string title)

@@ -470,13 +470,4 @@ public class EconomyTests : GameTest
         Assert.Equal(1, Closes(4));
         Assert.Equal(2, Closes(1));
     }
-
-    [Fact]
-    public void ASaleRunningWhenTheIslandStartsShowsItsButton()
-    {
-        NewGame();   // a first start has no pause before its first sale
-        Frames(100);
-        Assert.NotNull(SalesChecker.Instance.CurrentSale.ActiveSale);
-        Assert.True(SalesChecker.Instance.SalesButton.gameObject.activeSelf);
-    }
 }

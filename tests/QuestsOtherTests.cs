@@ -478,6 +478,8 @@ public class QuestsOtherTests : GameTest
         BootToMenu();
         // The menu's push controller schedules its notifications once and switches itself off.
         Assert.False(Live<PushController>().gameObject.activeSelf);
+        Assert.Equal(new[] { 0, 1, 2, 3 }, LocalNotifications.Pending.Select(p => p.Id).OrderBy(id => id));
+        Assert.All(LocalNotifications.Pending, p => Assert.InRange(p.Seconds, 1, 8 * 86400));
         NewGame(boot: false);
         bool Sent(string name, string key, string value) => AppMetrica.ReportedEvents.Any(e => e.Name == name && e.Parameters != null && e.Parameters.TryGetValue(key, out var v) && Equals(v, value));
         Assert.True(Sent("Retention", "First_play", "Begin"));

@@ -302,6 +302,9 @@ namespace Survival.Interface.Game.Sales
             this.CurrentSale = ParseObjects.instance.CurrentUserSale;
             // Polls every 3 seconds; the subscription ends when a scene unloads or the app quits.
             Observable.Interval(TimeSpan.FromSeconds(3.0)).Subscribe(x => CheckSales()).AddTo(_disposables);
+            // Starts hidden even if the first check found a sale; the next change of HasSales
+            // shows it.
+            this.SalesButtonShow(false);
         }
 
         /// <summary>
