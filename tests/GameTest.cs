@@ -24,6 +24,8 @@ public abstract class GameTest : IDisposable
     protected void BootToMenu()
     {
         GamePlayer.Boot(DataPath);
+        // The Player's time server answers the game's clock on a background thread: wait for it, as the 3 s logo would.
+        for (int i = 0; i < 100 && !MyNetworkTime.Instance.isNetworkTime; i++) Thread.Sleep(20);
         for (int i = 0; i < 300 && !InMenu; i++)
         {
             EngineHost.Frame();
@@ -57,6 +59,8 @@ public abstract class GameTest : IDisposable
         typeof(MyPlayer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         // So is the sound list, which its sounds leave only in OnDestroy: a destroyed one would break MySound.volume.
         MySound.sounds = MySound.soundsResume = null;
+        // And the game's clock, which a test may have left without a time server.
+        typeof(MyNetworkTime).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     public void Dispose()
