@@ -419,6 +419,8 @@ public class IslandTests : GameTest
         Run("seconds 4");
         Assert.Equal(0f, Stat(StatEnum.OXYGEN));
         Assert.InRange(Stat(StatEnum.HP), 85f, 96f);
+        // The oxygen bar's tween restarts every frame and still eases down to the empty stat.
+        Assert.InRange(UnityEngine.Object.FindObjectOfType<PanelUnderwater>().OxygenSlider.fillAmount, 0f, 0.1f);
     }
 
     [Fact]

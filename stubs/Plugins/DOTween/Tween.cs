@@ -40,7 +40,6 @@ namespace DG.Tweening
         internal Ease easeType = Ease.OutQuad; internal float easeOvershootOrAmplitude = 1.70158f, easePeriod; internal AnimationCurve easeCurve;
         internal TweenCallback onStart, onComplete;
         internal Sequence sequenceParent;
-        internal int createdFrame;
 
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
         internal bool TargetDestroyed => target is UnityEngine.Object o && o == null;
@@ -386,7 +385,6 @@ namespace DG.Tweening.Core
         internal static T Register<T>(T t) where T : Tween
         {
             EnsureHooked();
-            t.createdFrame = Time.frameCount;
             tweens.Add(t);
             return t;
         }
@@ -404,7 +402,7 @@ namespace DG.Tweening.Core
             if (tweens.Count == 0) return;
             foreach (var t in tweens.ToArray())
             {
-                if (!t.active || t.createdFrame >= Time.frameCount) continue;
+                if (!t.active) continue;
                 if (t.TargetDestroyed) { Kill(t, false); continue; }
                 if (!t.isPlaying) continue;
                 float dt = (t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime) * DOTween.timeScale * t.timeScale;
