@@ -339,7 +339,7 @@ public class EconomyTests : GameTest
     {
         NewGame();
         Assert.True(SceneController.instance.OfferButton.gameObject.activeSelf);
-        Assert.Equal(new[] { "dino_mosasaurus", "dino_pteranodon", "first_purchase_01", "offer_lion", "offer_tools", "subscription_001", "view_ads_small" }, Presented);
+        Assert.Equal(new[] { "dino_mosasaurus", "dino_pteranodon", "first_purchase_01", "offer_lion", "offer_rope", "offer_tools", "subscription_001", "view_ads_small" }, Presented);
         OpenOffers();
 
         Balance.golds = 100;
@@ -361,6 +361,13 @@ public class EconomyTests : GameTest
         Assert.Equal(0, Balance.crystalEgg);
         Run("click GetButton");
         Assert.True(MyPlayer.instance.petCollection.pets.ContainsKey("Lion"));
+
+        Balance.ancillary = 5;
+        Select("offer_rope");   // 5 ancillary: two Ropes
+        Run("call PanelOfferBuy.BtnBuy");
+        Assert.Equal(0, Balance.ancillary);
+        Run("click GetButton");
+        Assert.Equal(2, Count("Rope"));
 
         Select("view_ads_small");   // an ad: 200 gold
         Run("call PanelOfferBuy.BtnBuy");

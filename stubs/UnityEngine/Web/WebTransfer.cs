@@ -42,7 +42,8 @@ namespace UnityEngine
             string mapped = WebHost.Resolve(url);
             string kind = mapped != null ? "file" : Classify(url);
             isLocal = kind == "file";
-            task = Task.Run(() => Run(kind, mapped));
+            // A local file is read at once, as a file:// request finishes within its first frame; the network runs aside.
+            task = isLocal ? Run(kind, mapped) : Task.Run(() => Run(kind, mapped));
         }
 
         public bool isDone => done;
@@ -111,7 +112,7 @@ namespace UnityEngine
                 {
                     string path = mapped ?? LocalPath(url);
                     if (!File.Exists(path)) e = "Cannot open file: " + path;
-                    else d = await File.ReadAllBytesAsync(path, cancel.Token).ConfigureAwait(false);
+                    else d = File.ReadAllBytes(path);
                 }
                 else
                 {
