@@ -28,25 +28,15 @@ namespace UnityEngine.AI
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
-        public bool autoBraking { get; set; } = true;
-        public bool autoRepath { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public int areaMask { get; set; } = NavMesh.AllAreas;
-        public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
         // The whole world is walkable, so an active and enabled agent is always on it.
         public bool isOnNavMesh => WorldLoop.Live(this);
-        public bool pathPending => false;
-        public bool isPathStale => false;
         public bool hasPath => m_HasPath;
-        public NavMeshPathStatus pathStatus => m_Status;
         public bool isStopped { get => m_Stopped; set { m_Stopped = value; if (value) m_Velocity = Vector3.zero; } }
         public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public Vector3 desiredVelocity => m_HasPath && !m_Stopped && m_Next < m_Corners.Length ? (m_Corners[m_Next] - Position).normalized * speed : Vector3.zero;
-        public Vector3 steeringTarget => m_HasPath && m_Next < m_Corners.Length ? m_Corners[m_Next] : Position;
         public Vector3 destination { get => m_Destination; set => SetDestination(value); }
         public Vector3 nextPosition
         {
@@ -182,8 +172,6 @@ namespace UnityEngine.AI
 
     public partial class NavMeshObstacle : Behaviour
     {
-        public bool carving { get; set; }
-        public bool carveOnlyStationary { get; set; } = true;
         public NavMeshObstacleShape shape { get; set; } = NavMeshObstacleShape.Box;
         public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;

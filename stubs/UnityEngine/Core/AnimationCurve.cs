@@ -56,9 +56,6 @@ namespace UnityEngine
             Sort();
             return m_Keys.IndexOf(key);
         }
-        public int MoveKey(int index, Keyframe key) { m_Keys.RemoveAt(index); m_Keys.Add(key); Sort(); return m_Keys.IndexOf(key); }
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
-        public void SmoothTangents(int index, float weight) { }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {

@@ -49,22 +49,13 @@ namespace UnityEngine
             get { var p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; }
         }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static bool isConsolePlatform => false;
         public static bool isPlaying => true;
         public static bool isFocused { get; internal set; } = true;
         public static string version { get; set; } = "1.0";
-        public static string unityVersion => "2019.4.0f1";
-        public static string identifier { get; set; } = "com.game.survival";
         public static string productName { get; set; } = "Survival";
         public static string companyName { get; set; } = "Company";
-        public static string installerName => "com.android.vending";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;

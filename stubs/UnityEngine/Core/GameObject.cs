@@ -202,7 +202,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => EngineHost.FindGameObject(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (var go in EngineHost.LiveObjects()) if (go.m_Tag == tag && go.activeInHierarchy) return go;

@@ -93,37 +93,24 @@ namespace UnityEngine
             return Enum.TryParse(n, true, out k);
         }
 
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition => s_MousePosition;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool mousePresent => true;
 
         public static bool GetButton(string buttonName) => s_ButtonsHeld.Contains(buttonName) || At(s_ButtonDown, buttonName);
         public static bool GetButtonDown(string buttonName) => At(s_ButtonDown, buttonName);
-        public static bool GetButtonUp(string buttonName) => At(s_ButtonUp, buttonName);
         public static float GetAxis(string axisName) => axisName != null && s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0f ? 1f : v < 0f ? -1f : 0f; }
 
-        public static bool anyKey => s_Held.Count > 0 || anyKeyDown;
         public static bool anyKeyDown { get { foreach (var f in s_DownFrame.Values) if (f == Time.frameCount) return true; return false; } }
 
         public static Touch[] touches => s_TouchesFrame == Time.frameCount ? (Touch[])s_Touches.Clone() : new Touch[0];
-        public static int touchCount => s_TouchesFrame == Time.frameCount ? s_Touches.Length : 0;
         public static Touch GetTouch(int index)
         {
             var t = touches;
             if (index < 0 || index >= t.Length) throw new ArgumentException("Index out of bounds.");
             return t[index];
         }
-        public static bool touchSupported => true;
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
-        public static string inputString => "";
-        public static bool imeIsSelected => false;
-        public static void ResetInputAxes() { s_Axes.Clear(); }
     }
 
     public static partial class EngineHost

@@ -40,6 +40,5 @@ namespace UnityEngine
     public static partial class EngineHost
     {
         // Names the user layer `layer` (8..31) as the project's tag manager would.
-        public static void SetLayerName(int layer, string name) { if (layer >= 0 && layer < 32) LayerMask.s_Names[layer] = name; }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public partial class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutineNamed(routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);

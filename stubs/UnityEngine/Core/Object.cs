@@ -18,7 +18,6 @@ namespace UnityEngine
         internal virtual void SetName(string value) { m_Name = value ?? ""; }
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_InstanceID;
         public override int GetHashCode() => m_InstanceID;
         public override bool Equals(object other)
         {

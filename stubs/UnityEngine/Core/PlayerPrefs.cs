@@ -35,7 +35,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { lock (s_Lock) { Ensure(); return s_Values.TryGetValue(key ?? "", out var v) && v is string s ? s : defaultValue; } }
 
         public static bool HasKey(string key) { lock (s_Lock) { Ensure(); return s_Values.ContainsKey(key ?? ""); } }
-        public static void DeleteKey(string key) { lock (s_Lock) { Ensure(); s_Values.Remove(key ?? ""); } }
         public static void DeleteAll() { lock (s_Lock) { s_Loaded = true; s_Values.Clear(); } }
 
         public static void Save()

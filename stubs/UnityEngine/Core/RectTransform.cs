@@ -115,7 +115,6 @@ namespace UnityEngine
             m_AnchorMin = amin; m_AnchorMax = amax; m_SizeDelta = sd; m_AnchoredPosition = ap;
             hasChanged = true;
         }
-        public void ForceUpdateRectTransforms() { }
 
         internal override void CopyLocalFrom(Transform src)
         {

@@ -152,7 +152,6 @@ namespace UnityEngine
             op.Finish();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
         public static T GetBuiltinResource<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object GetBuiltinResource(Type type, string path) => Load(path, type);
     }

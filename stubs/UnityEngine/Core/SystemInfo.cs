@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public sealed partial class SystemInfo
     {
-        public const string unsupportedIdentifier = "n/a";
 
         // Stable per persistentDataPath: derived from the folder's full path.
         public static string deviceUniqueIdentifier
@@ -28,23 +27,12 @@ namespace UnityEngine
         public static string deviceModel => "StandIn Device";
         public static string deviceName => "stand-in";
         public static DeviceType deviceType => DeviceType.Handheld;
-        public static string operatingSystem => "Android OS 10 / API-29";
-        public static OperatingSystemFamily operatingSystemFamily => OperatingSystemFamily.Other;
         public static int systemMemorySize => 4096;
         public static int graphicsMemorySize => 1024;
-        public static string graphicsDeviceName => "StandIn GPU";
-        public static string graphicsDeviceVendor => "StandIn";
         public static int graphicsDeviceID => 0;
         public static int graphicsDeviceVendorID => 0;
-        public static string graphicsDeviceVersion => "OpenGL ES 3.0";
-        public static int graphicsShaderLevel => 35;
         public static string processorType => "ARM64";
         public static int processorCount => Environment.ProcessorCount;
         public static int processorFrequency => 2000;
-        public static bool supportsGyroscope => false;
-        public static bool supportsAccelerometer => true;
-        public static bool supportsVibration => true;
-        public static int maxTextureSize => 8192;
-        public static bool SupportsTextureFormat(TextureFormat format) => true;
     }
 }

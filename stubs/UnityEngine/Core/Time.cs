@@ -33,23 +33,12 @@ namespace UnityEngine
         }
 
         public static float time => s_InFixed ? (float)s_FixedTime : (float)s_Time;
-        public static double timeAsDouble => s_InFixed ? s_FixedTime : s_Time;
         public static float deltaTime => s_InFixed ? s_FixedDeltaTime : s_DeltaTime;
         public static float unscaledTime => (float)s_Unscaled;
-        public static double unscaledTimeAsDouble => s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static float realtimeSinceStartup => (float)s_Unscaled;
-        public static double realtimeSinceStartupAsDouble => s_Unscaled;
-        public static float timeSinceLevelLoad => (float)s_SinceLevelLoad;
-        public static float fixedTime => (float)s_FixedTime;
-        public static float fixedUnscaledTime => (float)s_FixedTime;
         public static float fixedDeltaTime { get => s_FixedDeltaTime; set => s_FixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
-        public static float fixedUnscaledDeltaTime => s_FixedDeltaTime;
-        public static float smoothDeltaTime => s_DeltaTime;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static int captureFramerate { get; set; }
         public static int frameCount => s_FrameCount;
-        public static bool inFixedTimeStep => s_InFixed;
         public static float timeScale
         {
             get => s_TimeScale;

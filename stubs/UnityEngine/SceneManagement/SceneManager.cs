@@ -27,8 +27,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => m_Data?.m_BuildIndex ?? -1;
         public bool isLoaded => m_Data != null && m_Data.m_IsLoaded;
         public int handle => m_Data?.m_Handle ?? 0;
-        public int rootCount => m_Data == null ? 0 : m_Data.m_Roots.Count;
-        public bool IsValid() => m_Data != null;
         public GameObject[] GetRootGameObjects() => m_Data == null ? new GameObject[0] : m_Data.m_Roots.FindAll(g => !g.m_Destroyed).ToArray();
         public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
 
@@ -74,7 +72,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount => EngineHost.s_Scenes.Count;
-        public static int sceneCountInBuildSettings => EngineHost.Scenes.Count;
 
         public static Scene GetActiveScene() => new Scene(EngineHost.s_ActiveScene);
         public static bool SetActiveScene(Scene scene)
@@ -117,6 +114,5 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName) => EngineHost.UnloadSceneAsync(GetSceneByName(sceneName).Data);
         public static AsyncOperation UnloadSceneAsync(Scene scene) => EngineHost.UnloadSceneAsync(scene.Data);
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => EngineHost.UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex).Data);
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) => EngineHost.MoveToScene(go, scene.Data);
     }
 }

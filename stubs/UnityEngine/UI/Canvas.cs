@@ -6,10 +6,7 @@ namespace UnityEngine
     // Nothing is drawn: the canvas is a component whose settings are kept.
     public partial class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
         public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public Camera worldCamera { get; set; }
 
         public static void ForceUpdateCanvases() { }
     }

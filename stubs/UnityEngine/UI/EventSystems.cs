@@ -48,9 +48,7 @@ namespace UnityEngine.EventSystems
         public int index;
         public int depth;
         public Vector3 worldPosition;
-        public Vector3 worldNormal;
         public Vector2 screenPosition;
-        public bool isValid { get { return m_GameObject != null; } }
         public void Clear() { this = default; }
     }
 
@@ -73,7 +71,6 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public bool useDragThreshold { get; set; } = true;
         public bool dragging { get; set; }
         public InputButton button { get; set; }
 
@@ -84,7 +81,6 @@ namespace UnityEngine.EventSystems
             set { if (m_PointerPress == value) return; lastPress = m_PointerPress; m_PointerPress = value; }
         }
 
-        public bool IsPointerMoving() { return delta.x != 0f || delta.y != 0f; }
         public override string ToString() { return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>pointerPress</b>: " + pointerPress + "\n<b>pointerDrag</b>: " + pointerDrag; }
     }
 
@@ -95,10 +91,6 @@ namespace UnityEngine.EventSystems
         private GameObject m_Selected;
         private bool m_SelectionGuard;
         public GameObject currentSelectedGameObject { get { return m_Selected; } }
-        public GameObject firstSelectedGameObject { get; set; }
-        public bool sendNavigationEvents { get; set; } = true;
-        public int pixelDragThreshold { get; set; } = 10;
-        public bool alreadySelecting { get { return m_SelectionGuard; } }
 
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, null); }
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)

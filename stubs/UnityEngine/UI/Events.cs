@@ -23,14 +23,10 @@ namespace UnityEngine.Events
         protected Delegate[] Snapshot() { return m_Calls == null || m_Calls.Count == 0 ? Array.Empty<Delegate>() : m_Calls.ToArray(); }
 
         public void RemoveAllListeners() { m_Calls?.Clear(); }
-        public int GetListenerCount() { return m_Calls == null ? 0 : m_Calls.Count; }
 
         // Calls wired in the inspector (persistent calls): serialized, so in a clone they point at the clone's objects.
         [SerializeField] private List<PersistentCall> m_PersistentCalls;
 
-        public int GetPersistentEventCount() { return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count; }
-        public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].m_MethodName; }
-        public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].m_Target; }
 
         internal void AddPersistentCall(Object target, string method) { (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { m_Target = target, m_MethodName = method }); }
 

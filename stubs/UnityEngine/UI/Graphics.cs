@@ -14,14 +14,12 @@ namespace UnityEngine.UI
         private bool m_RaycastTarget = true;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
         public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { m_Material = value; } }
         public virtual Texture mainTexture { get { return material != null ? material.mainTexture : null; } }
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 
         // Drawing only: nothing is rebuilt.
-        public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
         public virtual void SetLayoutDirty() { }
         public virtual void SetVerticesDirty() { }
         public virtual void SetMaterialDirty() { }
@@ -45,9 +43,6 @@ namespace UnityEngine.UI
         public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Math.Clamp(value, 0f, 1f); } }
         public Type type { get; set; } = Type.Simple;
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
         public bool preserveAspect { get; set; }
 
         public override Texture mainTexture
@@ -73,7 +68,6 @@ namespace UnityEngine.UI
         private Texture m_Texture;
         private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
         public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
         public override Texture mainTexture { get { return m_Texture; } }
     }
 

@@ -19,7 +19,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged ??= new OnChangeEvent(); } set { m_OnValueChanged = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit ??= new SubmitEvent(); } set { m_OnEndEdit = value; } }
         public Graphic placeholder { get; set; }
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
 
         public int characterLimit
         {

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     {
         public Sprite highlightedSprite { get; set; }
         public Sprite pressedSprite { get; set; }
-        public Sprite disabledSprite { get; set; }
     }
 
     [Serializable]
@@ -50,7 +49,6 @@ namespace UnityEngine.UI
         public Transition transition { get; set; } = Transition.ColorTint;
         public SpriteState spriteState { get; set; }
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         protected bool isPointerInside { get; private set; }
@@ -93,7 +91,6 @@ namespace UnityEngine.UI
         private ToggleGroup m_Group;
         private ToggleEvent m_OnValueChanged;
 
-        public ToggleTransition toggleTransition { get; set; } = ToggleTransition.Fade;
         public Graphic graphic { get; set; }
         public ToggleEvent onValueChanged { get { return m_OnValueChanged ??= new ToggleEvent(); } set { m_OnValueChanged = value; } }
 
@@ -148,7 +145,6 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() { return Members().Any(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return Members().Where(t => t.isOn); }
 
         public void SetAllTogglesOff()
         {
@@ -170,14 +166,11 @@ namespace UnityEngine.UI
         private float m_Value;
         private SliderEvent m_OnValueChanged;
 
-        public RectTransform fillRect { get; set; }
-        public RectTransform handleRect { get; set; }
         public Direction direction { get; set; } = Direction.LeftToRight;
         public SliderEvent onValueChanged { get { return m_OnValueChanged ??= new SliderEvent(); } set { m_OnValueChanged = value; } }
 
         public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
 
         public virtual float value
         {

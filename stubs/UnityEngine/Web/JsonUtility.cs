@@ -91,7 +91,6 @@ namespace UnityEngine
         // Unity reads a number or a boolean into a string field as its text, and writes a null string as "".
         sealed partial class LenientString : JsonConverter<string>
         {
-            public override bool HandleNull => true;
 
             public override string Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
             {

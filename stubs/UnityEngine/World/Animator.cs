@@ -8,7 +8,6 @@ namespace UnityEngine
     public partial class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
     }
 
     // Unity fills animationClips from the controller asset; here the host sets them (matched to states by clip name).
@@ -40,8 +39,6 @@ namespace UnityEngine
             int h = Animator.StringToHash(name);
             return h == m_FullPath || h == m_ShortName;
         }
-        public int fullPathHash => m_FullPath;
-        public int shortNameHash => m_ShortName;
         public float normalizedTime => m_NormalizedTime;
         public float length => m_Length;
         public float speed => m_Speed;
@@ -82,7 +79,6 @@ namespace UnityEngine
         public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public Vector3 deltaPosition => m_DeltaPosition;
-        public Quaternion deltaRotation => Quaternion.identity;
 
         // ---- hashes (CRC-32 of the UTF-8 name, as Unity uses) ----
 
@@ -214,7 +210,6 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(GetLayer(layerIndex).current);
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => Info(GetLayer(layerIndex).next);
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => Clips(GetLayer(layerIndex).current);
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => Clips(GetLayer(layerIndex).next);
 
         void Transitions() => runtimeAnimatorController?.transitions?.Invoke(this);

@@ -25,14 +25,10 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         public int priority { get; set; } = 128;
-        public float panStereo { get; set; }
-        public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
-        public bool ignoreListenerPause { get; set; }
 
         public bool isPlaying => (m_Playing && !m_Paused) || m_OneShots.Count > 0;
         public float time
@@ -63,7 +59,6 @@ namespace UnityEngine
         }
         public void Stop() { m_Playing = false; m_Paused = false; m_Delay = 0f; m_Time = 0f; m_OneShots.Clear(); }
         public void Pause() { if (m_Playing) m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
 
         // ---- advancing with real (unscaled) time, after the components' Update ----
 

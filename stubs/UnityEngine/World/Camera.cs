@@ -35,13 +35,9 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public bool layerCullSpherical { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool allowHDR { get; set; } = true;
 
         // Copies in and out, as Unity does: a change to the array only counts once it is assigned back.
         public float[] layerCullDistances
@@ -61,8 +57,6 @@ namespace UnityEngine
             get { Rect r = rect; float w = TargetWidth, h = TargetHeight; return new Rect(r.x * w, r.y * h, r.width * w, r.height * h); }
             set { float w = TargetWidth, h = TargetHeight; rect = new Rect(w > 0 ? value.x / w : 0f, h > 0 ? value.y / h : 0f, w > 0 ? value.width / w : 0f, h > 0 ? value.height / h : 0f); }
         }
-        public int pixelWidth => (int)Math.Round(pixelRect.width);
-        public int pixelHeight => (int)Math.Round(pixelRect.height);
         public float aspect
         {
             get
@@ -73,7 +67,6 @@ namespace UnityEngine
             }
             set => m_Aspect = value;
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         public void Render() { }
 
@@ -112,7 +105,6 @@ namespace UnityEngine
             return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
 
         // The ray starts on the near plane.
         public Ray ViewportPointToRay(Vector3 position)

@@ -17,14 +17,9 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public float stepOffset { get; set; } = 0.3f;
-        public float slopeLimit { get; set; } = 45f;
-        public float skinWidth { get; set; } = 0.08f;
-        public float minMoveDistance { get; set; } = 0.001f;
         public bool detectCollisions { get; set; } = true;
-        public bool enableOverlapRecovery { get; set; } = true;
 
         public bool isGrounded => m_Grounded;
-        public CollisionFlags collisionFlags => m_Flags;
         public Vector3 velocity => m_Velocity;
 
         internal override Bounds ComputeBounds()

@@ -10,10 +10,7 @@ namespace UnityEngine
         public float intensity { get; set; } = 1f;
         public Color color { get; set; } = Color.white;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
         public LightShadows shadows { get; set; } = LightShadows.None;
-        public float shadowStrength { get; set; } = 1f;
         public int cullingMask { get; set; } = -1;
-        public float bounceIntensity { get; set; } = 1f;
     }
 }

@@ -29,9 +29,7 @@ namespace UnityEngine
         public float duration { get; set; } = 5f;
         public float time { get => m_Time; set => m_Time = Math.Max(0f, value); }
         public bool isPlaying => m_Playing && !m_Paused;
-        public bool isPaused => m_Paused;
         public bool isStopped => !m_Playing && !m_Paused;
-        public bool isEmitting => isPlaying && m_EmissionEnabled;
 
         public EmissionModule emission => new EmissionModule(this);
         public float emissionRate { get => m_Rate.constant; set => m_Rate = new MinMaxCurve(value); }
@@ -66,7 +64,6 @@ namespace UnityEngine
         }
         public void Clear() => Clear(true);
         public void Clear(bool withChildren) { }
-        public void Emit(int count) { }
         public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
         {
@@ -91,8 +88,6 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem system) { m_System = system; }
 
             public bool enabled { get => m_System.m_EmissionEnabled; set => m_System.m_EmissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => m_System.m_Rate; set => m_System.m_Rate = value; }
-            public float rateOverTimeMultiplier { get => m_System.m_Rate.constant; set => m_System.m_Rate = new MinMaxCurve(value); }
             public MinMaxCurve rate { get => m_System.m_Rate; set => m_System.m_Rate = value; }
         }
 
@@ -106,8 +101,6 @@ namespace UnityEngine
 
             public ParticleSystemCurveMode mode { get => m_Mode; set => m_Mode = value; }
             public float constant { get => m_Max; set => m_Max = value; }
-            public float constantMin { get => m_Min; set => m_Min = value; }
-            public float constantMax { get => m_Max; set => m_Max = value; }
 
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }

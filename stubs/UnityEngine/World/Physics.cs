@@ -80,7 +80,6 @@ namespace UnityEngine
             if (collider1 == null || collider2 == null) return;
             if (ignore) s_IgnoredPairs.Add((collider1, collider2)); else s_IgnoredPairs.Remove((collider1, collider2));
         }
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2) => s_IgnoredPairs.Contains((collider1, collider2));
 
         public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)

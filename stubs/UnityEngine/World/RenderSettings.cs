@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float fogEndDistance { get; set; }
         public static FogMode fogMode { get; set; }
         public static Color ambientLight { get; set; }
-        public static Color ambientSkyColor { get => ambientLight; set => ambientLight = value; }
         public static Color ambientEquatorColor { get; set; }
         public static Color ambientGroundColor { get; set; }
         public static float ambientIntensity { get; set; }

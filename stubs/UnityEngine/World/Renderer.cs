@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isVisible => m_Enabled && !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy;
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
 
         public Material sharedMaterial
@@ -145,11 +143,7 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public float size { get; set; } = 1f;
-        public int lodCount => m_Lods.Length;
         public int forcedLOD { get; private set; } = -1;
-        public LOD[] GetLODs() => (LOD[])m_Lods.Clone();
-        public void SetLODs(LOD[] lods) { m_Lods = lods == null ? new LOD[0] : (LOD[])lods.Clone(); }
-        public void ForceLOD(int index) { forcedLOD = index; }
         public void RecalculateBounds() { }
     }
 }

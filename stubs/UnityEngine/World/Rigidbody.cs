@@ -32,8 +32,6 @@ namespace UnityEngine
         internal bool IsLive => !m_Destroyed && m_GameObject != null && !m_GameObject.m_IsAsset && m_GameObject.activeInHierarchy;
 
         public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; m_Sleeping = false; } }
-        public Vector3 angularVelocity { get => m_AngularVelocity; set { m_AngularVelocity = value; m_Sleeping = false; } }
-        public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 1e-7f); }
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
@@ -71,13 +69,10 @@ namespace UnityEngine
         }
 
         // Applied at the next physics step, as Unity does.
-        public void MovePosition(Vector3 position) { m_MovePosition = position; m_HasMovePosition = true; }
         public void MoveRotation(Quaternion rot) { m_MoveRotation = rot; m_HasMoveRotation = true; }
 
         public void ResetInertiaTensor() { }
         public void Sleep() { m_Sleeping = true; m_Velocity = Vector3.zero; m_AngularVelocity = Vector3.zero; }
-        public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() => m_Sleeping;
 
         // Own solid colliders: live, non-trigger colliders in this body's hierarchy that report this body.
         List<Collider> OwnColliders()
