@@ -5,9 +5,6 @@ public static class BuildSettings
 
 	public static bool isFree { get { return true; } }
 
-#if DEBUG
-	public static bool isDebug { get { return true; } }
-#else
-	public static bool isDebug { get { return false; } }
-#endif
+	// A development build (Unity's Debug.isDebugBuild), not the compiler's DEBUG symbol: the README's builds are none.
+	public static bool isDebug { get { return UnityEngine.Debug.isDebugBuild; } }
 }

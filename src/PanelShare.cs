@@ -42,6 +42,7 @@ public class PanelShare : MonoBehaviour {
         MyAppodeal.SetShow(true);
         string title = Localization.GetText("#Share");
         string body = string.Format(Localization.GetText("#SharePostText"), DaysCount, GameName) + "\n" + GameUrl;
+        ShareSheet.Share(title, body, shareTexture, OnShareIntentListener);
         CloseWindow();
     }
 
@@ -63,6 +64,7 @@ public class PanelShare : MonoBehaviour {
     public void ShareScreenShot(Texture2D tex) {
         string title = Localization.GetText("#Share");
         string body = Localization.GetText("#DinoShareScreenShot") + "\n" + GameUrl;
+        ShareSheet.Share(title, body, tex, OnShareIntentListener);
     }
 
     void OnShareIntentListener(bool result, String appName) {

@@ -996,7 +996,7 @@ public class UnityCallSDK : MonoBehaviour
                     Instance.startTime = false;
                     if (MaskMgr._Instance)
                         MaskMgr._Instance.Hide();
-                    LoadingSuccess.Invoke();
+                    LoadingSuccess?.Invoke();
                     break;
 
                 case "150"://通知SDK强退 60秒banner

@@ -42,6 +42,29 @@ public abstract class GameTest : IDisposable
 
     protected static string Run(string command) => GamePlayer.Execute(command);
 
+    /// <summary>Runs the action and fails with the exceptions logged meanwhile (the engine logs a handler's exception and goes on).</summary>
+    protected static void NoExceptionDuring(Action action)
+    {
+        var logged = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) logged.Add(text); };
+        Application.logMessageReceived += log;
+        try { action(); }
+        finally { Application.logMessageReceived -= log; }
+        Assert.True(logged.Count == 0, string.Join("\n", logged));
+    }
+
+    /// <summary>A file the game saves on a background thread, read once the save has written what is expected (or after about 30 s).</summary>
+    protected string Saved(string relativePath, string expected)
+    {
+        string path = Path.Combine(DataPath, relativePath), text = "";
+        for (int i = 0; i < 600 && !text.Contains(expected); i++)
+        {
+            try { text = File.ReadAllText(path); } catch (IOException) { }
+            if (!text.Contains(expected)) Thread.Sleep(50);
+        }
+        return text;
+    }
+
     protected static void Frames(int n)
     {
         for (int i = 0; i < n; i++) EngineHost.Frame();

@@ -187,7 +187,7 @@ public class MenuSaveTests : GameTest
         Settle();
         Assert.False(Balance.pixelMod);
         Assert.True(offer.activeSelf);
-        Assert.Contains("pixelmod=\"false\"", File.ReadAllText(Path.Combine(DataPath, "data", "balance.xml")));
+        Assert.Contains("pixelmod=\"false\"", Saved("data/balance.xml", "pixelmod=\"false\""));
         Assert.False(Object.FindObjectOfType<RewardPanel>(true).gameObject.activeSelf);
     }
 
@@ -206,7 +206,7 @@ public class MenuSaveTests : GameTest
         Assert.Equal(1000, Balance.golds);
         Assert.Equal(300, Balance.crystalEgg);
         Settle();
-        Assert.Contains("pixelmod=\"true\"", File.ReadAllText(Path.Combine(DataPath, "data", "balance.xml")));
+        Assert.Contains("pixelmod=\"true\"", Saved("data/balance.xml", "pixelmod=\"true\""));
 
         Run("call PanelMenu.ChoosePixelType");
         Assert.True(QualityManager.isLow);

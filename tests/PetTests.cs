@@ -198,6 +198,27 @@ public class PetTests : GameTest
     }
 
     [Fact]
+    public void WithoutNetworkTimeAnEggStillRevivesADeadPet()
+    {
+        BootToMenu();
+        Services.Install(null, "off");   // as the Player's --ntp off
+        typeof(MyNetworkTime).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        Run("call PanelNewGameSlot.ClickSlot");
+        Run("call PanelNewGame.SetDifficult 0");
+        Run("call PanelNewGame.NoTutorial");
+        Frames(110);
+        Assert.False(MyNetworkTime.Instance.isNetworkTime);
+        Call("Galimim");
+        Pet.AddHP(-1000);
+        MyPlayer.instance.AddItem("GalimimEgg", 1);
+        Click(Panel.GetDinoTransform("Galimim"));
+        Click(Page.TameButton);
+        Assert.Equal(0, Eggs("GalimimEgg"));
+        Assert.Equal(200f, Pets.GetHP("Galimim"));
+        Assert.True(Page.btnSelectPet.activeSelf);
+    }
+
+    [Fact]
     public void InfoPanelShowsTheDinoBaseTextsOfTheFirstAndLastAnimal()
     {
         NewGame();

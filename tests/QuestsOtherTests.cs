@@ -150,11 +150,14 @@ public class QuestsOtherTests : GameTest
         Frames(40);
         float progress = ObritraChecker.Instance.ComputeCompletionPercentage(StartedQuest("quest_001"));
         Assert.Equal(1f / 3, progress, 3);
+        // The side quest starts two minutes in, with a timer that Save and exit hands over too.
+        Run("seconds 125");
+        Assert.NotNull(StartedQuest("quest_010"));
         SaveAndExit();
 
         Restart();
-        LoadFirstSlot();
-        Frames(40);
+        NoExceptionDuring(() => { LoadFirstSlot(); Frames(40); });
+        Assert.NotNull(StartedQuest("quest_010"));
         Assert.Single(Quests.Started[0], q => q.Name == "quest_001");
         Assert.Equal(progress, ObritraChecker.Instance.ComputeCompletionPercentage(StartedQuest("quest_001")), 3);
     }
@@ -493,8 +496,20 @@ public class QuestsOtherTests : GameTest
     [Fact]
     public void J43_AdminPanelAddsItemsAndGoldTeleportsSetsWeatherAndCompletesQuests()
     {
+        // A normal start is no development build: the admin panel is gone and opens nothing.
         NewGame();
-        Assert.True(BuildSettings.isDebug);
+        Run("call JoystickController.ShowPanelAdmin");
+        Assert.False(Live<PanelAdmin>().gameObject.activeSelf);
+        Debug.SetDevelopmentBuildForTest(true);
+        try { AdminTools(); }
+        finally { Debug.SetDevelopmentBuildForTest(false); }
+    }
+
+    void AdminTools()
+    {
+        SaveAndExit();
+        Restart();
+        NewGame(boot: false);
         Run("call JoystickController.ShowPanelAdmin");
         var admin = Live<PanelAdmin>();
         Assert.True(admin.gameObject.activeSelf);
@@ -546,7 +561,7 @@ public class QuestsOtherTests : GameTest
 
         // The next island load shows the loading ad; 50 seconds after it the interstitial pauses the game until it closes.
         SaveAndExit();
-        LoadFirstSlot();
+        NoExceptionDuring(LoadFirstSlot);
         Assert.Contains(ADsID.Loading, NativeSdk.Calls);
         Run("seconds 45");
         Assert.DoesNotContain(ADsID.InsertAD_01, NativeSdk.Calls);

@@ -211,5 +211,11 @@ namespace Survival.Timer
             Save();
             _disposables.Clear();
         }
+
+        // The island goes away on Save and exit too: hand the timers over then as well.
+        void OnDestroy()
+        {
+            OnApplicationQuit();
+        }
     }
 }

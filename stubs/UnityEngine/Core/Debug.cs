@@ -7,6 +7,9 @@ namespace UnityEngine
 
     public static partial class Debug
     {
+        // Unity's "Development Build" flag: off in every build and start; only a test's own call switches it on (and back).
+        public static bool isDebugBuild { get; private set; }
+        public static void SetDevelopmentBuildForTest(bool value) { isDebugBuild = value; }
 
         static void Write(LogType type, string text, string stack)
         {

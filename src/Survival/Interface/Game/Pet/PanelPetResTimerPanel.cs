@@ -66,10 +66,10 @@ namespace Survival.Interface.Game.Pet
         /// </summary>
         public void Show(NPCTemplate template)
         {
+            _currenTemplate = template;
+
             if (!MyNetworkTime.Instance.isNetworkTime)
                 return;
-
-            _currenTemplate = template;
 
             var isTamed = MyPlayer.instance.petCollection.isTame(_currenTemplate.name);
 
