@@ -380,12 +380,17 @@ public class QuestsOtherTests : GameTest
         Assert.False(cam.gameObject.activeSelf);
         Assert.Null(cam.targetTexture);
         Assert.True(Camera.main.gameObject.activeSelf);
+        // The share sheet got the screenshot and the text.
+        string shared = Path.Combine(DataPath, "Shared");
+        Assert.Single(Directory.GetFiles(shared, "*.png"));
+        Assert.Contains(Localization.GetText("#DinoShareScreenShot"), File.ReadAllText(Directory.GetFiles(shared, "*.txt").Single()));
 
         Run("call PanelShare.Show");
         var share = Live<PanelShare>();
         Assert.Equal("我在岛上生存了0天！", share.Main.text);
         Assert.True(MApplication.pause);
         Run("call PanelShare.Buttonshare");
+        Assert.Equal(2, Directory.GetFiles(shared, "*.png").Length);
         Assert.False(share.gameObject.activeSelf);
         Assert.False(MApplication.pause);
     }

@@ -10,7 +10,7 @@ public static class ShareSheet
     {
         string folder = Path.Combine(Application.persistentDataPath, "Shared");
         Directory.CreateDirectory(folder);
-        string name = Path.Combine(folder, "share-" + DateTime.Now.ToString("yyyyMMdd-HHmmss-fff"));
+        string name = Path.Combine(folder, "share" + (Directory.GetFiles(folder, "*.txt").Length + 1));
         if (picture != null) File.WriteAllBytes(name + ".png", picture.EncodeToPNG());
         File.WriteAllText(name + ".txt", title + "\n" + body);
         Debug.Log("Share sheet: \"" + title + "\" shared to " + name + ".txt");
