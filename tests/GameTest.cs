@@ -13,6 +13,9 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath;
 
+    // The engine seeds Random afresh at each start, as Unity does: the tests keep a fixed seed.
+    static GameTest() { EngineHost.OnReset += () => UnityEngine.Random.InitState(0); }
+
     protected GameTest()
     {
         DataPath = Path.Combine(Path.GetTempPath(), "survival-test-" + Guid.NewGuid().ToString("N"));

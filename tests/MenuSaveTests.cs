@@ -413,6 +413,30 @@ public class MenuSaveTests : GameTest
         Assert.Equal("CH", Localization.instance.Lang);
     }
 
+    [Fact]
+    public void ASliderTakesTheValueAtTheClickedOrDraggedPointAndTheQualityListIsChosenFrom()
+    {
+        BootToMenu();
+        NewGame(slot: 0);
+        Run("click BtnSettings");
+        var settings = Object.FindObjectOfType<PanelSettings>();
+        float heard = -1;
+        settings.sliderMusic.onValueChanged.AddListener(v => heard = v);
+        var c = new Vector3[4];
+        ((RectTransform)settings.sliderMusic.transform).GetWorldCorners(c);
+        string At(float t) => Mathf.Lerp(c[0].x, c[2].x, t) + " " + c[0].y;
+        Assert.StartsWith("clicked", Run("click sliderMusic " + At(0.3f)));
+        Assert.Equal(0.3f, settings.sliderMusic.value, 3);
+        Assert.StartsWith("dragged", Run("drag sliderMusic " + At(0) + " " + At(0.8f)));
+        Assert.Equal(0.8f, heard, 3);
+
+        int quality = (settings.dropdownQuality.value + 1) % settings.dropdownQuality.options.Count;
+        Assert.StartsWith("clicked", Run("click dropdownQuality"));
+        Assert.StartsWith("clicked", Run("click \"Dropdown List/Item " + quality + "\""));
+        Assert.Equal(quality, settings.dropdownQuality.value);
+        Assert.DoesNotContain("Dropdown List", Run("ui"));
+    }
+
     // ---- J45 Privacy policy ----
 
     [Fact]

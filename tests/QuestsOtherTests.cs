@@ -223,23 +223,6 @@ public class QuestsOtherTests : GameTest
         Assert.Equal(10f, quest.Properties.Timer.Cost);
     }
 
-    // A swipe over the screen: a touch that goes down on the HUD's pointer panel, moves, and lifts.
-    static void Swipe()
-    {
-        var panel = Live<PanelOnPointerEvent>();
-        var data = new PointerEventData(EventSystem.current) { position = new Vector2(900, 300) };
-        EngineHost.SetTouches(new Touch { fingerId = 0, position = data.position, phase = TouchPhase.Began });
-        Frames(1);
-        panel.OnPointerDown(data);
-        for (int i = 1; i <= 6; i++)
-        {
-            EngineHost.SetTouches(new Touch { fingerId = 0, position = data.position + new Vector2(20 * i, 0), phase = TouchPhase.Moved });
-            Frames(1);
-        }
-        panel.OnPointerUp(data);
-        Frames(15);
-    }
-
     [Fact]
     public void J32_TutorialWalksItsStepsAsThePlayerActsAndSkippingEndsIt()
     {
@@ -250,7 +233,9 @@ public class QuestsOtherTests : GameTest
         Assert.False(hud.BtnJump.activeSelf);
         Assert.False(hud.btnInventory.activeSelf);
 
-        Swipe();
+        // A swipe over the screen turns the camera: a touch that goes down on the HUD's pointer panel, moves, and lifts.
+        Assert.StartsWith("dragged", Run("drag PanelOnPointerEvent 900 300 1020 300"));
+        Frames(15);
         Assert.Equal(TutorialSteps.PlayerMovement, t.TutorialStep);
         Assert.True(hud.panelJoystick.activeSelf);
         Run("axis Vertical 1");

@@ -49,6 +49,7 @@ public static class GamePlayer
                 case "seconds": Frames(Mathf.CeilToInt(Float(a, 1) / EngineHost.FrameStep)); return "frames " + Time.frameCount + ", time " + Time.time.ToString("0.00", Inv);
                 case "call": return Call(a);
                 case "click": return Click(Arg(a, 1), a.Count > 3 ? new Vector2(Float(a, 2), Float(a, 3)) : (Vector2?)null);
+                case "drag": return Drag(Arg(a, 1), new Vector2(Float(a, 2), Float(a, 3)), new Vector2(Float(a, 4), Float(a, 5)));
                 case "tap": EngineHost.Tap(new Vector2(Float(a, 1), Float(a, 2))); Frames(2); return "tapped";
                 case "key": return Key(Arg(a, 1));
                 case "axis": EngineHost.SetAxis(Arg(a, 1), Float(a, 2)); return "axis " + a[1] + " = " + a[2];
@@ -56,7 +57,7 @@ public static class GamePlayer
                 case "tree": return Tree(a.Count > 1 ? a[1] : null);
                 case "scenes": return string.Join("\n", EngineHost.LoadedScenes.Select(s => s.name + (s == SceneManager.GetActiveScene() ? " (active)" : "")));
                 case "quit": EngineHost.Quit(); return "bye";
-                case "help": return "commands: frames N | seconds S | call Type.Method [args] | click <name or path> [X Y] | tap X Y | key <KeyCode> | axis <name> <value> | ui | tree [path] | scenes | quit";
+                case "help": return "commands: frames N | seconds S | call Type.Method [args] | click <name or path> [X Y] | drag <name or path> X1 Y1 X2 Y2 | tap X Y | key <KeyCode> | axis <name> <value> | ui | tree [path] | scenes | quit";
                 default: return "unknown command '" + a[0] + "' (help lists them)";
             }
         }
@@ -129,9 +130,24 @@ public static class GamePlayer
     {
         var found = Active(nameOrPath).OrderBy(g => g.GetComponent<IPointerClickHandler>() != null || g.GetComponent<IPointerDownHandler>() != null ? 0 : 1).FirstOrDefault();
         if (found == null) return "no active object " + nameOrPath;
+        string path = UIHost.PathOf(found.transform);
+        var selectable = found.GetComponent<Selectable>();
         bool took = UIHost.Click(found, at);
         Frames(1);
-        return (took ? "clicked " : "nothing took the click on ") + UIHost.PathOf(found.transform);
+        if (took && selectable != null && !selectable.IsInteractable()) return "not interactable: " + path;
+        return (took ? "clicked " : "nothing took the click on ") + path;
+    }
+
+    // A finger down on the object at one screen point, moved over DragFrames frames to another, lifted.
+    const int DragFrames = 6;
+    static string Drag(string nameOrPath, Vector2 from, Vector2 to)
+    {
+        var found = Active(nameOrPath).OrderBy(g => g.GetComponent<IPointerDownHandler>() != null || g.GetComponent<IDragHandler>() != null ? 0 : 1).FirstOrDefault();
+        if (found == null) return "no active object " + nameOrPath;
+        string path = UIHost.PathOf(found.transform);
+        bool took = UIHost.Drag(found, from, to, null, DragFrames);
+        Frames(1);
+        return (took ? "dragged " : "nothing took the drag on ") + path;
     }
 
     static string Key(string name)
@@ -167,6 +183,18 @@ public static class GamePlayer
         var sb = new StringBuilder(UIHost.Describe());
         foreach (var b in UnityEngine.Object.FindObjectsOfType<Button>())
             if (b.IsActive()) sb.Append(UIHost.PathOf(b.transform)).Append(b.IsInteractable() ? " [button]" : " [button, off]").Append('\n');
+        foreach (var sl in UnityEngine.Object.FindObjectsOfType<Slider>())
+            if (sl.IsActive() && sl.transform is RectTransform rt)
+            {
+                var c = new Vector3[4];
+                rt.GetWorldCorners(c);
+                sb.Append(UIHost.PathOf(sl.transform)).Append(" [slider ").Append(sl.value.ToString("0.##", Inv)).Append(" of ")
+                  .Append(sl.minValue.ToString(Inv)).Append("..").Append(sl.maxValue.ToString(Inv)).Append(", screen ")
+                  .Append(c[0].x.ToString("0", Inv)).Append(' ').Append(c[0].y.ToString("0", Inv)).Append(" to ")
+                  .Append(c[2].x.ToString("0", Inv)).Append(' ').Append(c[2].y.ToString("0", Inv)).Append("]\n");
+            }
+        foreach (var d in UnityEngine.Object.FindObjectsOfType<Dropdown>())
+            if (d.IsActive()) sb.Append(UIHost.PathOf(d.transform)).Append(" [dropdown ").Append(d.value).Append(" of ").Append(d.options.Count).Append("]\n");
         return sb.ToString().TrimEnd('\n');
     }
 }

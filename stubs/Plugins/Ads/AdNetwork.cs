@@ -26,6 +26,7 @@ public static class AdNetwork
     public static void Show(bool rewarded, string placement, Action<bool> onFinished)
     {
         shown.Add((rewarded ? "RewardedVideo:" : "Interstitial:") + placement);
+        Debug.Log("AdNetwork: show " + shown[shown.Count - 1]);
         pending.Add(() => onFinished(true));
     }
 

@@ -22,11 +22,20 @@ public class AppMetrica : MonoBehaviour
 
     sealed class Recorder : IYandexAppMetrica
     {
-        public void ReportEvent(string message) { reported.Add((message, null)); }
+        public void ReportEvent(string message) { reported.Add((message, null)); Debug.Log("AppMetrica: event " + message); }
 
         public void ReportEvent(string message, IDictionary<string, object> parameters)
         {
             reported.Add((message, parameters == null ? null : new Dictionary<string, object>(parameters)));
+            Debug.Log("AppMetrica: event " + message + " " + Format(parameters));
+        }
+
+        static string Format(object value)
+        {
+            if (!(value is IDictionary<string, object> d)) return value == null ? "null" : value.ToString();
+            var parts = new List<string>();
+            foreach (var kv in d) parts.Add(kv.Key + ": " + Format(kv.Value));
+            return "{" + string.Join(", ", parts) + "}";
         }
     }
 }

@@ -13,6 +13,7 @@ public static class Billing
 
     public static void Purchase(string productId, Action<string, string> onPaid, Action<string, string> onFailed)
     {
+        Debug.Log("Billing: purchase " + productId + (paid ? " paid" : " unpaid"));
         if (paid) onPaid(productId, "receipt-" + Guid.NewGuid().ToString("N"));
         else onFailed(productId, "unpaid");
     }

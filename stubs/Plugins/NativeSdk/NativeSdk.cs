@@ -50,6 +50,7 @@ public static class NativeSdk
                 return IsPayment(id) ? "0" : id == ADsID.kefu ? "2" : "1";
             case "U3dCallIOS":
                 calls.Add(id);
+                Debug.Log("NativeSdk: " + (IsPayment(id) ? "payment " + id + (paid ? " paid" : " unpaid") : ads.Contains(id) ? "ad " + id + " shown" : "request " + id));
                 if (id == ADsID.initAndroid) Send("SDKCallU3D", "801|0");
                 else if (ads.Contains(id) || (paid && IsPayment(id))) Send("SDKCallU3D", id + "|0");
                 return null;
@@ -59,6 +60,7 @@ public static class NativeSdk
             case "getGameProgress":
             case "getGameProgressZYSDK":
                 progress.Add(Array.ConvertAll(args, a => Convert.ToString(a)));
+                Debug.Log("NativeSdk: " + method + " " + string.Join(", ", progress[progress.Count - 1]));
                 return null;
         }
         return null;

@@ -23,12 +23,14 @@ public static class LocalNotifications
         Hook();
         scheduled.RemoveAll(s => s.Id == id);
         scheduled.Add(new Scheduled { Id = id, Title = title, Message = message, Seconds = seconds, RepeatSeconds = repeatSeconds });
+        Debug.Log("LocalNotifications: #" + id + " in " + seconds + " s" + (repeatSeconds > 0 ? ", every " + repeatSeconds + " s" : "") + ": " + title + " - " + message);
     }
 
     public static void CancelAll()
     {
         Hook();
         scheduled.Clear();
+        Debug.Log("LocalNotifications: all cancelled");
     }
 
     static void Hook()

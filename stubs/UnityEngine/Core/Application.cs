@@ -79,7 +79,8 @@ namespace UnityEngine
         internal static void RaiseQuitting() { try { quitting?.Invoke(); } catch (Exception e) { Debug.LogException(e); } }
         internal static void RaiseFocus(bool f) { isFocused = f; try { focusChanged?.Invoke(f); } catch (Exception e) { Debug.LogException(e); } }
 
-        public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); }
+        // The phone would open the URL in its browser or store: the log says which.
+        public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("OpenURL: " + url); }
         public static void Quit() { EngineHost.QuitRequested = true; }
         public static void Quit(int exitCode) { EngineHost.QuitRequested = true; }
         public static void CaptureScreenshot(string filename) { }

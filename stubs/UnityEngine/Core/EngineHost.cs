@@ -25,7 +25,7 @@
 // - LoadSceneNow(name, mode) builds a scene at once (outside the frame order), for a host's first scene.
 // - Engine components that are not MonoBehaviours (Collider, Animator, ...) also get Awake/OnEnable/OnDisable/
 //   OnDestroy if they declare them (parameterless, any access); Update-like messages go to MonoBehaviours only.
-// - Random is re-seeded with 0 by Reset, so runs repeat; call Random.InitState for another seed.
+// - Random is seeded afresh by Reset, as Unity seeds it at each start; call Random.InitState (e.g. in OnReset) for a fixed seed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +59,7 @@ namespace UnityEngine
             ClearAll();
             Application.SetPersistentDataPath(persistentDataPath);
             PlayerPrefs.Load();
-            Random.InitState(0);
+            Random.InitState(Guid.NewGuid().GetHashCode());
             QuitRequested = false;
             OpenedUrls.Clear();
             Raise(OnReset);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -47,7 +48,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public partial class Dropdown : Selectable
+    public partial class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public partial class OptionData
@@ -107,6 +108,37 @@ namespace UnityEngine.UI
             OptionData data = m_Options != null && m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
             if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : string.Empty;
             if (captionImage != null) { captionImage.sprite = data?.image; captionImage.enabled = captionImage.sprite != null; }
+        }
+
+        private GameObject m_List;
+
+        // A click opens the list of options: a child "Dropdown List" holding for each option a toggle "Item i"
+        // with a label of its text, as Unity's template makes it. A click on an item chooses it and closes the
+        // list; a click on the dropdown while the list is open closes it.
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            if (m_List != null) { HideList(); return; }
+            m_List = new GameObject("Dropdown List", typeof(RectTransform));
+            m_List.transform.SetParent(transform, false);
+            for (int i = 0; i < options.Count; i++)
+            {
+                var item = new GameObject("Item " + i, typeof(RectTransform));
+                item.transform.SetParent(m_List.transform, false);
+                var label = new GameObject("Item Label", typeof(RectTransform));
+                label.transform.SetParent(item.transform, false);
+                label.AddComponent<Text>().text = options[i].text;
+                var toggle = item.AddComponent<Toggle>();
+                toggle.isOn = i == m_Value;
+                int index = i;
+                toggle.onValueChanged.AddListener(on => { value = index; HideList(); });
+            }
+        }
+
+        private void HideList()
+        {
+            if (m_List != null) Destroy(m_List);
+            m_List = null;
         }
 
         public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }

@@ -155,7 +155,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public partial class Slider : Selectable
+    public partial class Slider : Selectable, IDragHandler
     {
         public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
         [Serializable] public partial class SliderEvent : UnityEvent<float> { }
@@ -197,6 +197,25 @@ namespace UnityEngine.UI
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) onValueChanged.Invoke(v);
+        }
+
+        // A press or a drag at a screen point sets the value from where the point lies inside the slider's rect.
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            OnDrag(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            var rt = transform as RectTransform;
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable() || rt == null) return;
+            Rect r = rt.rect;
+            if (r.width <= 0f || r.height <= 0f) return;
+            Vector3 local = rt.InverseTransformPoint(new Vector3(eventData.position.x, eventData.position.y, 0f));
+            bool vertical = direction == Direction.BottomToTop || direction == Direction.TopToBottom;
+            float t = vertical ? (local.y - r.yMin) / r.height : (local.x - r.xMin) / r.width;
+            normalizedValue = direction == Direction.RightToLeft || direction == Direction.TopToBottom ? 1f - t : t;
         }
     }
 }

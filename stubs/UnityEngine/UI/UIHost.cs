@@ -56,11 +56,17 @@ namespace UnityEngine.UI
 
         public static bool Drag(GameObject go, Vector2 from, Vector2 to) { return Drag(go, from, to, null); }
 
+        public static bool Drag(GameObject go, Vector2 from, Vector2 to, GameObject dropOn) { return Drag(go, from, to, dropOn, 0); }
+
         // A press on go at from, moved in steps to to, released over dropOn (when given): down,
         // begin-drag, drag, up, drop, end-drag, as Unity sends them. Returns whether any handler took it.
-        public static bool Drag(GameObject go, Vector2 from, Vector2 to, GameObject dropOn)
+        // With frames > 0 it is a finger's swipe in the player loop: its touch (and the mouse) is down at from
+        // (Began) for a frame, moves to to in that many frames (Moved), and lifts (Ended) in one more; the
+        // pointer events of each step follow its frame, as the EventSystem sends them from the touches.
+        public static bool Drag(GameObject go, Vector2 from, Vector2 to, GameObject dropOn, int frames)
         {
             if (go == null || !go.activeInHierarchy) return false;
+            if (frames > 0) { EngineHost.PressKey(KeyCode.Mouse0); FingerFrame(from, Vector2.zero, TouchPhase.Began); }
             var data = NewData(go, from);
             MoveOver(data, go);
             bool took = false;
@@ -78,23 +84,19 @@ namespace UnityEngine.UI
                 took |= Execute<IBeginDragHandler>(data.pointerDrag, data, (h, d) => h.OnBeginDrag(d));
                 data.dragging = true;
                 data.eligibleForClick = false;
-                const int steps = 4;
-                var last = from;
-                for (int i = 1; i <= steps; i++)
-                {
-                    var p = from + (to - from) * ((float)i / steps);
-                    data.delta = p - last;
-                    data.position = p;
-                    last = p;
-                    if (data.pointerDrag == null) break;
-                    took |= Execute<IDragHandler>(data.pointerDrag, data, (h, d) => h.OnDrag(d));
-                }
             }
-            else
+            int steps = frames > 0 ? frames : data.pointerDrag != null ? 4 : 1;
+            var last = from;
+            for (int i = 1; i <= steps; i++)
             {
-                data.delta = to - from;
-                data.position = to;
+                var p = from + (to - from) * ((float)i / steps);
+                if (frames > 0) FingerFrame(p, p - last, TouchPhase.Moved);
+                data.delta = p - last;
+                data.position = p;
+                last = p;
+                if (data.pointerDrag != null) took |= Execute<IDragHandler>(data.pointerDrag, data, (h, d) => h.OnDrag(d));
             }
+            if (frames > 0) { EngineHost.ReleaseKey(KeyCode.Mouse0); FingerFrame(to, Vector2.zero, TouchPhase.Ended); }
 
             var over = dropOn != null ? dropOn : go;
             MoveOver(data, over);
@@ -113,6 +115,14 @@ namespace UnityEngine.UI
             data.rawPointerPress = null;
             MoveOver(data, null);
             return took;
+        }
+
+        // One frame with the finger's touch at a screen point; the mouse is there too.
+        private static void FingerFrame(Vector2 at, Vector2 delta, TouchPhase phase)
+        {
+            EngineHost.SetMousePosition(at);
+            EngineHost.SetTouches(new Touch { fingerId = 0, position = at, rawPosition = at, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = EngineHost.FrameStep });
+            EngineHost.Frame();
         }
 
         // Typing into an InputField on go: sets the text, then ends the edit as Enter would.
