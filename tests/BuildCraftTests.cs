@@ -88,8 +88,8 @@ public class BuildCraftTests : GameTest
         Click("PanelCraft/BtnCraft");
         Assert.Equal(1, Count("Rope"));
         Assert.Equal(4, Count("Leaf"));
-        // The most that the leaves make: one more rope; then the craft button turns off.
-        Click("PanelCraft/BtnMultiplyMax");
+        // The most that the leaves make: one more rope (the max button is off, as more cannot be made); then the craft button turns off.
+        Assert.StartsWith("not interactable", Run("click PanelCraft/BtnMultiplyMax"));
         Assert.Equal("1", ingredients.textMultiplyCount.text);
         Click("PanelCraft/BtnCraft");
         Assert.Equal(2, Count("Rope"));

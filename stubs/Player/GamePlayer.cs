@@ -132,9 +132,10 @@ public static class GamePlayer
         if (found == null) return "no active object " + nameOrPath;
         string path = UIHost.PathOf(found.transform);
         var selectable = found.GetComponent<Selectable>();
+        bool off = selectable != null && selectable.IsActive() && !selectable.IsInteractable();
         bool took = UIHost.Click(found, at);
         Frames(1);
-        if (took && selectable != null && !selectable.IsInteractable()) return "not interactable: " + path;
+        if (took && off) return "not interactable: " + path;
         return (took ? "clicked " : "nothing took the click on ") + path;
     }
 
