@@ -22,13 +22,17 @@ public static partial class PrefabTable
             canvas.Add("Text", typeof(Text));
             var accept = canvas.Add("BtnAccept", typeof(Image), typeof(Button));
             var ok = canvas.Add("BtnOk", typeof(Image), typeof(Button));
-            // The tick on the accept button, and the OK button, shown only while consent is on; the buttons' calls.
+            var link = canvas.Add("BtnHref", typeof(Image), typeof(Button));
+            // The tick on the accept button, and the OK button, shown only while consent is on; the buttons' calls; the privacy
+            // text that the link button opens (the one AboutUI downloads).
             canvas.Set<GDPRCanvas>(g =>
             {
+                g.href = "https://downloads.example/apk/raw/None/yszc.txt";
                 g.imageAccept = accept.Add("ImageAccept", typeof(Image));
                 g.btnOkEnable = ok;
                 InspectorCall.On(accept, g, nameof(GDPRCanvas.ClickBtnAccept));
                 InspectorCall.On(ok, g, nameof(GDPRCanvas.ClickBtnOk));
+                InspectorCall.On(link, g, nameof(GDPRCanvas.OpenHref));
             });
         });
         Try(() =>

@@ -79,16 +79,20 @@ public static partial class SceneTable
         return reward;
     }
 
-    // The offer window's buttons, with the calls their inspector wiring makes: buy and watch (BtnBuy takes the selected
-    // offer, by its currency), the subscription variant's claim (BtnClaimCard; the other variants' claim buttons get their
-    // call at run time), next and previous.
+    // The offer window's buttons, each variant's under its variant, with the calls their inspector wiring makes: buy and
+    // watch (BtnBuy takes the selected offer, by its currency), the subscription variant's claim (BtnClaimCard; the other
+    // variants' claim buttons get their call at run time), next and previous, close.
     static void OfferButtons(PanelOfferBuy offers)
     {
+        for (int i = 0; i < offers.InterfaceVariants.Length; i++)
+            foreach (var b in new[] { offers.BuyButtons[i], offers.WatchButton[i], offers.ClaimButtons[i] })
+                b.transform.SetParent(offers.InterfaceVariants[i].transform, false);
         foreach (var b in offers.BuyButtons) UIHost.AddPersistentListener(b.onClick, (UnityEngine.Events.UnityAction)offers.BtnBuy);
         foreach (var b in offers.WatchButton) UIHost.AddPersistentListener(b.onClick, (UnityEngine.Events.UnityAction)offers.BtnBuy);
         UIHost.AddPersistentListener(offers.ClaimButtons[9].onClick, (UnityEngine.Events.UnityAction)offers.BtnClaimCard);
         offers.BtnNext = ClickButton(offers.gameObject, "BtnNext", offers.BtnNextClick);
         offers.BtnPrev = ClickButton(offers.gameObject, "BtnPrev", offers.BtnPrevClick);
+        ClickButton(offers.gameObject, "BtnClose", offers.Hide);
     }
 
     // SceneOther's economy parts. The daily reward: its content (shown with a reward: seven day slots, the collect button)
@@ -125,9 +129,9 @@ public static partial class SceneTable
         return root;
     }
 
-    // SceneRoulette: the roulette panel with its two eggs (gold, crystal eggs; left and right browse them), each with its
-    // crack buttons and its day's milestones (a slider, a milestone template that opens the milestone's info); the shared
-    // milestone info (rows, take), egg info (rows) and take (rows) panels.
+    // SceneRoulette: the roulette panel (its close button) with its two eggs (gold, crystal eggs; left and right browse
+    // them), each with its crack buttons and its day's milestones (a slider, a milestone template that opens the
+    // milestone's info); the shared milestone info (rows, take), egg info (rows) and take (rows) panels.
     static void RouletteScene(Build b)
     {
         var root = Canvas(b, "SceneRoulette").AddComponents(typeof(SceneRoulette));
@@ -135,6 +139,7 @@ public static partial class SceneTable
         var roulette = panel.GetComponent<PanelRoulette>();
         roulette.bntLeft = ClickButton(panel, "BtnLeft", roulette.BtnClickLeft);
         roulette.bntRight = ClickButton(panel, "BtnRight", roulette.BtnClickRight);
+        ClickButton(panel, "BtnClose", roulette.Hide);
         var info = ListPanel<PanelRouletteDayAwardInfo, PanelRouletteDayAwardInfoTemplate>(panel, "DayAwardInfo");
         info.Set<PanelRouletteDayAwardInfo>(i => i.btnTake = ClickButton(info, "BtnTake", i.BtnTakeClick));
         ListPanel<PanelRouletteEggInfo, PanelRouletteEggInfoTemplate>(panel, "EggInfo");

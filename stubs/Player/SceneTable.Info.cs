@@ -44,8 +44,9 @@ public static partial class SceneTable
         island.Set<SceneIsland>(i => i.CameraScreenShot = cam.GetComponent<Camera>());
     }
 
-    // SceneOther's popups: the rate-us panel's five stars and their descriptions; the admin panel's teleport points and its
-    // quest page (a page container and a row template that the page fills).
+    // SceneOther's popups: the rate-us panel's five star buttons (each lights the stars up to it, its description) and its
+    // rate button, the thanks panel with its button; the admin panel's teleport points and its quest page (a page container
+    // and a row template that the page fills).
     static GameObject OtherScenePanels(GameObject root)
     {
         var rate = root.Add("panelRateUs", typeof(PanelRateUs)).Inactive();
@@ -56,9 +57,13 @@ public static partial class SceneTable
             r.starsDescription = new string[5];
             for (int i = 0; i < 5; i++)
             {
-                r.stars[i] = stars.Add("Star" + (i + 1), typeof(Image));
+                int n = i;
+                r.stars[i] = CallBtn(stars, "Star" + (i + 1), () => r.StarButtonClick(n)).Add("On", typeof(Image));
                 r.starsDescription[i] = "#RateUsStar" + (i + 1);
             }
+            r.RateButton = CallBtn(rate, "RateButton", r.RateButtonClick).GetComponent<Button>();
+            r.ThanksPanel = rate.Add("ThanksPanel", typeof(Image)).Inactive();
+            CallBtn(r.ThanksPanel, "ThanksButton", r.ThanksButtonClick);
         });
         var admin = root.Add("panelAdmin", typeof(PanelAdmin)).Inactive();
         var points = admin.Add("Points");

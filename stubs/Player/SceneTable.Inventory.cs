@@ -1,7 +1,8 @@
 // The bag and the equipment as the scene files hold them: the bag's cell template (a toggle of the grid's group, selecting its
-// item), its use, drop, trash and page buttons, the trash confirmation, the five filter toggles, the bag's quick-slot row
-// (slot ids 0-5, a tap puts the selected item there); the HUD's quick slots (a tap uses the item); the player tab's
-// equipment slots (one per slot name: a tap lists what fits, a row's toggle equips it, the empty row unequips).
+// item), the selected item's info, its use, drop, trash and page buttons, the trash confirmation, the five filter toggles,
+// the bag's quick-slot row (slot ids 0-5, a tap puts the selected item there); the HUD's quick slots (a tap uses the item);
+// the player tab's equipment slots (one per slot name: a tap lists what fits, a row's toggle equips it, the empty row
+// unequips).
 using Survival.Interface.Game.Inventory;
 using Survival.Interface.Game.Player;
 using UnityEngine;
@@ -49,6 +50,8 @@ public static partial class SceneTable
         SlotParts(cell);
         cell.NoWire<PanelInventoySlotTemplate>(nameof(PanelInventoySlotTemplate._thisBtn));
 
+        // The selected item's name and description, shown beside the grid.
+        bag.panelInfo = bagGo.Add("panelInfo", typeof(PanelInventoryInfo)).GetComponent<PanelInventoryInfo>();
         bag.btnUse = Press(bagGo, "btnUse", bag.ClickBtnUse);
         bag.btnDrop = Press(bagGo, "btnDrop", bag.ClickBtnDrop);
         bag.btnTrash = Press(bagGo, "btnTrash", bag.ClickBtnTrash);

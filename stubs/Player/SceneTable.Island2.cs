@@ -1,6 +1,7 @@
 // The island's parts for buying bag cells, crafting, building, loot boxes, the storage chest, the bed, the altars, the
-// healing tree and the world's day, night and weather: what the island scene and the in-game menu hold for them, as the
-// scene files would. Island and OptionScene (SceneTable.cs) call these at their end, before the scene is wired.
+// healing tree, the world's day, night and weather, and its music: what the island scene and the in-game menu hold for
+// them, as the scene files would. Island and OptionScene (SceneTable.cs) call these at their end, before the scene is wired.
+using System.Collections.Generic;
 using Survival.Interface.Game.Building;
 using Survival.Interface.Game.Craft;
 using Survival.Interface.Game.Inventory;
@@ -220,6 +221,19 @@ public static partial class SceneTable
         b.Root("Fireflies", typeof(ParticleSystem), typeof(ParticleAtNight)).Set<ParticleSystem>(p => p.emissionRate = 10);
         b.Root("RainClouds", typeof(MeshRenderer), typeof(RenderAtWeather)).Set<RenderAtWeather>(r => r.type = TOD_WeatherType.Storm);
         b.Root("DustCloud", typeof(ParticleSystem), typeof(ParticleAtWeather)).Set<ParticleAtWeather>(p => p.type = TOD_WeatherType.Dust);
+
+        // The music: the ambient track of the day and of the night, and the battle track, each on an audio source of its own.
+        var music = b.Roots.Find(r => r.GetComponent<MusicController>() != null);
+        BackMusic Track(string name, BackMusicType type, float start, float end) => new BackMusic
+        {
+            musicType = type, start = start, end = end,
+            clips = new List<MyMusic> { new MyMusic { audio = music.Add(name, typeof(AudioSource)).GetComponent<AudioSource>() } },
+        };
+        music.GetComponent<MusicController>().musics = new List<BackMusic>
+        {
+            Track("MusicDay", BackMusicType.AMBIENT, 6, 20), Track("MusicNight", BackMusicType.AMBIENT, 20, 6),
+            Track("MusicBattle", BackMusicType.BATTLE, 0, 24),
+        };
     }
 
     // One side of the chest window: its grid and its slot template, whose tap calls the slot's method.

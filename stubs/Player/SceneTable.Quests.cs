@@ -92,6 +92,10 @@ public static partial class SceneTable
             q.ClaimButton.gameObject.SetActive(false);
             q.ImageClickTrigger = Trigger(box, "ImageClickTrigger");
             q.ProgressClickTrigger = Trigger(box, "ProgressClickTrigger");
+            // The bar and its percentage, hidden together once the quest is done.
+            q.ProgressContainer = box.Add("ProgressContainer");
+            q.ProgressBar = q.ProgressContainer.Add("ProgressBar", typeof(Image)).GetComponent<Image>();
+            q.ProgressPercent = q.ProgressContainer.Add("ProgressPercent", typeof(Text)).GetComponent<Text>();
         });
         return box;
     }

@@ -90,6 +90,7 @@ public static partial class SceneTable
         load.Set<PanelLoad>(p => p.slots = loadSlots);
         menu.Field<PanelMenu>("PixelOffer", canvas.Add("PixelOffer", typeof(MenuOffer)).Inactive());
         MenuInfo(canvas, menu);
+        MenuScreens(menu, newGame.GetComponent<PanelNewGame>(), load.GetComponent<PanelLoad>());
         MenuSaves(canvas, slots, loadSlots);
         b.Root("PushController", typeof(PushController));
     }
@@ -140,6 +141,7 @@ public static partial class SceneTable
         fast.Set<Survival.Interface.Game.Inventory.PanelInventoryFast>(f => f.fastInventoryslot = fast.Many<Survival.Interface.Game.Inventory.PanelFastInventorySlot>("Slot", 6));
         // The HUD's buttons, with the calls their inspector wiring makes.
         var menu = hud.Add("PanelSliderMenu", typeof(Animator), typeof(PanelSliderMenu)).GetComponent<PanelSliderMenu>();
+        CallBtn(menu.gameObject, "BtnShop", menu.OpenShop);
         var joystick = hud.GetComponentInChildren<JoystickController>(true);
         GameObject Btn(string name, UnityEngine.Events.UnityAction click = null)
         {
@@ -211,6 +213,17 @@ public static partial class SceneTable
             typeof(Survival.Interface.Game.Shop.PanelShop), typeof(PanelMap), typeof(Survival.Interface.Game.Settings.PanelSettings), typeof(Survival.Interface.Game.Pet.PanelPet) };
         var toggles = tabs.Many<Toggle>("Tab", pages.Length, typeof(Image), typeof(Toggle));
         toggles[3].gameObject.AddComponent<EventTrigger>();
+        var panelOption = option.GetComponent<Survival.Interface.Game.PanelOption>();
+        // The bag, craft and pet tabs' clicks move the tutorial on (each trigger is switched off once it has).
+        var tutorialTabs = new (int, UnityEngine.Events.UnityAction)[]
+            { (1, panelOption.ToogleInventoryClick), (2, panelOption.ToogleCraftClick), (7, panelOption.TooglePetClick) };
+        foreach (var (tab, click) in tutorialTabs)
+        {
+            var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+            entry.callback.AddListener(_ => click());
+            toggles[tab].gameObject.AddComponent<EventTrigger>().triggers.Add(entry);
+        }
+        panelOption.CloseButton = CallBtn(option, "CloseButton", panelOption.Hide);
         var texts = new GameObject[pages.Length];
         var panels = new GameObject[pages.Length];
         for (int i = 0; i < pages.Length; i++)
@@ -218,7 +231,6 @@ public static partial class SceneTable
             texts[i] = toggles[i].gameObject.Add("Text", typeof(Text));
             if (pages[i] != null) panels[i] = option.Add(pages[i].Name, pages[i]).Inactive();
         }
-        var panelOption = option.GetComponent<Survival.Interface.Game.PanelOption>();
         panelOption.toggleGroup = toggles;
         panelOption.toggleTextGroup = texts;
         panelOption.panelGroup = panels;
@@ -258,6 +270,8 @@ public static partial class SceneTable
         tutorial.Set<Survival.Interface.Game.Tutorial.TutorialController>(t =>
         {
             t.GlowEffectGameObject = tutorial.Add("GlowEffect", typeof(Image));
+            // The sweep over a step's button (its material's offset runs), shown by the steps that use it.
+            t.GradientEffectGameObject = tutorial.Add("GradientEffect", typeof(Image), typeof(GradientEffect)).Inactive();
             t.Hand = tutorial.Add("Hand", typeof(Image), typeof(HandTween)).GetComponent<HandTween>();
             var back = tutorial.Add("TextBack", typeof(Image));
             t.TextBack = back;
@@ -266,11 +280,17 @@ public static partial class SceneTable
             var next = tutorial.Add("TextBackNext", typeof(Image), typeof(TutorialNextStepPanel)).Inactive();
             t.TextBackNext = next.GetComponent<TutorialNextStepPanel>();
             t.DescriptionNext = next.Add("DescriptionNext", typeof(Text)).GetComponent<Text>();
+            CallBtn(next, "BtnNext", t.TextBackNext.NextStep);
             var goal = tutorial.Add("GoalSlider", typeof(Slider)).Inactive();
             t.GoalSlider = goal.GetComponent<Slider>();
             t.GoalText = goal.Add("GoalText", typeof(Text)).GetComponent<Text>();
             t.MessagePanel = tutorial.Add("MessagePanel", typeof(TutorialMessagePanel)).Inactive().GetComponent<TutorialMessagePanel>();
             t.SmallMessagePanel = tutorial.Add("SmallMessagePanel", typeof(TutorialMessagePanel)).Inactive().GetComponent<TutorialMessagePanel>();
+            foreach (var message in new[] { t.MessagePanel, t.SmallMessagePanel })
+                CallBtn(message.gameObject, "BtnContinue", message.OnButtonClick);
+            // The gift that shows when the offers window closes: a tap starts the dino tutorial, and the gift goes.
+            t.GiftTutorial = CallBtn(tutorial, "GiftTutorial", t.NextStepDino).Inactive();
+            t.GiftTutorial.GetComponent<Button>().onClick.AddListener(() => t.GiftTutorial.SetActive(false));
         });
         TutorialParts(tutorial);
     }
@@ -291,13 +311,20 @@ public static partial class SceneTable
         root.Set<Survival.Interface.Game.Offer.SceneOffer>(o => o.PanelOffer = panel.GetComponent<Survival.Interface.Game.Offer.PanelOfferBuy>());
         root.Set<Survival.Interface.Game.Offer.SceneOffer>(o => o.RewardPanel = RewardCanvas(b));
         OfferButtons(panel.GetComponent<Survival.Interface.Game.Offer.PanelOfferBuy>());
-        root.Add("GoToShop", typeof(Survival.Interface.Game.Offer.GoToShop)).Inactive();
+        // The not-enough-currency prompt, on a canvas of its own: it shows over the offers window and over the quest window
+        // (whose canvas switches this scene's off); to the shop, or close.
+        var goTo = b.Root("GoToShopCanvas", typeof(Canvas)).Add("GoToShop", typeof(Survival.Interface.Game.Offer.GoToShop)).Inactive();
+        var prompt = goTo.GetComponent<Survival.Interface.Game.Offer.GoToShop>();
+        CallBtn(goTo, "BtnGoToShop", prompt.SwitchToShop);
+        CallBtn(goTo, "BtnClose", prompt.PanelHide);
     }
 
     static void QuestScene(Build b)
     {
         // The last UI scene: its SceneContext (run on load) installs the installers of all the island's scenes and injects.
         var root = Canvas(b, "SceneQuest").AddComponents(typeof(Survival.Obritra.SceneQuest), typeof(Survival.Obritra.ObritraInstaller), typeof(SceneContext));
+        // The quests' timers start first (the scene's script order): the quest strip reads them as it starts.
+        root.Add("TimerChecker", typeof(Survival.Timer.TimerChecker));
         var panel = root.Add("PanelQuest", typeof(Survival.Obritra.PanelQuest)).Inactive();
         // Three folder tabs: toggles, their icons and the icons' two sprites, indexed together.
         var folders = panel.Add("Folders");
