@@ -536,6 +536,7 @@ public class BuildCraftTests : GameTest
         var moon = GameObject.Find("Moon").GetComponent<Light>();
         var crickets = GameObject.Find("Crickets").GetComponent<AudioSource>();
         Assert.True(TOD_Sky.Instance.IsDay);
+        Assert.True(GameObject.Find("MusicDay").GetComponent<AudioSource>().isPlaying);
         Assert.True(sun.enabled);
         Assert.False(moon.enabled);
 

@@ -61,7 +61,7 @@ public class EconomyTests : GameTest
     {
         NewGame();
         NoSale();
-        Run("call PanelSliderMenu.OpenShop");
+        Assert.StartsWith("clicked", Run("click PanelSliderMenu/BtnShop"));
         Assert.Equal("20", Live<PanelShopItemSelect>().textCost.text);   // shop_wood: 20 Wood for 20 gold
 
         Balance.golds = 19;
@@ -303,6 +303,8 @@ public class EconomyTests : GameTest
         Run("click EggGOLD/DayAward/Slider/Item_1");   // 20 cracks: not reached
         Run("click BtnTake");
         Assert.Equal(gold + 100, Balance.golds);
+        Assert.StartsWith("clicked", Run("click PanelRoulette/BtnClose"));
+        Assert.False(Live<Survival.Interface.Game.Roulette.PanelRoulette>().gameObject.activeSelf);
     }
 
     [Fact]
@@ -384,6 +386,7 @@ public class EconomyTests : GameTest
         OpenOffers();
         float gold = Balance.golds, eggs = Balance.crystalEgg;
         Select("first_purchase_01");   // a CrystallSword, 1200 gold, 10 crystal eggs
+        Assert.StartsWith("no active object", Run("click ClaimButtons9"));   // the subscription's claim: not this variant's
         Run("call PanelOfferBuy.BtnBuy");
         Frames(2);
         Assert.Contains(ADsID.PrimitiveManGift, NativeSdk.Calls);
@@ -466,7 +469,7 @@ public class EconomyTests : GameTest
             for (int i = 0; i < n; i++)
             {
                 Run("call PanelSliderMenu.OpenInventory");
-                Run("call PanelOption.Hide");
+                Run("click PanelOption/CloseButton");
                 Frames(2);
             }
             return AdNetwork.Shown.Count(a => a == "Interstitial:Hide_Inventory");

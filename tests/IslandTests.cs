@@ -175,6 +175,7 @@ public class IslandTests : GameTest
         Assert.StartsWith("clicked", Run("click BtnInventory"));
         var sword = P.items.GetItemWithName("CrystallSword");
         Select("CrystallSword");
+        Assert.Contains("panelInfo/textName: " + sword.itemInfo.GetNameLocalization(), Run("ui"));
         Assert.StartsWith("clicked", Run("click btnUse"));
         Assert.True(sword.isEquipped);
         Assert.Same(sword, P.items.GetItemInSlot(EquipedSlot.RightArm));
@@ -237,6 +238,7 @@ public class IslandTests : GameTest
         // The lion's bite, as its attack animation's event calls it.
         Assert.Equal("NPCAnimalController.OnAttack done", Run("call NPCAnimalController.OnAttack"));
         Assert.Equal(85f, Stat(StatEnum.HP));
+        Assert.True(GameObject.Find("MusicBattle").GetComponent<AudioSource>().isPlaying);
 
         Equip("WoodBow");
         Equip("Arrow", 5);

@@ -30,8 +30,8 @@ public class MenuSaveTests : GameTest
         Run("call PanelNewGame.Show");
         Assert.StartsWith("clicked", Run("click PanelNewGame/Slot" + (slot + 1)));
         if (cloud) Run("call PanelNewGame.UseCloud true");
-        Run("call PanelNewGame.SetDifficult " + difficulty);
-        Run(tutorial ? "call PanelNewGame.YesTutorial" : "call PanelNewGame.NoTutorial");
+        Run(difficulty == (int)Difficult.HARD ? "click BtnHard" : "click BtnEasy");
+        Run(tutorial ? "click BtnTutorialYes" : "click BtnTutorialNo");
         Frames(60);
         Assert.StartsWith("Island", Active);
         // Without the tutorial the offers window opens (and pauses the game): the player closes it.
@@ -177,12 +177,14 @@ public class MenuSaveTests : GameTest
         // Load stays open on the Google Play build, for a load from the cloud.
         Assert.True(Menu.btnNormalLoad.interactable);
 
-        Run("call PanelMenu.ChoosePixelType");
+        // Back to the choice of the game type: the pixel one opens its offer.
+        Run("click btnNormalBack");
+        Assert.StartsWith("clicked", Run("click btnPixelType"));
         var offer = Field<GameObject>(Menu, "PixelOffer");
         Assert.True(offer.activeSelf);
         Assert.False(QualityManager.isLow);
         Frames(1);
-        Run("call MenuOffer.BuyOffer");
+        Assert.StartsWith("clicked", Run("click PixelOffer/BtnBuy"));
         Frames(2);
         Settle();
         Assert.False(Balance.pixelMod);
@@ -274,7 +276,7 @@ public class MenuSaveTests : GameTest
         Restart();
         Assert.True(Field<Button>(Menu, "btnNormalContinue").interactable);
         Assert.Equal(0, Count("StoneAxe"));
-        Run("call PanelLoad.Show");
+        Run("click btnNormalLoad");
         Assert.StartsWith("clicked", Run("click PanelLoad/Slot2"));
         Frames(60);
         Assert.Equal("Island", Active);
@@ -379,15 +381,16 @@ public class MenuSaveTests : GameTest
         NewGame(slot: 0);
         Run("click BtnSettings");
         var settings = Object.FindObjectOfType<PanelSettings>();
-        settings.sliderMusic.value = 0.3f; Run("call PanelSettings.SliderMusic");
-        settings.sliderSound.value = 0.6f; Run("call PanelSettings.SliderSound");
-        settings.sliderSensitivity.value = 0.85f; Run("call PanelSettings.SliderSensitivity");
-        settings.toggleFog.isOn = false; Run("call PanelSettings.ToggleFog");
-        settings.toggleAutoTarget.isOn = false; Run("call PanelSettings.ToggleAutoTarget");
-        settings.toggleAutoDistance.isOn = true; Run("call PanelSettings.ToggleAutoDistance");
-        settings.sliderAutoDistance.value = 0.5f; Run("call PanelSettings.SliderAutoDistance");
+        // Each control's change calls its handler, as the page wires them.
+        settings.sliderMusic.value = 0.3f;
+        settings.sliderSound.value = 0.6f;
+        settings.sliderSensitivity.value = 0.85f;
+        settings.toggleFog.isOn = false;
+        settings.toggleAutoTarget.isOn = false;
+        settings.toggleAutoDistance.isOn = true;
+        settings.sliderAutoDistance.value = 0.5f;
         int quality = (QualitySettings.GetQualityLevel() + 1) % QualitySettings.names.Length;
-        settings.dropdownQuality.value = quality; Assert.Equal("PanelSettings.DropdownQuality done", Run("call PanelSettings.DropdownQuality"));
+        settings.dropdownQuality.value = quality;
         Assert.Equal(quality, QualitySettings.GetQualityLevel());
         Assert.Equal(0.3f, MyMusic.volume);
         Assert.Equal(0.6f, MySound.volume);
@@ -443,9 +446,9 @@ public class MenuSaveTests : GameTest
     public void PrivacyPolicyShowsTheDialogEvenAfterConsentAndEachAcceptFlipsIt()
     {
         BootToMenu();
-        Menu.ResetType();
+        Run("click btnNormalBack");
         Assert.True(Field<GameObject>(Menu, "PRIVACY_POLICY").activeSelf);
-        Run("call PanelMenu.PRIVACYPOLICYOpen");
+        Assert.StartsWith("clicked", Run("click PRIVACY_POLICY"));
         Assert.True(Dialog.gameObject.activeSelf);
         Assert.True(Dialog.imageAccept.activeSelf);
 
@@ -454,8 +457,8 @@ public class MenuSaveTests : GameTest
         Assert.False(Dialog.btnOkEnable.activeSelf);
         Run("call GDPRCanvas.ClickBtnAccept");
         Assert.True(Settings.Consent);
-        Run("call GDPRCanvas.OpenHref");
-        Assert.Single(EngineHost.OpenedUrls);
+        Run("click BtnHref");
+        Assert.Equal("https://downloads.example/apk/raw/None/yszc.txt", Assert.Single(EngineHost.OpenedUrls));
         Run("call GDPRCanvas.ClickBtnOk");
         Frames(1);
         Assert.Null(Dialog);

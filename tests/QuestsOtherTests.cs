@@ -92,6 +92,8 @@ public class QuestsOtherTests : GameTest
         float gold = Balance.golds;
         OpenQuest("quest_001");
         Assert.Contains("QuestInfoPanel/ProgressPercent: 100%", Run("ui"));
+        // The done quest's row shows its claim, not a percentage.
+        Assert.DoesNotContain(Run("ui").Split('\n'), l => l.Contains("[quest_001]/") && l.Contains("ProgressPercent"));
         Assert.StartsWith("clicked", Run("click ClaimButton"));
         Frames(30);
         Assert.True(CompletedQuest("quest_001").Quest.Claimed);
@@ -158,6 +160,7 @@ public class QuestsOtherTests : GameTest
         Restart();
         NoExceptionDuring(() => { LoadFirstSlot(); Frames(40); });
         Assert.NotNull(StartedQuest("quest_010"));
+        Assert.Contains("MenuQuest/MainScroll/content/[quest_010]/TimerText", Run("ui"));
         Assert.Single(Quests.Started[0], q => q.Name == "quest_001");
         Assert.Equal(progress, ObritraChecker.Instance.ComputeCompletionPercentage(StartedQuest("quest_001")), 3);
     }
@@ -178,7 +181,7 @@ public class QuestsOtherTests : GameTest
         Assert.StartsWith("clicked", Run("click SkipButton"));
         Frames(10);
         Assert.False(tame.Check);
-        Assert.True(shop.gameObject.activeSelf);
+        Assert.True(shop.gameObject.activeInHierarchy);
         Assert.False(Live<QuestInfoPanel>().gameObject.activeSelf);
         Run("call GoToShop.PanelHide");
         Frames(30);
@@ -249,7 +252,7 @@ public class QuestsOtherTests : GameTest
         Assert.StartsWith("clicked", Run("click BtnInventory"));
         Frames(5);
         Assert.Equal(TutorialSteps.OpenCraft, t.TutorialStep);
-        Run("call PanelOption.ToogleCraftClick");
+        Assert.StartsWith("clicked", Run("click PanelOption/Tabs/Tab3"));
         Assert.Equal(TutorialSteps.SwitchToWeaponCategiry, t.TutorialStep);
 
         // Before the tutorial ends, the achievements button opens nothing.
@@ -281,11 +284,19 @@ public class QuestsOtherTests : GameTest
         Run("click [quest_001]");
         Frames(40);
         Assert.Equal(AppleQuestTutorialStep.QuestConditionInfo, t.AppleQuestTutorialStep);
-        Run("call TutorialController.NextStepQuest");
-        Run("call TutorialController.NextStepQuest");
+        Run("click TextBackNext/BtnNext");
+        Run("click TextBackNext/BtnNext");
         Assert.Equal(AppleQuestTutorialStep.CloseQuest, t.AppleQuestTutorialStep);
         Run("call QuestInfoPanel.Hide");
         Assert.Equal(AppleQuestTutorialStep.Progress, t.AppleQuestTutorialStep);
+
+        // The gift the closed offers window left starts the dino tutorial; the dino button opens the pet tab for its next step.
+        Run("click PanelQuest/Background/BtnClose");
+        Frames(10);
+        Assert.StartsWith("clicked", Run("click GiftTutorial"));
+        Assert.Equal(DinoQuestTutorialStep.OpenDinoMenu, t.DinoQuestTutorialStep);
+        NoExceptionDuring(() => Run("click DinoButton"));
+        Assert.Equal(DinoQuestTutorialStep.SelectGalimim, t.DinoQuestTutorialStep);
     }
 
     [Fact]
@@ -325,8 +336,9 @@ public class QuestsOtherTests : GameTest
         WorldEvents.ShowRateUs();
         Assert.True(rate.gameObject.activeSelf);
         Assert.False(rate.RateButton.interactable);
-        Run("call PanelRateUs.StarButtonClick 4");
-        Run("call PanelRateUs.RateButtonClick");
+        Assert.StartsWith("clicked", Run("click Star5"));
+        Assert.Contains("panelRateUs/StarsDescription: 很棒", Run("ui"));
+        Assert.StartsWith("clicked", Run("click RateButton"));
         Assert.False(rate.gameObject.activeSelf);
         Assert.Equal(5, MyGameManager.rateUs);
         Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("details?id="));
@@ -341,13 +353,14 @@ public class QuestsOtherTests : GameTest
         NewGame();
         var rate = Live<PanelRateUs>();
         WorldEvents.ShowRateUs();
-        Run("call PanelRateUs.StarButtonClick 2");
+        Assert.False(rate.ThanksPanel.activeSelf);
+        Run("click Star3");
         Assert.True(rate.stars[2].activeSelf && !rate.stars[3].activeSelf);
-        Run("call PanelRateUs.RateButtonClick");
+        Run("click RateButton");
         Assert.True(rate.ThanksPanel.activeSelf);
         Assert.Equal(3, MyGameManager.rateUs);
         Assert.Empty(EngineHost.OpenedUrls);
-        Run("call PanelRateUs.ThanksButtonClick");
+        Assert.StartsWith("clicked", Run("click ThanksButton"));
         Assert.False(rate.gameObject.activeSelf);
     }
 
