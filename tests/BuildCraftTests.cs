@@ -536,7 +536,7 @@ public class BuildCraftTests : GameTest
         var moon = GameObject.Find("Moon").GetComponent<Light>();
         var crickets = GameObject.Find("Crickets").GetComponent<AudioSource>();
         Assert.True(TOD_Sky.Instance.IsDay);
-        Assert.True(GameObject.Find("MusicDay").GetComponent<AudioSource>().isPlaying);
+        Assert.True(Object.FindObjectOfType<MusicController>().musics[0].clips[0].audio.isPlaying);   // the day's ambient track
         Assert.True(sun.enabled);
         Assert.False(moon.enabled);
 

@@ -238,7 +238,7 @@ public class IslandTests : GameTest
         // The lion's bite, as its attack animation's event calls it.
         Assert.Equal("NPCAnimalController.OnAttack done", Run("call NPCAnimalController.OnAttack"));
         Assert.Equal(85f, Stat(StatEnum.HP));
-        Assert.True(GameObject.Find("MusicBattle").GetComponent<AudioSource>().isPlaying);
+        Assert.True(Object.FindObjectOfType<MusicController>().musics[2].clips[0].audio.isPlaying);   // the battle track
 
         Equip("WoodBow");
         Equip("Arrow", 5);

@@ -222,13 +222,16 @@ public static partial class SceneTable
         b.Root("RainClouds", typeof(MeshRenderer), typeof(RenderAtWeather)).Set<RenderAtWeather>(r => r.type = TOD_WeatherType.Storm);
         b.Root("DustCloud", typeof(ParticleSystem), typeof(ParticleAtWeather)).Set<ParticleAtWeather>(p => p.type = TOD_WeatherType.Dust);
 
-        // The music: the ambient track of the day and of the night, and the battle track, each on an audio source of its own.
+        // The music: the ambient track of the day and of the night, and the battle track, each on an audio source of its own
+        // (looping, played by the controller only).
         var music = b.Roots.Find(r => r.GetComponent<MusicController>() != null);
-        BackMusic Track(string name, BackMusicType type, float start, float end) => new BackMusic
+        BackMusic Track(string name, BackMusicType type, float start, float end)
         {
-            musicType = type, start = start, end = end,
-            clips = new List<MyMusic> { new MyMusic { audio = music.Add(name, typeof(AudioSource)).GetComponent<AudioSource>() } },
-        };
+            var audio = music.Add(name, typeof(AudioSource)).GetComponent<AudioSource>();
+            audio.playOnAwake = false;
+            audio.loop = true;
+            return new BackMusic { musicType = type, start = start, end = end, clips = new List<MyMusic> { new MyMusic { audio = audio } } };
+        }
         music.GetComponent<MusicController>().musics = new List<BackMusic>
         {
             Track("MusicDay", BackMusicType.AMBIENT, 6, 20), Track("MusicNight", BackMusicType.AMBIENT, 20, 6),
