@@ -395,12 +395,12 @@ public class MenuSaveTests : GameTest
         Assert.Equal(0.3f, MyMusic.volume);
         Assert.Equal(0.6f, MySound.volume);
 
-        Run("call PanelSettings.SwitchLang");
+        Assert.StartsWith("clicked", Run("click BtnLanguage"));
         Assert.Equal("EN", Localization.instance.Lang);
         Assert.Equal("Game saved", Localization.GetText("#GameSaved"));
         Assert.Equal("EN", MyGameManager.language);
 
-        Run("call PanelSettings.SaveAndExit");
+        Run("click BtnSaveAndExit");
         Frames(60);
         Assert.Equal("Menu", Active);
         Restart();
@@ -509,9 +509,9 @@ public class MenuSaveTests : GameTest
 
         // The settings' cloud toggle links the slot to a new saved game, and unlinks it on the next click.
         Run("click BtnSettings");
-        Run("call PanelSettings.ToggleCloud");
+        Run("click toggleCloud");
         Assert.StartsWith("Save0_", SaveController.GetCloudFileName(0));
-        Run("call PanelSettings.ToggleCloud");
+        Run("click toggleCloud");
         Assert.Equal(string.Empty, SaveController.GetCloudFileName(0));
     }
 }

@@ -1,8 +1,8 @@
 // The menu's screens, save slots and pixel offer, and the settings page, as their scenes hold them (called from
 // SceneTable.cs): each slot's button calls its ClickSlot and a load slot's cloud button its LoadFromCloud, as their
 // inspector wiring does; the reward panel that the pixel offer shows (RewardPanel.Instance while no island is loaded); the
-// settings page's controls, each calling its handler on a change, and its language icons, one sprite a language of
-// Localization's table, named as the table names it.
+// settings page's controls, each calling its handler on a change, its buttons, and its language icons, one sprite a
+// language of Localization's table, named as the table names it.
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.Settings;
 using Survival.Interface.Menu;
@@ -92,6 +92,13 @@ public static partial class SceneTable
         p.toggleAutoDistance = Tick("toggleAutoDistance", p.ToggleAutoDistance);
         p.dropdownQuality = page.Add("dropdownQuality", typeof(Image), typeof(Dropdown)).GetComponent<Dropdown>();
         p.dropdownQuality.onValueChanged.AddListener(_ => p.DropdownQuality());
+        p.toggleCloud = Tick("toggleCloud", p.ToggleCloud);
+        // The language button shows the current language's icon; the links, the bed, save and exit.
+        p.imglang = CallBtn(page, "BtnLanguage", p.SwitchLang).GetComponent<Image>();
+        CallBtn(page, "BtnVK", p.FollowVK);
+        CallBtn(page, "BtnFacebook", p.FollowFB);
+        CallBtn(page, "BtnMoveToBed", p.MoveToBed);
+        CallBtn(page, "BtnSaveAndExit", p.SaveAndExit);
         p.langLocaliz = new[] { LangSprite("CH"), LangSprite("EN") };
     }
 
