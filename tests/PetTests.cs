@@ -275,7 +275,7 @@ public class PetTests : GameTest
         Assert.False(Ride.gameObject.activeInHierarchy);
         Assert.True(SceneController.instance.tutorialObject.BtnAction.activeSelf);
         // Only the first saddle asks.
-        Run("call PanelRateUs.HidePanel");
+        Click("panelRateUs/BtnClose");
         Click("MountButton");
         Assert.True(Pet.isRiding);
         Assert.False(SceneOther.instance.panelRateUs.gameObject.activeSelf);

@@ -183,7 +183,11 @@ public class QuestsOtherTests : GameTest
         Assert.False(tame.Check);
         Assert.True(shop.gameObject.activeInHierarchy);
         Assert.False(Live<QuestInfoPanel>().gameObject.activeSelf);
-        Run("call GoToShop.PanelHide");
+        Assert.StartsWith("clicked", Run("click BtnGoToShop"));
+        Frames(5);
+        Assert.True(SceneOption.instance.panelShop.gameObject.activeInHierarchy);
+        Assert.False(shop.gameObject.activeSelf);
+        Assert.StartsWith("clicked", Run("click PanelOption/CloseButton"));
         Frames(30);
         Balance.Add(Currency.GOLD, 100);
         OpenQuest("quest_010");

@@ -64,6 +64,7 @@ public static partial class SceneTable
             r.RateButton = CallBtn(rate, "RateButton", r.RateButtonClick).GetComponent<Button>();
             r.ThanksPanel = rate.Add("ThanksPanel", typeof(Image)).Inactive();
             CallBtn(r.ThanksPanel, "ThanksButton", r.ThanksButtonClick);
+            CallBtn(rate, "BtnClose", r.HidePanel);
         });
         var admin = root.Add("panelAdmin", typeof(PanelAdmin)).Inactive();
         var points = admin.Add("Points");

@@ -212,11 +212,10 @@ public static partial class SceneTable
         Type[] pages = { typeof(Survival.Interface.Game.Player.PanelPlayer), typeof(Survival.Interface.Game.Inventory.PanelInventory), typeof(Survival.Interface.Game.Craft.PanelCraft), null,
             typeof(Survival.Interface.Game.Shop.PanelShop), typeof(PanelMap), typeof(Survival.Interface.Game.Settings.PanelSettings), typeof(Survival.Interface.Game.Pet.PanelPet) };
         var toggles = tabs.Many<Toggle>("Tab", pages.Length, typeof(Image), typeof(Toggle));
-        toggles[3].gameObject.AddComponent<EventTrigger>();
         var panelOption = option.GetComponent<Survival.Interface.Game.PanelOption>();
-        // The bag, craft and pet tabs' clicks move the tutorial on (each trigger is switched off once it has).
+        // The bag, craft, task and pet tabs' clicks move the tutorial on (each trigger is switched off once it has).
         var tutorialTabs = new (int, UnityEngine.Events.UnityAction)[]
-            { (1, panelOption.ToogleInventoryClick), (2, panelOption.ToogleCraftClick), (7, panelOption.TooglePetClick) };
+            { (1, panelOption.ToogleInventoryClick), (2, panelOption.ToogleCraftClick), (3, panelOption.ToogleTaskClick), (7, panelOption.TooglePetClick) };
         foreach (var (tab, click) in tutorialTabs)
         {
             var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
@@ -315,6 +314,7 @@ public static partial class SceneTable
         // (whose canvas switches this scene's off); to the shop, or close.
         var goTo = b.Root("GoToShopCanvas", typeof(Canvas)).Add("GoToShop", typeof(Survival.Interface.Game.Offer.GoToShop)).Inactive();
         var prompt = goTo.GetComponent<Survival.Interface.Game.Offer.GoToShop>();
+        prompt.PanelOffer = panel.transform.parent.gameObject;
         CallBtn(goTo, "BtnGoToShop", prompt.SwitchToShop);
         CallBtn(goTo, "BtnClose", prompt.PanelHide);
     }
