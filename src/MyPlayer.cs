@@ -498,12 +498,12 @@ public class MyPlayer
 
                 if (tutorial.neadItem.count <= 0)
                 {
-                    // Once the count runs out, the rope step has priority, then the bonfire step,
-                    // otherwise the generic next tutorial step.
+                    // Once the count runs out, the rope or bonfire tutorial in its Progress step moves
+                    // on, otherwise the generic next tutorial step.
                     if (instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress)
                         SceneTutorial.instance.tutorialController.NextStepRope();
                     else
-                      if (instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.None)
+                      if (instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.Progress)
                         SceneTutorial.instance.tutorialController.NextStepBonFire();
                     else
                         WorldEvents.TutorialNextStep();

@@ -52,6 +52,11 @@ public static partial class SceneTable
             t.group = tabs.GetComponent<ToggleGroup>();
             t.onValueChanged.AddListener(on => { if (on) craft.ToogleOnValueChanged(); });
         }
+        // The weapon tab's click moves the main tutorial on (PanelOption's handler checks the step).
+        var weaponClick = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerClick };
+        var option = craftGo.transform.parent.GetComponent<Survival.Interface.Game.PanelOption>();
+        weaponClick.callback.AddListener(_ => option.ToogleCraftWeaponClick());
+        craft.toggleGroup[1].gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(weaponClick);
         craft.btnNextPage = CallBtn(craftGo, "BtnNextPage", () => craft.BtnPage(1)).GetComponent<Button>();
         craft.btnPrevPage = CallBtn(craftGo, "BtnPrevPage", () => craft.BtnPage(-1)).GetComponent<Button>();
 
@@ -77,6 +82,8 @@ public static partial class SceneTable
         ingredients.panelContentRectTransform = (RectTransform)list.transform;
         ingredients.panelTemplateRectTransform = (RectTransform)row.transform;
         ingredients.btnCraft = CallBtn(craftGo, "BtnCraft", ingredients.BtnCraft).GetComponent<Button>();
+        // The craft book's CraftButton (the one button the craft-axe tutorial step leaves on) is that craft button.
+        craft.CraftButton = ingredients.btnCraft;
         ingredients.btnMultiplyAdd = CallBtn(craftGo, "BtnMultiplyAdd", ingredients.BtnMultiplyAdd).GetComponent<Button>();
         ingredients.btnMultiplyDec = CallBtn(craftGo, "BtnMultiplyDec", ingredients.BtnMultiplyDec).GetComponent<Button>();
         ingredients.btnMultiplyMax = CallBtn(craftGo, "BtnMultiplyMax", ingredients.BtnMultiplyMax).GetComponent<Button>();
