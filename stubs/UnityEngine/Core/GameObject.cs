@@ -122,19 +122,21 @@ namespace UnityEngine
         {
             results.Clear();
             var all = new List<Component>();
-            if (includeInactive || activeInHierarchy) CollectInChildren(typeof(T), includeInactive, all);
+            CollectInChildren(typeof(T), includeInactive, all, true);
             foreach (var c in all) results.Add((T)(object)c);
         }
         public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var all = new List<Component>();
-            if (includeInactive || activeInHierarchy) CollectInChildren(type, includeInactive, all);
+            CollectInChildren(type, includeInactive, all, true);
             return all.ToArray();
         }
-        void CollectInChildren(Type type, bool includeInactive, List<Component> into)
+        // As Unity: the object called on is always searched, its children by their own active flag (not in hierarchy): the
+        // tutorial turns the HUD's buttons back on through GetComponentsInChildren while a full-screen canvas hides the HUD.
+        void CollectInChildren(Type type, bool includeInactive, List<Component> into, bool calledOn = false)
         {
-            if (!includeInactive && !m_ActiveSelf) return;
+            if (!calledOn && !includeInactive && !m_ActiveSelf) return;
             foreach (var c in m_Components) if (type.IsInstanceOfType(c)) into.Add(c);
             foreach (var child in m_Transform.m_Children) child.m_GameObject.CollectInChildren(type, includeInactive, into);
         }
