@@ -206,9 +206,9 @@ public class MyPlayer
             playItemTempList.Add(playItemTemp);
         }
 
-        // In the rope tutorial, holding 5 or more Leaf after any add moves the tutorial forward.
+        // In the rope tutorial's Prepare step, holding 5 or more Leaf after any add moves it on.
         // Inside this block the local "items" hides the field of the same name.
-        if (instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.None)
+        if (instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Prepare)
         {
             var items = instance.items.Items.Find(itm => itm.itemInfo.itemName == "Leaf");
             if (items != null)

@@ -351,9 +351,14 @@ public class IslandTests : GameTest
     public void J08_ABusyActionAndATargetOutOfRangeGatherNothing()
     {
         NewGame();
-        Action();
+        // A swing at the tree (it stands several hits), and a second one before the first one's time is up: the click is
+        // refused, its hit event finds no action.
+        Assert.StartsWith("clicked", Run("click btnAction"));
+        Run("call ShootControllerCharacter.OnAttackStart");
+        Run("call ShootControllerCharacter.PlayerActionActionEvent");
+        Run("call ShootControllerCharacter.OnAttackEnd");
         int wood = Count("Wood"), sticks = Count("Stick"), leaves = Count("Leaf");
-        // A second swing before the first one's time is up: the click is refused, its hit event finds no action.
+        Assert.True(wood > 0 && World<ResourceObject>("Tree").gameObject.activeSelf);
         Run("click btnAction");
         Run("call ShootControllerCharacter.PlayerActionActionEvent");
         Assert.Equal(wood + sticks + leaves, Count("Wood") + Count("Stick") + Count("Leaf"));

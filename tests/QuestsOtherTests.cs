@@ -229,40 +229,87 @@ public class QuestsOtherTests : GameTest
         Assert.Equal(10f, quest.Properties.Timer.Cost);
     }
 
+    // The bag's cell holding the item (the bag is open).
+    static string Cell(string item) =>
+        UnityEngine.Object.FindObjectsOfType<Survival.Interface.Game.Inventory.PanelInventoySlotTemplate>().First(c => c.myItem?.itemInfo.itemName == item).name;
+
     [Fact]
-    public void J32_TutorialWalksItsStepsAsThePlayerActsAndSkippingEndsIt()
+    public void J32_TheMainTutorialIsWalkedToItsEndByTheSwipeTheJoystickAndTheHighlightedButtons()
     {
         NewGame(tutorial: true);
         var t = P.tutorial;
         var hud = SceneController.instance.tutorialObject;
         Assert.Equal(TutorialSteps.CameraMovement, t.TutorialStep);
-        Assert.False(hud.BtnJump.activeSelf);
-        Assert.False(hud.btnInventory.activeSelf);
+        Assert.False(hud.BtnJump.activeSelf || hud.btnInventory.activeSelf);
 
-        // A swipe over the screen turns the camera: a touch that goes down on the HUD's pointer panel, moves, and lifts.
+        // A swipe over the screen turns the camera; the joystick, pushed back and right of the turned camera, walks the player
+        // on and faces the tree ahead.
         Assert.StartsWith("dragged", Run("drag PanelOnPointerEvent 900 300 1020 300"));
         Frames(15);
         Assert.Equal(TutorialSteps.PlayerMovement, t.TutorialStep);
-        Assert.True(hud.panelJoystick.activeSelf);
-        Run("axis Vertical 1");
+        Run("axis Vertical -1"); Run("axis Horizontal 1");
         Frames(10);
-        Run("axis Vertical 0");
+        Run("axis Vertical 0"); Run("axis Horizontal 0");
         Frames(20);
         Assert.Equal(TutorialSteps.OpenInventory1, t.TutorialStep);
-        Assert.StartsWith("clicked", Run("click BtnInventory"));
-        Frames(5);
-        Assert.Equal(TutorialSteps.OpenCraft, t.TutorialStep);
-        Assert.StartsWith("clicked", Run("click PanelOption/Tabs/Tab3"));
-        Assert.Equal(TutorialSteps.SwitchToWeaponCategiry, t.TutorialStep);
 
+        // The bag, the craft tab, the weapon category, the message, the craft button: the axe is made.
+        Run("click BtnInventory");
+        Frames(5);
+        Run("click PanelOption/Tabs/Tab3");
+        Assert.Equal(TutorialSteps.SwitchToWeaponCategiry, t.TutorialStep);
         // Before the tutorial ends, the achievements button opens nothing.
         int loadings = 0;
         Events.EventDelegate<EventStartLoading> onLoading = e => loadings++;
         Events.instance.AddListener(onLoading);
         Run("call PanelQuest.ButtonAchievement");
         Assert.Equal(0, loadings);
+        Run("click PanelCraft/Tabs/Tab2");
+        Assert.Equal(TutorialSteps.ResourcesForAxe, t.TutorialStep);
+        Run("click SmallMessagePanel/BtnContinue");
+        Assert.Equal(TutorialSteps.CraftAxe, t.TutorialStep);
+        Assert.StartsWith("clicked", Run("click PanelCraft/BtnCraft"));
+        Frames(10);
+        Assert.Equal(1, Count("StoneAxe"));
+        Assert.Equal(TutorialSteps.CraftInfo, t.TutorialStep);
+        Assert.Equal(BonfireQuestTutorialStep.None, t.BonfireQuestTutorialStep);
 
-        Run("call TutorialController.SkipTutorial");
+        // The bag tab, the axe (the step's glowing cell) to a fast slot, the bag closed, the axe taken in hand.
+        Run("click MessagePanel/BtnContinue");
+        Run("click PanelOption/Tabs/Tab2");
+        Frames(5);
+        Assert.Equal(TutorialSteps.AxeToFastSlot, t.TutorialStep);
+        Run("click " + Cell("StoneAxe"));
+        Run("click FastPanel/Slot1");
+        Frames(5);
+        Assert.Equal(TutorialSteps.CloseInventory1, t.TutorialStep);
+        Run("click PanelOption/CloseButton");
+        Frames(5);
+        Assert.Equal(TutorialSteps.UseAxeFromFastSlot, t.TutorialStep);
+        Run("click PanelInventoryFast/Slot1");
+        Run("call ShootControllerCharacter.SwitchWeaponEvent");
+        Run("call ShootControllerCharacter.SwitchWeaponEnd");
+        Frames(60);
+
+        // The marked tree is near: three swings give the three sticks.
+        Assert.Equal(TutorialSteps.CutTree, t.TutorialStep);
+        Assert.Equal("StoneAxe", P.items.GetItemInMainArm().itemInfo.itemName);
+        for (int i = 0; i < 3; i++) Action();
+        Frames(20);
+        Assert.Equal(TutorialSteps.ResourcesInfo, t.TutorialStep);
+        Assert.Equal(3, Count("Stick"));
+
+        // The build button in and out of build mode, a tap between, the last message.
+        Run("click MessagePanel/BtnContinue");
+        Run("click BtnBuild");
+        Frames(5);
+        Assert.Equal(TutorialSteps.HouseFilter, t.TutorialStep);
+        Run("tap 640 300");
+        Frames(5);
+        Run("click BtnBuild");
+        Frames(5);
+        Assert.Equal(TutorialSteps.GoodLuck, t.TutorialStep);
+        Run("click MessagePanel/BtnContinue");
         Frames(10);
         Assert.Equal(TutorialSteps.End, t.TutorialStep);
         Assert.True(t.tutorialQuest);
@@ -273,7 +320,7 @@ public class QuestsOtherTests : GameTest
     }
 
     [Fact]
-    public void J32_TheAppleQuestTutorialAdvancesOnTheQuestWindowsActions()
+    public void J32_TheAppleEnergyAndRopeQuestTutorialsAdvanceOnTheQuestWindowsTheBagAndGathering()
     {
         NewGame();
         var t = P.tutorial;
@@ -287,12 +334,61 @@ public class QuestsOtherTests : GameTest
         Run("click TextBackNext/BtnNext");
         Run("click TextBackNext/BtnNext");
         Assert.Equal(AppleQuestTutorialStep.CloseQuest, t.AppleQuestTutorialStep);
-        Run("call QuestInfoPanel.Hide");
+        Run("click QuestInfoPanel/BtnClose");
         Assert.Equal(AppleQuestTutorialStep.Progress, t.AppleQuestTutorialStep);
-
-        // The gift the closed offers window left starts the dino tutorial; the dino button opens the pet tab for its next step.
         Run("click PanelQuest/Background/BtnClose");
         Frames(10);
+
+        // The apples found, the strip's arrow, its quest icon (the quest window opens on it), the claim.
+        GatherApples(3);
+        Frames(40);
+        Assert.Equal(AppleQuestTutorialStep.PressArrow, t.AppleQuestTutorialStep);
+        Run("click OpenScrollButton");
+        Frames(15);
+        Assert.Equal(AppleQuestTutorialStep.PressQuestIcon, t.AppleQuestTutorialStep);
+        Run("click MenuQuest/MainScroll/content/[quest_001]");
+        Frames(20);
+        Assert.Equal(AppleQuestTutorialStep.ClaimReward, t.AppleQuestTutorialStep);
+        Run("click ClaimButton");
+        Frames(30);
+        Run("click RewardPanel/GetButton");
+        Frames(30);
+        Assert.Equal(AppleQuestTutorialStep.FinalStep, t.AppleQuestTutorialStep);
+
+        // The claim starts quest_002 and the energy tutorial: its message, the quest window, the quest, its accept message; the
+        // HUD's buttons, locked while the quest window was up, work again.
+        Assert.Equal(EnergyQuestTutorialStep.LowEnergy, t.EnergyQuestTutorialStep);
+        Run("click TextBackNext/BtnNext");
+        Run("click OpenMenuButton");
+        Frames(10);
+        Run("click [quest_002]");
+        Frames(40);
+        Run("click TextBackNext/BtnNext");
+        Assert.Equal(EnergyQuestTutorialStep.Progress, t.EnergyQuestTutorialStep);
+        Run("click QuestInfoPanel/BtnClose");
+        Run("click PanelQuest/Background/BtnClose");
+        Frames(10);
+        Assert.StartsWith("clicked", Run("click BtnInventory"));
+        Frames(10);
+        Run("click " + Cell("Apple"));
+        Assert.StartsWith("clicked", Run("click btnUse"));
+        Frames(60);
+        Assert.Equal(EnergyQuestTutorialStep.ClaimReward, t.EnergyQuestTutorialStep);
+        Run("click PanelOption/CloseButton");
+        Run("click TextBackNext/BtnNext");
+        Assert.Equal(EnergyQuestTutorialStep.End, t.EnergyQuestTutorialStep);
+
+        // Claiming quest_002 starts quest_003 and the rope tutorial: its leaves are gathered first, then the rope is crafted.
+        Assert.Equal(RopeQuestTutorialStep.None, t.RopeQuestTutorialStep);
+        OpenQuest("quest_002");
+        Run("click ClaimButton");
+        Frames(30);
+        Run("click RewardPanel/GetButton");
+        Frames(60);
+        Assert.NotNull(StartedQuest("quest_003"));
+        Assert.Equal(Count("Leaf") >= 5 ? RopeQuestTutorialStep.Progress : RopeQuestTutorialStep.Prepare, t.RopeQuestTutorialStep);
+
+        // The gift the closed offers window left starts the dino tutorial; the dino button opens the pet tab for its next step.
         Assert.StartsWith("clicked", Run("click GiftTutorial"));
         Assert.Equal(DinoQuestTutorialStep.OpenDinoMenu, t.DinoQuestTutorialStep);
         NoExceptionDuring(() => Run("click DinoButton"));
