@@ -206,9 +206,9 @@ public class MyPlayer
             playItemTempList.Add(playItemTemp);
         }
 
-        // In the rope tutorial, holding 5 or more Leaf after any add moves the tutorial forward.
+        // In the rope tutorial's Prepare step, holding 5 or more Leaf after any add moves it on.
         // Inside this block the local "items" hides the field of the same name.
-        if (instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.None)
+        if (instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Prepare)
         {
             var items = instance.items.Items.Find(itm => itm.itemInfo.itemName == "Leaf");
             if (items != null)
@@ -498,12 +498,12 @@ public class MyPlayer
 
                 if (tutorial.neadItem.count <= 0)
                 {
-                    // Once the count runs out, the rope step has priority, then the bonfire step,
-                    // otherwise the generic next tutorial step.
+                    // Once the count runs out, the rope or bonfire tutorial in its Progress step moves
+                    // on, otherwise the generic next tutorial step.
                     if (instance.tutorial.RopeQuestTutorialStep == RopeQuestTutorialStep.Progress)
                         SceneTutorial.instance.tutorialController.NextStepRope();
                     else
-                      if (instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.None)
+                      if (instance.tutorial.BonfireQuestTutorialStep == BonfireQuestTutorialStep.Progress)
                         SceneTutorial.instance.tutorialController.NextStepBonFire();
                     else
                         WorldEvents.TutorialNextStep();
