@@ -59,9 +59,9 @@ namespace Survival
             var tempSavePath = string.Format("{0}/{1}Temp.xml", Application.persistentDataPath, path);
             var pathOldData = string.Format("{0}/{1}Old.xml", Application.persistentDataPath, path);
             path = string.Format("{0}/{1}.xml", Application.persistentDataPath, path);
-            // The two delegates combine into one, so both run in order on the same background
-            // thread. The swap starts only after the write returns.
-            new Thread((ThreadStart) (() => SaveData(serializer, tempSavePath, dataObj)) + (ThreadStart) (() => MoveTempSave(serializer, tempSavePath, path, pathOldData)))
+            // The write and the swap run in order on a background thread, under the lock as one,
+            // so two saves of the same file do not write its temp file at the same time.
+            new Thread(() => { lock (_lock) { SaveData(serializer, tempSavePath, dataObj); MoveTempSave(serializer, tempSavePath, path, pathOldData); } })
             {
                 IsBackground = true
             }.Start();

@@ -132,8 +132,9 @@ namespace UnityEngine
             CollectInChildren(type, includeInactive, all, true);
             return all.ToArray();
         }
-        // As Unity: the object called on is always searched, its children by their own active flag (not in hierarchy): the
-        // tutorial turns the HUD's buttons back on through GetComponentsInChildren while a full-screen canvas hides the HUD.
+        // The object called on is always searched (as Unity's documentation says), its children by their own active flag:
+        // the game's tutorial turns the HUD's buttons back on through GetComponentsInChildren while a full-screen canvas
+        // hides the HUD, and its players go on with those buttons.
         void CollectInChildren(Type type, bool includeInactive, List<Component> into, bool calledOn = false)
         {
             if (!calledOn && !includeInactive && !m_ActiveSelf) return;
