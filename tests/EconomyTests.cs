@@ -330,6 +330,13 @@ public class EconomyTests : GameTest
         Frames(4);
     }
 
+    // The paid offer's reward panel, once the SDK's answer has shown it, claimed by its button.
+    static void ClaimReward()
+    {
+        for (int i = 0; i < 30 && !RewardPanel.Instance.gameObject.activeInHierarchy; i++) Frames(1);
+        Assert.StartsWith("clicked", Run("click GetButton"));
+    }
+
     static void Select(string offer)
     {
         Run("call PanelOfferBuy.UpdateSelectedOffer " + offer);
@@ -397,8 +404,7 @@ public class EconomyTests : GameTest
         NativeSdk.SetPaidForTest(true);
         Billing.SetPaidForTest(true);
         Run("call PanelOfferBuy.BtnBuy");
-        Frames(2);
-        Run("click GetButton");
+        ClaimReward();
         Assert.Equal(gold + 1200, Balance.golds);
         Assert.Equal(eggs + 10, Balance.crystalEgg);
         Assert.Equal(1, Count("CrystallSword"));
@@ -407,8 +413,7 @@ public class EconomyTests : GameTest
 
         Select("subscription_001");   // 10 crystal eggs on purchase, then 2 a day
         Run("call PanelOfferBuy.BtnBuy");
-        Frames(2);
-        Run("click GetButton");
+        ClaimReward();
         Assert.Equal(eggs + 20, Balance.crystalEgg);
         var claim = Live<PanelOfferBuy>().ClaimButtons[9];
         Assert.Equal(ClaimButtonState.Claim, Offers.ClaimButtonStateCheck());
