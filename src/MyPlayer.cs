@@ -1105,11 +1105,11 @@ public class MyPlayer
                 From = new ActionEntityWhereFromDino { Name = attackObject.template.name }
             });
 
-        // The rest runs only when this hit kills. The kill is logged with either the pet or the
-        // tool.
+        // The rest runs only when this hit kills; a Litopterna killed in the hunt tutorial's Progress
+        // step moves it on. The kill is logged with either the pet or the tool.
         if (animals.Attack(attackObject, damage, itemName))
         {
-            if (tutorial.HuntQuestTutorialStep == HuntQuestTutorialStep.None && attackObject.template.name == "Litopterna")
+            if (tutorial.HuntQuestTutorialStep == HuntQuestTutorialStep.Progress && attackObject.template.name == "Litopterna")
                 SceneTutorial.instance.tutorialController.NextStepHunt();
 
             if (petName != string.Empty)

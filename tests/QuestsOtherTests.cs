@@ -68,6 +68,27 @@ public class QuestsOtherTests : GameTest
         Assert.True(Count("Apple") >= apples, "apples " + Count("Apple"));
     }
 
+    // The joystick pushed toward the target (as the camera looks) until the player stands within the distance of it.
+    static void WalkTo(Transform target, float distance)
+    {
+        var cam = Camera.main.transform;
+        for (int i = 0; i < 60; i++)
+        {
+            var to = target.position - UserControlPerson.instance.transform.position;
+            to.y = 0;
+            if (to.magnitude < distance) break;
+            var f = cam.forward; f.y = 0;
+            var r = cam.right; r.y = 0;
+            to.Normalize();
+            Run("axis Horizontal " + Vector3.Dot(to, r.normalized));
+            Run("axis Vertical " + Vector3.Dot(to, f.normalized));
+            Frames(3);
+        }
+        Run("axis Horizontal 0");
+        Run("axis Vertical 0");
+        Frames(5);
+    }
+
     // The quest window from the strip's quest button, and the quest's row in it (which shows its info page).
     static void OpenQuest(string name)
     {
@@ -324,7 +345,7 @@ public class QuestsOtherTests : GameTest
     }
 
     [Fact]
-    public void J32_TheAppleEnergyAndRopeQuestTutorialsAdvanceOnTheQuestWindowsTheBagAndGathering()
+    public void J32_TheAppleEnergyRopeAndHuntQuestTutorialsAdvanceOnTheQuestWindowsTheBagGatheringAndTheKill()
     {
         NewGame();
         var t = P.tutorial;
@@ -391,6 +412,38 @@ public class QuestsOtherTests : GameTest
         Frames(60);
         Assert.NotNull(StartedQuest("quest_003"));
         Assert.Equal(Count("Leaf") >= 5 ? RopeQuestTutorialStep.Progress : RopeQuestTutorialStep.Prepare, t.RopeQuestTutorialStep);
+        for (int i = 0; i < 8 && Count("Leaf") < 5; i++) Action();
+        Assert.Equal(RopeQuestTutorialStep.Progress, t.RopeQuestTutorialStep);
+        Run("click BtnInventory");
+        Frames(10);
+        Run("click PanelOption/Tabs/Tab3");
+        Run("click PanelCraft/Tabs/Tab1");
+        Assert.StartsWith("clicked", Run("click PanelCraft/BtnCraft"));
+        Frames(30);
+        Assert.Equal(RopeQuestTutorialStep.End, t.RopeQuestTutorialStep);
+        Run("click PanelOption/CloseButton");
+
+        // Claiming quest_003 starts quest_006 and the hunt tutorial: the litopterna is walked to and killed, then the bag.
+        OpenQuest("quest_003");
+        Run("click ClaimButton");
+        Frames(30);
+        Run("click RewardPanel/GetButton");
+        Frames(60);
+        Assert.NotNull(StartedQuest("quest_006"));
+        Assert.Equal(HuntQuestTutorialStep.Progress, t.HuntQuestTutorialStep);
+        var prey = World<AnimalObject>("Litopterna");
+        for (int i = 0; i < 30 && P.statistic.Kills == 0; i++) { WalkTo(prey.transform, 2); Action(); }
+        Frames(10);
+        Assert.Equal(HuntQuestTutorialStep.OpenInventory, t.HuntQuestTutorialStep);
+        Run("click BtnInventory");
+        Frames(10);
+        Assert.Equal(HuntQuestTutorialStep.ResourcesInfo, t.HuntQuestTutorialStep);
+        Run("click TextBackNext/BtnNext");
+        Run("click TextBackNext/BtnNext");
+        Assert.Equal(HuntQuestTutorialStep.CloseMenu, t.HuntQuestTutorialStep);
+        Run("click PanelOption/CloseButton");
+        Frames(10);
+        Assert.Equal(HuntQuestTutorialStep.End, t.HuntQuestTutorialStep);
 
         // The gift the closed offers window left starts the dino tutorial; the dino button opens the pet tab for its next step.
         Assert.StartsWith("clicked", Run("click GiftTutorial"));
