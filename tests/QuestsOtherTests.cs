@@ -345,7 +345,7 @@ public class QuestsOtherTests : GameTest
     }
 
     [Fact]
-    public void J32_TheAppleEnergyRopeAndHuntQuestTutorialsAdvanceOnTheQuestWindowsTheBagGatheringAndTheKill()
+    public void J32_TheAppleEnergyRopeHuntAndBonfireQuestTutorialsAdvanceByTheQuestWindowsTheBagGatheringTheKillAndBuilding()
     {
         NewGame();
         var t = P.tutorial;
@@ -444,6 +444,38 @@ public class QuestsOtherTests : GameTest
         Run("click PanelOption/CloseButton");
         Frames(10);
         Assert.Equal(HuntQuestTutorialStep.End, t.HuntQuestTutorialStep);
+
+        OpenQuest("quest_006");
+        Run("click ClaimButton");
+        Frames(30);
+        Run("click RewardPanel/GetButton");
+        Frames(60);
+        // Claiming quest_006 starts quest_007 and the bonfire tutorial: the firecamp crafted on the craft book's Other tab,
+        // the bag closed, the message, build mode, the category, the firecamp, placed, build mode left, the last message.
+        Assert.Equal(BonfireQuestTutorialStep.Progress, t.BonfireQuestTutorialStep);
+        Run("click BtnInventory");
+        Frames(10);
+        Run("click PanelOption/Tabs/Tab3");
+        Run("click PanelCraft/Tabs/Tab5");
+        Run("click PanelCraft/BtnCraft");
+        Frames(30);
+        Assert.Equal(BonfireQuestTutorialStep.CloseInventory, t.BonfireQuestTutorialStep);
+        Run("click PanelOption/CloseButton");
+        Run("click TextBackNext/BtnNext");
+        Assert.Equal(BonfireQuestTutorialStep.BuildMode, t.BonfireQuestTutorialStep);
+        Run("click BtnBuild");
+        Run("click PanelBuilding/Tabs/BuildingsOther");
+        Assert.Equal(BonfireQuestTutorialStep.SelectBonfire, t.BonfireQuestTutorialStep);
+        Run("click PanelBuilding/Content/Item_0");
+        Frames(10);
+        Run("click BuildScript/BtnAccept");
+        Frames(10);
+        Assert.Equal(BonfireQuestTutorialStep.CloseBuildingMode, t.BonfireQuestTutorialStep);
+        Run("click BtnBuild");
+        Run("click TextBackNext/BtnNext");
+        Assert.Equal(BonfireQuestTutorialStep.End, t.BonfireQuestTutorialStep);
+        Frames(60);
+        Assert.NotNull(CompletedQuest("quest_007"));
 
         // The gift the closed offers window left starts the dino tutorial; the dino button opens the pet tab for its next step.
         Assert.StartsWith("clicked", Run("click GiftTutorial"));
