@@ -345,7 +345,7 @@ public class QuestsOtherTests : GameTest
     }
 
     [Fact]
-    public void J32_TheAppleEnergyRopeHuntAndBonfireQuestTutorialsAdvanceByTheQuestWindowsTheBagGatheringTheKillAndBuilding()
+    public void J32_TheAppleEnergyRopeHuntBonfireAndDinoQuestTutorialsAreWalkedByTheQuestWindowsTheBagGatheringHuntingBuildingAndThePet()
     {
         NewGame();
         var t = P.tutorial;
@@ -482,6 +482,21 @@ public class QuestsOtherTests : GameTest
         Assert.Equal(DinoQuestTutorialStep.OpenDinoMenu, t.DinoQuestTutorialStep);
         NoExceptionDuring(() => Run("click DinoButton"));
         Assert.Equal(DinoQuestTutorialStep.SelectGalimim, t.DinoQuestTutorialStep);
+        // The Galimim's card, taming it with the hunt quest's egg, calling it, the menu closed, the message, mounting, the last message.
+        var pet = SceneOption.instance.panelPet;
+        Run("click " + UIHost.PathOf(pet.GetDinoTransform("Galimim")));
+        Assert.Equal(DinoQuestTutorialStep.TameGalimim, t.DinoQuestTutorialStep);
+        Run("click " + UIHost.PathOf(pet.panelPetTame.TameButton.transform));
+        Assert.Equal(DinoQuestTutorialStep.CallGalimim, t.DinoQuestTutorialStep);
+        Run("click " + UIHost.PathOf(pet.panelPetTame.CallButton.transform));
+        Run("click PanelOption/CloseButton");
+        Frames(20);
+        Assert.Equal(DinoQuestTutorialStep.MountInfo, t.DinoQuestTutorialStep);
+        Run("click TextBackNext/BtnNext");
+        Assert.StartsWith("clicked", Run("click MountButton"));
+        Assert.Equal(DinoQuestTutorialStep.PetInfo, t.DinoQuestTutorialStep);
+        Run("click MessagePanel/BtnContinue");
+        Assert.Equal(DinoQuestTutorialStep.End, t.DinoQuestTutorialStep);
     }
 
     [Fact]
