@@ -1160,7 +1160,7 @@ namespace Survival.Interface.Game.Tutorial
             Description.text = Localization.GetText("#HuntTutorStep" + ((int) MyPlayer.instance.tutorial.HuntQuestTutorialStep + 1));
 
             if ((int) step >= 0 && (int) step <= 4)
-                Analytics.StartBonfireTutorialStep((int) step);
+                Analytics.StartHuntTutorialStep((int) step);
             
             StopAllCoroutines();
             switch (MyPlayer.instance.tutorial.HuntQuestTutorialStep)
