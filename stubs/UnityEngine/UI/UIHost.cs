@@ -54,9 +54,7 @@ namespace UnityEngine.UI
             return took;
         }
 
-        public static bool Drag(GameObject go, Vector2 from, Vector2 to) { return Drag(go, from, to, null); }
-
-        public static bool Drag(GameObject go, Vector2 from, Vector2 to, GameObject dropOn) { return Drag(go, from, to, dropOn, 0); }
+        public static bool Drag(GameObject go, Vector2 from, Vector2 to) { return Drag(go, from, to, null, 0); }
 
         // A press on go at from, moved in steps to to, released over dropOn (when given): down,
         // begin-drag, drag, up, drop, end-drag, as Unity sends them. Returns whether any handler took it.
