@@ -70,9 +70,15 @@ public class MusicController : MonoBehaviour
 		foreach (var music in musics)
 			if (music != null && music.musicType != type && music.clips != null && music.clips.Count > 0)
 				music.SetType(type);
+		// An ambient track whose hours have ended stops, so that the next one plays alone.
 		foreach (var music in musics)
 			if (music != null && music.musicType == type && music.clips != null && music.clips.Count > 0)
-				music.SetType(type);
+			{
+				if (inTime(TOD_Sky.Instance.Cycle.Hour, music.start, music.end))
+					music.SetType(type);
+				else
+					music.Stop();
+			}
 	}
 
 	// Whether the hour lies in [from, to); a window may pass midnight (e.g. 20 to 6).

@@ -98,6 +98,23 @@ public class BuildCraftTests : GameTest
     }
 
     [Fact]
+    public void J13_TheCraftBookClosedOnItsLastTabOpensAgainOnItsFirst()
+    {
+        NewGame();
+        var craft = SceneOption.instance.panelCraft;
+        Click("CraftButton");
+        Click("PanelCraft/Tabs/Tab5");
+        Assert.Equal("Other", craft.selectType);
+        Click("PanelOption/CloseButton");
+        Click("CraftButton");
+        Assert.Equal(new[] { true, false, false, false, false }, craft.toggleGroup.Select(t => t.isOn));
+        Assert.Equal("Resources", craft.selectType);
+        Click("PanelCraft/Tabs/Tab2");
+        Assert.Equal(new[] { false, true, false, false, false }, craft.toggleGroup.Select(t => t.isOn));
+        Assert.Equal("Weapon", craft.selectType);
+    }
+
+    [Fact]
     public void J13_AMissingIngredientIsBoughtWithGold()
     {
         NewGame();
@@ -548,6 +565,15 @@ public class BuildCraftTests : GameTest
         Assert.True(moon.enabled);
         Assert.True(crickets.volume > 0);
         Assert.True(GameObject.Find("Fireflies").GetComponent<ParticleSystem>().emissionRate > 0);
+
+        // Past eight the night's track plays alone, and past six in the morning the day's (day, night, battle).
+        var music = Object.FindObjectOfType<MusicController>().musics;
+        TOD_Sky.Instance.Cycle.Hour = 20.3f;
+        Frames(3 * 30);
+        Assert.Equal(new[] { false, true, false }, music.Select(m => m.clips[0].audio.isPlaying));
+        TOD_Sky.Instance.Cycle.Hour = 6.3f;
+        Frames(3 * 30);
+        Assert.Equal(new[] { true, false, false }, music.Select(m => m.clips[0].audio.isPlaying));
     }
 
     [Fact]

@@ -116,8 +116,11 @@ public class EconomyTests : GameTest
         Assert.Equal(gold + 1200 + 84000, Balance.golds);
         Assert.True(Balance.noAds);
 
-        Run("call PanelShop.SetSelectType EGG");
+        // The egg tab after the gold tab: the gold tab goes off, and the list holds the egg packs.
+        Assert.StartsWith("clicked", Run("click PanelShop/Tabs/Tab3"));
+        Assert.False(Live<PanelShop>().toggleGroup[1].isOn);
         Run("click shopGold/Content/Item_2");   // eggpack3: 10 eggs
+        Assert.Equal(ADsID.CrystalEgg_10, NativeSdk.Calls[NativeSdk.Calls.Count - 1]);
         Frames(2);
         Run("call RewardPanel.ClaimReward");
         Assert.Equal(eggs + 10 + 1 + 70, Balance.crystalEgg);   // with the GOLD essence's egg per 1200 gold bought
@@ -233,6 +236,11 @@ public class EconomyTests : GameTest
         Assert.Equal(eggs + 1, Balance.crystalEgg);
         Assert.Equal(meat + 3, Count("CookedMeat"));
         Assert.Contains(Balance.golds - gold, new[] { 50f, 150f });
+        // The watch button closed the chest's panel too: the game runs on.
+        for (int i = 0; i < 30 && chest.ParachutePanel.activeSelf; i++) Frames(1);
+        float time = Time.time;
+        Run("seconds 5");
+        Assert.Equal(time + 5, Time.time, 1);
     }
 
     [Fact]

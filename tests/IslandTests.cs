@@ -157,6 +157,13 @@ public class IslandTests : GameTest
         Assert.StartsWith("clicked", Run("click BtnJump"));
         Frames(3);
         Assert.True(player.position.y > start.y + 0.2f);
+
+        // A swipe of 120 pixels turns the camera by its share of the HUD canvas's width (the screen's), and back.
+        float yaw = cam.eulerAngles.y, turn = 120f * MyGameManager.cameraSesitivity / Screen.width * cam.GetComponent<ThirdPersonCameraController>().rotateSpeed;
+        Run("drag PanelOnPointerEvent 900 300 1020 300");
+        Assert.Equal(turn, Mathf.DeltaAngle(yaw, cam.eulerAngles.y), 1);
+        Run("drag PanelOnPointerEvent 1020 300 900 300");
+        Assert.Equal(0f, Mathf.DeltaAngle(yaw, cam.eulerAngles.y), 1);
     }
 
     // A tap on the bag's cell holding the item (its toggle selects it).

@@ -128,6 +128,9 @@ public class MenuSaveTests : GameTest
         Assert.True(banner.isShow);
         Assert.True(banner.PanelBanner.activeSelf);
         Assert.NotNull(banner.ImageBannerSmall.sprite);
+        // A click on it opens the banner's link.
+        Assert.StartsWith("clicked", Run("click BannerCanvas/PanelBanner/ImageBannerSmall"));
+        Assert.Equal(Object.FindObjectOfType<BannerManager>().Banners.Single().bannerURL, EngineHost.OpenedUrls.Last());
     }
 
     [Fact]

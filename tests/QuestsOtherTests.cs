@@ -267,12 +267,12 @@ public class QuestsOtherTests : GameTest
         Assert.Equal(TutorialSteps.CameraMovement, t.TutorialStep);
         Assert.False(hud.BtnJump.activeSelf || hud.btnInventory.activeSelf);
 
-        // A swipe over the screen turns the camera; the joystick, pushed back and right of the turned camera, walks the player
-        // on and faces the tree ahead.
+        // A swipe over the screen turns the camera a little to the right; the joystick, pushed ahead and as much to the left,
+        // walks the player on and faces the tree ahead.
         Assert.StartsWith("dragged", Run("drag PanelOnPointerEvent 900 300 1020 300"));
         Frames(15);
         Assert.Equal(TutorialSteps.PlayerMovement, t.TutorialStep);
-        Run("axis Vertical -1"); Run("axis Horizontal 1");
+        Run("axis Vertical 1"); Run("axis Horizontal -0.3");
         Frames(10);
         Run("axis Vertical 0"); Run("axis Horizontal 0");
         Frames(20);
@@ -571,8 +571,7 @@ public class QuestsOtherTests : GameTest
         var saves = SceneIsland.instance.saveManager;
         var busy = typeof(SaveManager).GetField("isSaveScreanShot", BindingFlags.NonPublic | BindingFlags.Instance);
         var cam = SceneIsland.instance.CameraScreenShot;
-        Run("call JoystickController.TakeScreenShot");
-        Assert.True((bool)busy.GetValue(saves));
+        Assert.StartsWith("clicked", Run("click PanelController/BtnScreenShot"));
         Frames(3);
         Assert.False((bool)busy.GetValue(saves));
         Assert.False(cam.gameObject.activeSelf);
@@ -581,14 +580,19 @@ public class QuestsOtherTests : GameTest
         // The share sheet got the screenshot and the text.
         string shared = Path.Combine(DataPath, "Shared");
         Assert.Single(Directory.GetFiles(shared, "*.png"));
-        Assert.Contains(Localization.GetText("#DinoShareScreenShot"), File.ReadAllText(Directory.GetFiles(shared, "*.txt").Single()));
+        Assert.EndsWith(Localization.GetText("#DinoShareScreenShot") + "\n" + GameURL.urlReview(false), File.ReadAllText(Directory.GetFiles(shared, "*.txt").Single()));
 
         Run("call PanelShare.Show");
         var share = Live<PanelShare>();
         Assert.Equal("我在岛上生存了0天！", share.Main.text);
         Assert.True(MApplication.pause);
-        Run("call PanelShare.Buttonshare");
+        Assert.StartsWith("clicked", Run("click panelShare/BtnShare"));
+        Frames(2);
+        Assert.False(SceneOther.instance.panelWaitLoading.gameObject.activeSelf);
         Assert.Equal(2, Directory.GetFiles(shared, "*.png").Length);
+        string post = File.ReadAllText(Directory.GetFiles(shared, "*.txt").Max());
+        Assert.Contains(Application.productName, post);
+        Assert.EndsWith("\n" + GameURL.urlReview(false), post);
         Assert.False(share.gameObject.activeSelf);
         Assert.False(MApplication.pause);
     }
@@ -672,8 +676,16 @@ public class QuestsOtherTests : GameTest
         int loadings = 0;
         Events.EventDelegate<EventStartLoading> onLoading = e => loadings++;
         Events.instance.AddListener(onLoading);
-        Run("call PanelQuest.ButtonAchievement");
-        Run("call PanelQuest.ButtonLeaderBoard");
+        // Each screen shows the loading blocker and opens over the game, whose focus hides the blocker again.
+        var blocker = SceneOther.instance.panelWaitLoading.gameObject;
+        Run("click OpenMenuButton");
+        Frames(10);
+        foreach (var button in new[] { "BtnAchievement", "BtnLeaderBoard" })
+        {
+            Assert.StartsWith("clicked", Run("click " + button));
+            Frames(2);
+            Assert.False(blocker.activeSelf);
+        }
         Events.instance.RemoveListener(onLoading);
         Assert.Equal(2, loadings);
     }

@@ -167,7 +167,7 @@ public static class GamePlayer
         var sb = new StringBuilder();
         void Walk(Transform t, int depth)
         {
-            var comps = t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name);
+            var comps = t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is AudioSource a && a.isPlaying ? " playing" : ""));
             sb.Append(new string(' ', 2 * depth)).Append(t.name).Append(t.gameObject.activeSelf ? "" : " (inactive)")
               .Append(" [").Append(string.Join(", ", comps)).Append("]\n");
             foreach (Transform c in t) Walk(c, depth + 1);

@@ -16,8 +16,9 @@ public static partial class SceneTable
     static void ShopPage(GameObject page)
     {
         var shop = page.GetComponent<PanelShop>();
-        var tabs = page.Add("Tabs");
+        var tabs = page.Add("Tabs", typeof(ToggleGroup));
         shop.toggleGroup = tabs.Many<Toggle>("Tab", 3, typeof(Image), typeof(Toggle));
+        foreach (var t in shop.toggleGroup) t.group = tabs.GetComponent<ToggleGroup>();
         var gold = page.Add("shopGold", typeof(PanelShopGold)).Inactive();
         var item = page.Add("shopItem", typeof(PanelShopItem));
         shop.shopGold = gold.GetComponent<PanelShopGold>();
@@ -32,7 +33,9 @@ public static partial class SceneTable
 
         var shopItem = shop.shopItem;
         shopItem.panelShop = shop;
-        shopItem.toggleGroup = item.Add("Categories").Many<Toggle>("Category", 5, typeof(Image), typeof(Toggle));
+        var categories = item.Add("Categories", typeof(ToggleGroup));
+        shopItem.toggleGroup = categories.Many<Toggle>("Category", 5, typeof(Image), typeof(Toggle));
+        foreach (var t in shopItem.toggleGroup) t.group = categories.GetComponent<ToggleGroup>();
         foreach (var t in shopItem.toggleGroup) t.onValueChanged.AddListener(on => { if (on) shopItem.SetSelectType(); });
         var select = item.Add("panelSelectItem", typeof(PanelShopItemSelect)).GetComponent<PanelShopItemSelect>();
         shopItem.panelSelectItem = select;
@@ -124,7 +127,7 @@ public static partial class SceneTable
         var canvas = b.Root("ParachuteCanvas", typeof(Canvas));
         checker.Black = canvas.Add("Black", typeof(Image)).Inactive();
         checker.ParachutePanel = canvas.Add("ParachutePanel", typeof(Image)).Inactive();
-        ClickButton(checker.ParachutePanel, "BtnWatch", checker.ShowVideo);
+        ClickButton(checker.ParachutePanel, "BtnWatch", checker.ShowVideo).onClick.AddListener(checker.OnCloseClick);
         ClickButton(checker.ParachutePanel, "BtnClose", checker.OnCloseClick);
         return root;
     }

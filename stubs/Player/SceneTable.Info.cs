@@ -66,6 +66,10 @@ public static partial class SceneTable
             CallBtn(r.ThanksPanel, "ThanksButton", r.ThanksButtonClick);
             CallBtn(rate, "BtnClose", r.HidePanel);
         });
+        // The share panel: its post names the game and links its store page.
+        var share = root.Add("panelShare", typeof(PanelShare)).Inactive().Set<PanelShare>(s => { s.GameName = Application.productName; s.GameUrl = GameURL.urlReview(false); });
+        CallBtn(share, "BtnShare", share.GetComponent<PanelShare>().Buttonshare);
+        CallBtn(share, "BtnClose", share.GetComponent<PanelShare>().CloseWindow);
         var admin = root.Add("panelAdmin", typeof(PanelAdmin)).Inactive();
         var points = admin.Add("Points");
         admin.Set<PanelAdmin>(a => a.points = new[] { points.Add("Point1").transform, points.Add("Point2").transform });
@@ -83,7 +87,7 @@ public static partial class SceneTable
             q.QuestToggle = row.Add("QuestToggle", typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
         });
         quests.Set<PanelQuestAdmin>(q => { q.QuestContainerPrefab = page; q.QuestAdminPrefab = row.GetComponent<PanelAdminQuestPrefab>(); });
-        root.Set<SceneOther>(o => { o.panelRateUs = rate.GetComponent<PanelRateUs>(); o.panelAdmin = admin.GetComponent<PanelAdmin>(); });
+        root.Set<SceneOther>(o => { o.panelRateUs = rate.GetComponent<PanelRateUs>(); o.panelAdmin = admin.GetComponent<PanelAdmin>(); o.panelShare = share.GetComponent<PanelShare>(); });
         return root;
     }
 

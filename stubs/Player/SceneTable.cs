@@ -74,6 +74,8 @@ public static partial class SceneTable
             l.ImageBannerBigBack = bigBack;
             l.ImageBannerBig = bigBack.Add("ImageBannerBig", typeof(Image), typeof(Button)).GetComponent<Image>();
             l.bannerManager = UnityEngine.Object.FindObjectOfType<BannerManager>();
+            l.ImageBannerSmall.GetComponent<Button>().onClick.AddListener(l.ClickBanner);
+            l.ImageBannerBig.GetComponent<Button>().onClick.AddListener(l.ClickBanner);
         });
         var root = b.Root("SceneMenu", typeof(SceneMenu), typeof(SceneContext), typeof(Survival.Menu.MenuInstaller), typeof(SceneLoadManager), typeof(SaveManager))
             .Set<SceneContext>(c => c.autoRun = false)
@@ -126,7 +128,11 @@ public static partial class SceneTable
         // The HUD: SceneController holds the in-game panels; what the player sees while playing sits under PanelController,
         // which StartGame shows.
         var canvas = Canvas(b, "HUD").AddComponents(typeof(SceneController));
-        canvas.Add("PanelOnPointerEvent", typeof(PanelOnPointerEvent));
+        // The canvas is the screen's size; a swipe turns the camera by its share of the canvas's width.
+        var canvasRect = (RectTransform)canvas.transform;
+        canvasRect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        canvas.Add("PanelOnPointerEvent", typeof(PanelOnPointerEvent))
+            .Set<PanelOnPointerEvent>(p => p.toucheInputDeltaMy = new ToucheInputDelta { mainCanvas = canvasRect });
         var hud = canvas.Add("PanelController", typeof(PanelController)).Inactive();
         // The HUD's joystick controller sits on PanelController itself (ThirdPersonCharacter finds it there when the player swims).
         hud.AddComponents(typeof(JoystickController));
@@ -176,6 +182,7 @@ public static partial class SceneTable
                 MountButton = Btn("MountButton"),
             };
         });
+        Btn("BtnScreenShot", joystick.TakeScreenShot);
         PetControls(hud);
         canvas.Add("BuildScript", typeof(BuildScript)).Inactive();
         IslandInfo(b, island);

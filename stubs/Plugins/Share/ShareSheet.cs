@@ -1,5 +1,6 @@
 // Stand-in for the phone's share sheet (the native share plug-in behind PanelShare): keeps what it is handed in
-// persistentDataPath/Shared (the picture as PNG, the title and body beside it), logs one line and answers "shared".
+// persistentDataPath/Shared (the picture as PNG, the title and body beside it), logs one line, takes the game's focus for
+// a frame as the sheet opens over it, and answers "shared".
 using System;
 using System.IO;
 using UnityEngine;
@@ -14,6 +15,7 @@ public static class ShareSheet
         if (picture != null) File.WriteAllBytes(name + ".png", picture.EncodeToPNG());
         File.WriteAllText(name + ".txt", title + "\n" + body);
         Debug.Log("Share sheet: \"" + title + "\" shared to " + name + ".txt");
+        EngineHost.OpenSystemScreen();
         onResult(true, "files");
     }
 }

@@ -21,7 +21,7 @@
 //   A "down" state is seen by the next frame only (or by the current one when called inside a frame).
 // - Quit() sends OnApplicationQuit to every live component, destroys every object and saves PlayerPrefs;
 //   ApplicationPause(bool)/ApplicationFocus(bool) send OnApplicationPause/OnApplicationFocus (to the awoken
-//   MonoBehaviours of active objects).
+//   MonoBehaviours of active objects); OpenSystemScreen() takes the focus and gives it back in the next frame.
 // - LoadSceneNow(name, mode) builds a scene at once (outside the frame order), for a host's first scene.
 // - Engine components that are not MonoBehaviours (Collider, Animator, ...) also get Awake/OnEnable/OnDisable/
 //   OnDestroy if they declare them (parameterless, any access); Update-like messages go to MonoBehaviours only.
@@ -85,6 +85,16 @@ namespace UnityEngine
         {
             Application.RaiseFocus(focused);
             foreach (var c in LiveComponentsSnapshot()) CallMessage(c, "OnApplicationFocus", focused);
+        }
+
+        // A screen of the phone opened over the game (game services, the share sheet): the game loses focus now and gets
+        // it back in the next frame, when the screen is closed.
+        public static void OpenSystemScreen()
+        {
+            ApplicationFocus(false);
+            Action back = null;
+            back = () => { OnUpdate -= back; ApplicationFocus(true); };
+            OnUpdate += back;
         }
 
         public static void BeginDefer() { s_DeferDepth++; }

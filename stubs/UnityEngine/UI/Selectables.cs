@@ -130,13 +130,14 @@ namespace UnityEngine.UI
         }
     }
 
-    // The members are the active toggles whose group is this one, found when asked (as Unity's
-    // toggles register while enabled), so a cloned group and its toggles stay together.
+    // The members are the enabled toggles whose group is this one, found when asked (as Unity's
+    // toggles register from OnEnable to OnDisable, so one whose panel is going inactive stays a member
+    // until its own OnDisable), so a cloned group and its toggles stay together.
     public partial class ToggleGroup : UIBehaviour
     {
         public bool allowSwitchOff { get; set; }
 
-        private Toggle[] Members() { return Object.FindObjectsOfType<Toggle>().Where(t => t.group == this && t.IsActive()).ToArray(); }
+        private Toggle[] Members() { return Object.FindObjectsOfType<Toggle>(true).Where(t => t.group == this && t.IsActive()).ToArray(); }
 
         public void NotifyToggleOn(Toggle toggle)
         {

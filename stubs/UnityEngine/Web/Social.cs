@@ -27,7 +27,8 @@ namespace UnityEngine.SocialPlatforms
 
 namespace UnityEngine
 {
-    // A sign-in stand-in: a local player that Authenticate signs in, and achievements kept in memory.
+    // A sign-in stand-in: a local player that Authenticate signs in, and achievements kept in memory; the achievements and
+    // leaderboard screens log a line and take the game's focus for a frame.
     public static partial class Social
     {
         static readonly LocalPlayer player = new LocalPlayer();
@@ -63,9 +64,10 @@ namespace UnityEngine
             callback?.Invoke(true);
         }
 
-        public static void ShowAchievementsUI() { }
+        // The game services' screens open over the game: a log line, and the focus taken and given back.
+        public static void ShowAchievementsUI() { Debug.Log("Social: achievements shown"); EngineHost.OpenSystemScreen(); }
 
-        public static void ShowLeaderboardUI() { }
+        public static void ShowLeaderboardUI() { Debug.Log("Social: leaderboard shown"); EngineHost.OpenSystemScreen(); }
 
         sealed partial class LocalPlayer : ILocalUser
         {
