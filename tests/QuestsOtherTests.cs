@@ -99,6 +99,16 @@ public class QuestsOtherTests : GameTest
         Assert.Equal(name, Live<QuestInfoPanel>().CurrentObritra.Name);
     }
 
+    // The done quest opened, claimed and its reward taken.
+    static void ClaimQuest(string name)
+    {
+        OpenQuest(name);
+        Run("click ClaimButton");
+        Frames(30);
+        Run("click RewardPanel/GetButton");
+        Frames(60);
+    }
+
     [Fact]
     public void J31_QuestStartsTracksTheActionLogCompletesAndItsRewardIsClaimed()
     {
@@ -405,11 +415,7 @@ public class QuestsOtherTests : GameTest
 
         // Claiming quest_002 starts quest_003 and the rope tutorial: its leaves are gathered first, then the rope is crafted.
         Assert.Equal(RopeQuestTutorialStep.None, t.RopeQuestTutorialStep);
-        OpenQuest("quest_002");
-        Run("click ClaimButton");
-        Frames(30);
-        Run("click RewardPanel/GetButton");
-        Frames(60);
+        ClaimQuest("quest_002");
         Assert.NotNull(StartedQuest("quest_003"));
         Assert.Equal(Count("Leaf") >= 5 ? RopeQuestTutorialStep.Progress : RopeQuestTutorialStep.Prepare, t.RopeQuestTutorialStep);
         for (int i = 0; i < 8 && Count("Leaf") < 5; i++) Action();
@@ -424,11 +430,7 @@ public class QuestsOtherTests : GameTest
         Run("click PanelOption/CloseButton");
 
         // Claiming quest_003 starts quest_006 and the hunt tutorial: the litopterna is walked to and killed, then the bag.
-        OpenQuest("quest_003");
-        Run("click ClaimButton");
-        Frames(30);
-        Run("click RewardPanel/GetButton");
-        Frames(60);
+        ClaimQuest("quest_003");
         Assert.NotNull(StartedQuest("quest_006"));
         Assert.Equal(HuntQuestTutorialStep.Progress, t.HuntQuestTutorialStep);
         var prey = World<AnimalObject>("Litopterna");
@@ -445,11 +447,7 @@ public class QuestsOtherTests : GameTest
         Frames(10);
         Assert.Equal(HuntQuestTutorialStep.End, t.HuntQuestTutorialStep);
 
-        OpenQuest("quest_006");
-        Run("click ClaimButton");
-        Frames(30);
-        Run("click RewardPanel/GetButton");
-        Frames(60);
+        ClaimQuest("quest_006");
         // Claiming quest_006 starts quest_007 and the bonfire tutorial: the firecamp crafted on the craft book's Other tab,
         // the bag closed, the message, build mode, the category, the firecamp, placed, build mode left, the last message.
         Assert.Equal(BonfireQuestTutorialStep.Progress, t.BonfireQuestTutorialStep);

@@ -18,12 +18,11 @@ public static partial class SceneTable
         var shop = page.GetComponent<PanelShop>();
         var tabs = page.Add("Tabs", typeof(ToggleGroup));
         shop.toggleGroup = tabs.Many<Toggle>("Tab", 3, typeof(Image), typeof(Toggle));
-        foreach (var t in shop.toggleGroup) t.group = tabs.GetComponent<ToggleGroup>();
         var gold = page.Add("shopGold", typeof(PanelShopGold)).Inactive();
         var item = page.Add("shopItem", typeof(PanelShopItem));
         shop.shopGold = gold.GetComponent<PanelShopGold>();
         shop.shopItem = item.GetComponent<PanelShopItem>();
-        foreach (var t in shop.toggleGroup) t.onValueChanged.AddListener(on => { if (on) shop.SetSelectType(); });
+        foreach (var t in shop.toggleGroup) { t.group = tabs.GetComponent<ToggleGroup>(); t.onValueChanged.AddListener(on => { if (on) shop.SetSelectType(); }); }
 
         var content = gold.Add("Content", typeof(RectTransform));
         var slot = gold.Add("SlotTemplate", typeof(Image), typeof(Button), typeof(PanelShopSlotTemplate)).Inactive();
@@ -35,8 +34,7 @@ public static partial class SceneTable
         shopItem.panelShop = shop;
         var categories = item.Add("Categories", typeof(ToggleGroup));
         shopItem.toggleGroup = categories.Many<Toggle>("Category", 5, typeof(Image), typeof(Toggle));
-        foreach (var t in shopItem.toggleGroup) t.group = categories.GetComponent<ToggleGroup>();
-        foreach (var t in shopItem.toggleGroup) t.onValueChanged.AddListener(on => { if (on) shopItem.SetSelectType(); });
+        foreach (var t in shopItem.toggleGroup) { t.group = categories.GetComponent<ToggleGroup>(); t.onValueChanged.AddListener(on => { if (on) shopItem.SetSelectType(); }); }
         var select = item.Add("panelSelectItem", typeof(PanelShopItemSelect)).GetComponent<PanelShopItemSelect>();
         shopItem.panelSelectItem = select;
         select.panelShopItem = shopItem;

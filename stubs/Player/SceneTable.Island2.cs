@@ -53,10 +53,8 @@ public static partial class SceneTable
             t.onValueChanged.AddListener(on => { if (on) craft.ToogleOnValueChanged(); });
         }
         // The weapon tab's click moves the main tutorial on (PanelOption's handler checks the step).
-        var weaponClick = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerClick };
         var option = craftGo.transform.parent.GetComponent<Survival.Interface.Game.PanelOption>();
-        weaponClick.callback.AddListener(_ => option.ToogleCraftWeaponClick());
-        craft.toggleGroup[1].gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(weaponClick);
+        OnEvent(craft.toggleGroup[1].gameObject, UnityEngine.EventSystems.EventTriggerType.PointerClick, option.ToogleCraftWeaponClick);
         craft.btnNextPage = CallBtn(craftGo, "BtnNextPage", () => craft.BtnPage(1)).GetComponent<Button>();
         craft.btnPrevPage = CallBtn(craftGo, "BtnPrevPage", () => craft.BtnPage(-1)).GetComponent<Button>();
 
@@ -107,6 +105,16 @@ public static partial class SceneTable
         var go = parent.Add(name, typeof(Image), typeof(Button));
         go.GetComponent<Button>().onClick.AddListener(click);
         return go;
+    }
+
+    // An entry of the object's EventTrigger (added when it has none) with the call its inspector wiring makes.
+    static void OnEvent(GameObject go, UnityEngine.EventSystems.EventTriggerType id, UnityAction call)
+    {
+        var trigger = go.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+        if (trigger == null) trigger = go.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+        var entry = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = id };
+        entry.callback.AddListener(_ => call());
+        trigger.triggers.Add(entry);
     }
 
     // Where the island's altars and its healing tree stand, as offsets from GetSpawnPoint on the terrain (the player faces +z).

@@ -76,15 +76,8 @@ public static partial class SceneTable
         GameObject Swim(string name, UnityEngine.Events.UnityAction down)
         {
             var go = hud.Add(name, typeof(Image), typeof(UnityEngine.EventSystems.EventTrigger)).Inactive();
-            var trigger = go.GetComponent<UnityEngine.EventSystems.EventTrigger>();
-            void On(UnityEngine.EventSystems.EventTriggerType id, UnityEngine.Events.UnityAction call)
-            {
-                var e = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = id };
-                e.callback.AddListener(_ => call());
-                trigger.triggers.Add(e);
-            }
-            On(UnityEngine.EventSystems.EventTriggerType.PointerDown, down);
-            On(UnityEngine.EventSystems.EventTriggerType.PointerUp, action.BtnMovePointerUp);
+            OnEvent(go, UnityEngine.EventSystems.EventTriggerType.PointerDown, down);
+            OnEvent(go, UnityEngine.EventSystems.EventTriggerType.PointerUp, action.BtnMovePointerUp);
             return go;
         }
         action.SwimmingActive = new[] { Swim("BtnSwimUp", action.BtnMoveUpPointerDown), Swim("BtnSwimDown", action.BtnMoveDownPointerDown) };

@@ -223,12 +223,7 @@ public static partial class SceneTable
         // The bag, craft, task and pet tabs' clicks move the tutorial on (each trigger is switched off once it has).
         var tutorialTabs = new (int, UnityEngine.Events.UnityAction)[]
             { (1, panelOption.ToogleInventoryClick), (2, panelOption.ToogleCraftClick), (3, panelOption.ToogleTaskClick), (7, panelOption.TooglePetClick) };
-        foreach (var (tab, click) in tutorialTabs)
-        {
-            var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
-            entry.callback.AddListener(_ => click());
-            toggles[tab].gameObject.AddComponent<EventTrigger>().triggers.Add(entry);
-        }
+        foreach (var (tab, click) in tutorialTabs) OnEvent(toggles[tab].gameObject, EventTriggerType.PointerClick, click);
         panelOption.CloseButton = CallBtn(option, "CloseButton", panelOption.Hide);
         var texts = new GameObject[pages.Length];
         var panels = new GameObject[pages.Length];
