@@ -17,6 +17,7 @@ public abstract class AbstractSceneManager : MonoBehaviour
     private string _PreviousSceneName = string.Empty;
     private string _CurrentSceneName = string.Empty;
     private string _NextSceneName = string.Empty;
+    private string _LoadingSceneName = string.Empty;
     private AsyncOperation _ResourceUnloadTask;
     private AsyncOperation _SceneLoadTask;
     private SceneStateEnum _SceneState;
@@ -164,7 +165,8 @@ public abstract class AbstractSceneManager : MonoBehaviour
         OnNextScenePreload();
 
         // The handle is polled by UpdateSceneLoad on the following frames.
-        _SceneLoadTask = SceneManager.LoadSceneAsync(_NextSceneName);
+        _LoadingSceneName = _NextSceneName;
+        _SceneLoadTask = SceneManager.LoadSceneAsync(_LoadingSceneName);
 
         _SceneState = SceneStateEnum.Load;
     }
@@ -223,7 +225,7 @@ public abstract class AbstractSceneManager : MonoBehaviour
         // Names are shifted only after the new scene is loaded, so CurrentSceneName keeps the old
         // scene during the whole switch.
         _PreviousSceneName = _CurrentSceneName;
-        _CurrentSceneName = _NextSceneName;
+        _CurrentSceneName = _LoadingSceneName;
 
         _SceneState = SceneStateEnum.Ready;
     }
