@@ -109,7 +109,9 @@ public class AnimalController : MonoBehaviour {
         thisTrans = transform;
     }
 
-    public virtual void OnDisable() { }
+    public virtual void OnDisable() {
+        _disposable.Clear();
+    }
     
     /// <summary>
     /// Re-arming actionTime to 1 means the path is recomputed at most once per timer period.
@@ -351,6 +353,7 @@ public class AnimalController : MonoBehaviour {
         
         isDie = true;
         state = AnimalState.DIE;
+        _disposable.Clear();
         transform.DOPause();
         ResetPath();
         animator.SetDie();
