@@ -29,6 +29,7 @@ public class AverageFPS : MonoBehaviour {
 
 	void Start () {
 		cameraDistance = MyGameManager.cameraDistance;
+		InvokeRepeating("ChechFPSRepeating", CHECK_FPS_DELAY, CHECK_FPS_DELAY);
 	}
 
 	void Update() {
