@@ -49,10 +49,11 @@ public class BackMusic {
 
 		isPlaying= false;
         // The clip is stopped only after the one-second fade-out completes.
-        clips[selectTrack].audio.DOFade(0f,
+        MyMusic music = clips[selectTrack];
+        music.audio.DOFade(0f,
 	    1f).OnComplete(() =>
 	    {
-            clips[selectTrack].stop();
+            music.stop();
         });
 	}
 }
