@@ -197,7 +197,7 @@ public class BuildScript : MonoBehaviour {
         
         type = 1; // 1 - wall
         strings = new string[] { "Wall", "WallDoor", "WallWindow", "HalfWall", "Fence" };
-        if (FindInStringArray(buildingName, strings))
+        if (!buildingName.Contains("WallInterior") && FindInStringArray(buildingName, strings))
             return type;
         
         type = 2; // 2 - window

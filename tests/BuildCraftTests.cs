@@ -252,6 +252,10 @@ public class BuildCraftTests : GameTest
         Assert.Equal("Firecamp", again.name);
         Assert.Equal(at, again.transform.position);
         Assert.True(again.canBuild);
+
+        // An interior piece stands on the ground by itself (a wall would need a foundation).
+        Stand(-East);
+        Assert.IsType<Survival.Building.BuildBlockType6>(Build("WallInteriorTorch"));
     }
 
     [Fact]
