@@ -29,6 +29,7 @@ public class BuildingManager {
             WorldEvents.BuildingDespawn(id);
         pullItemId.Clear();
         buildings           .Clear();
+        despawnList.Clear();
     }
     
     public void BuildingSpawn(int buildingId, int clickObjectId, UnityEngine.Vector3 pos, int heading)
@@ -59,6 +60,7 @@ public class BuildingManager {
         WorldEvents.BuildingDespawn(id);
         ClearId(id);
         buildings.Remove(id);
+        despawnList.RemoveAll(d => d.id == id);
     }
 
     public void CheckDespawn(long time) {
