@@ -111,10 +111,9 @@ public class EssencesBonusManager
         }
         if (moneys != null)
         {
-            // The name of every money entry checked is overwritten with its currency name before
-            // comparing.
-            ShopTemplateActionsMoney _moneyTamplate = moneys.FirstOrDefault(itm => {itm.name = itm.currency.ToString();
-                return itm.name == name;
+            // A money entry matches by its own name or by its currency name.
+            ShopTemplateActionsMoney _moneyTamplate = moneys.FirstOrDefault(itm => {
+                return itm.name == name || itm.currency.ToString() == name;
             } );
             if (_moneyTamplate != null)
             {
