@@ -190,7 +190,7 @@ public class ItemTemplate
                         // Each item name listed in modify needs a template in the loaded
                         // collection.
                         var localizedName = ParseObjects.instance.items.GetTemplate(items[i]).GetNameLocalization();
-                        strType += (Localization.GetText("#ItemType_" + localizedName));
+                        strType += localizedName;
                     }
                 }
 
