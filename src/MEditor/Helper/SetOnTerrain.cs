@@ -76,8 +76,8 @@ namespace MEditor.Helper
                 {
                     if (hit.collider.CompareTag("Map") || hit.collider.CompareTag("StaticResource") || hit.collider.CompareTag("House"))
                     {
-                        // The object's own collider is ignored, so it cannot land on itself.
-                        if (!hit.collider.gameObject.Equals(obj.gameObject))
+                        // The object's own colliders, including those on its children, are ignored, so it cannot land on itself.
+                        if (!hit.collider.transform.IsChildOf(obj))
                         {
                             res.Add(hit);
                         }
