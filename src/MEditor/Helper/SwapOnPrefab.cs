@@ -32,10 +32,14 @@ namespace MEditor.Helper
                     new_unique.typeId = element_unique.typeId;
                     new_unique.uniqueId = element_unique.uniqueId;
                 }
-                if (Application.platform != RuntimePlatform.WindowsEditor)
+                new_object.name = Template.name;
+                if (Application.isPlaying)
                 {
-                    new_object.name = Template.name;
                     Destroy(element_transform.gameObject);
+                }
+                else
+                {
+                    DestroyImmediate(element_transform.gameObject);
                 }
             }
         }
