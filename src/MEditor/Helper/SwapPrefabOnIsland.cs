@@ -38,7 +38,7 @@ namespace MEditor.Helper
             Vector3 ld = PointLD.transform.position;
             Vector3 ru = PointRU.transform.position;
             // Example: ld.x 0, ru.x 90 and cellCount 3 give cell.x 30, so the loops below put cell
-            // centres at x 15 and 45.
+            // centres at x 15, 45 and 75.
             Vector3 cell = (ru - ld);
             cell.x = cell.x / cellCount;
             cell.z = cell.z / cellCount;
@@ -47,8 +47,8 @@ namespace MEditor.Helper
             {
                 poliginPoints[r] = PoligonParent.GetChild(r).position;
             }
-            for (int i = 0; i < cellCount - 1; i++)
-                for (int j = 0; j < cellCount - 1; j++)
+            for (int i = 0; i < cellCount; i++)
+                for (int j = 0; j < cellCount; j++)
                 {
                     Vector3 position = new Vector3();
                     position.x = ld.x + cell.x * i + cell.x / 2;
