@@ -570,6 +570,7 @@ public class MyPlayer
 
         WorldEvents.PlayerDropItem(items.GetListForSave());
         DeleteItems();
+        UpdateStats();
     }
 
     public void DropNotEqip()
