@@ -82,9 +82,16 @@ public class MySound : MonoBehaviour
 		set
 		{
 			audio.clip = value;
-			// Overwrites the last entry, which is the clip that play() uses; this throws if
-			// multipleSounds is empty.
-			multipleSounds[multipleSounds.Count - 1] = audio.clip;
+			// Overwrites the last entry, which is the clip that play() uses; an empty list gets
+			// the clip appended instead.
+			if (multipleSounds.Count == 0)
+			{
+				multipleSounds.Add(audio.clip);
+			}
+			else
+			{
+				multipleSounds[multipleSounds.Count - 1] = audio.clip;
+			}
 		}
 	}
 
@@ -276,9 +283,11 @@ public class MySound : MonoBehaviour
 			if(sound != null)
 			{
 				sound.audio.volume = MySound.volume * sound.localVolume;
-				// Resumes by calling play(), which restarts the last clip from the start and skips
-				// inactive objects.
-				sound.play();
+				// Resumes the paused clip from where it stopped, and skips inactive objects.
+				if(sound.gameObject.activeSelf)
+				{
+					sound.audio.UnPause();
+				}
 			}
 		}
 		soundsResume.Clear();

@@ -59,6 +59,7 @@ namespace UnityEngine
         }
         public void Stop() { m_Playing = false; m_Paused = false; m_Delay = 0f; m_Time = 0f; m_OneShots.Clear(); }
         public void Pause() { if (m_Playing) m_Paused = true; }
+        public void UnPause() { m_Paused = false; }
 
         // ---- advancing with real (unscaled) time, after the components' Update ----
 
