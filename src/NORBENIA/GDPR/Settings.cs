@@ -49,10 +49,10 @@ namespace NORBENIA.GDPR
 		}
 
         private readonly static string[] EuropeCountryCode = {
-            "BE", "EL", "LT", "PT", "BG", "ES", "LU", "RO", "CZ", 
+            "BE", "EL", "GR", "LT", "PT", "BG", "ES", "LU", "RO", "CZ", 
             "FR", "HU", "SI", "DK", "HR", "MT", "SK", "DE", "IT", 
             "NL", "FI", "EE", "CY", "AT", "SE", "IE", "LV", "PL", 
-            "UK", "CH", "NO", "IS", "LI"};
+            "UK", "GB", "CH", "NO", "IS", "LI"};
 
 		/// <summary>
 		/// Exact, case-sensitive match against the codes above; null gives false.
