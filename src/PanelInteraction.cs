@@ -148,6 +148,7 @@ public class PanelInteraction : MonoBehaviour
             ClearSelectObject();
             return false;
         }
+        this.dropboxController = null;
         if (CheckAnimal()) {
             return true;
         }
