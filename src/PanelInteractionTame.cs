@@ -121,7 +121,7 @@ public class PanelInteractionTame : MonoBehaviour
 
     private void UpdateBtnSwichPetType()
     {
-        btnSwichPetType.interactable = MyPlayer.instance.pet.IsInit && MyPlayer.instance.pet.template.tame.can_attack;
+        btnSwichPetType.interactable = MyPlayer.instance.pet.IsInit && MyPlayer.instance.pet.template.tame != null && MyPlayer.instance.pet.template.tame.can_attack;
     }
 
     private void UpdateBtnSaddle()
