@@ -127,7 +127,7 @@ public class PanelLoot : MonoBehaviour {
             // Slots a pick would use: with 3 held and max_stack 10, picking 5 leaves 10-8 > 0 and
             // uses 0; picking 7 fills the stack and counts 1. Above one stack it uses 0 only when
             // the last stack is partly full.
-            var SpentCellCount = (coundItemsWithTemplateId - itemtype.max_stack <= 0)  ?
+            var SpentCellCount = (coundItemsWithTemplateId == 0) ? 1 : (coundItemsWithTemplateId - itemtype.max_stack <= 0)  ?
                                                                                         (itemtype.max_stack - (item.itemCount + coundItemsWithTemplateId) > 0) ? 0 : 1
                                                                                         : ((coundItemsWithTemplateId % itemtype.max_stack > 0) ? 0 : 1);
 
@@ -147,7 +147,7 @@ public class PanelLoot : MonoBehaviour {
             SavePlayerItems item = CurrentLootItems[pos];
             ItemTemplate itemtype = ParseObjects.instance.items.GetTemplate(item.itemTemplateId);
             int coundItemsWithTemplateId = MyPlayer.instance.items.GetItemCountByTemplateId(item.itemTemplateId);
-            var SpentCellCount = (coundItemsWithTemplateId - itemtype.max_stack <= 0) ?
+            var SpentCellCount = (coundItemsWithTemplateId == 0) ? 1 : (coundItemsWithTemplateId - itemtype.max_stack <= 0) ?
                                                                                         (itemtype.max_stack - (item.itemCount + coundItemsWithTemplateId) > 0) ? 0 : 1
                                                                                         : ((coundItemsWithTemplateId % itemtype.max_stack > 0) ? 0 : 1);
             // Deselecting repeats the same count so the slots picked earlier are returned.

@@ -363,15 +363,15 @@ public class BuildCraftTests : GameTest
         Assert.Equal(3, loot.CurrentLootIcons.Count);
         // Take All needs a free cell for each stack.
         Assert.False(loot.TakeAllButton.interactable);
-        // A tap on each stack selects it (the clones share a name: each is tapped itself).
+        // A tap on each stack selects it while a free cell is left for it (the clones share a name: each is tapped itself).
         foreach (var icon in loot.CurrentLootIcons.ToList()) { UIHost.Click(icon.gameObject); Frames(1); }
-        Assert.All(loot.CurrentLootIcons, i => Assert.True(i.IsOn));
+        Assert.Equal(new[] { true, false, false }, loot.CurrentLootIcons.Select(i => i.IsOn));
+        Assert.Equal(Localization.GetText("#FreeSlots") + 0, loot.FreeSlotsCount.text);
         Click("PanelLoot/TakeAllSelect");
         Frames(2);
-        // The first stack fills the free cell; what does not fit goes back into the box, which stays.
+        // The first stack fills the free cell; what was not selected stays in the box, which stays.
         Assert.Equal(P.bag.size, P.items.Items.Count);
         Assert.Equal(15, Count("Wood"));
-        Assert.Contains(Localization.GetText("#InventoryIsFull"), Run("ui"));
         Assert.Equal(new[] { "Leaf", "Rope" }, P.dropBox.Get(box.id).items.Select(i => i.itemInfo.itemName).OrderBy(n => n));
         Assert.NotNull(Object.FindObjectOfType<DropboxController>());
     }
