@@ -36,6 +36,7 @@ public class PanelUnderwater : MonoBehaviour {
         CancelInvoke();
         DarkPanel.DOKill();
         OxygenHungryPanel.DOKill();
+        if (!_isPulse) OxygenHungryPanel.gameObject.SetActive(false);
 
         _isShown = true;
         DarkPanel.color = new Color(1f, 1f, 1f, 0f);
