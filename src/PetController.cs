@@ -200,7 +200,7 @@ public class PetController : AnimalController {
             dist = (TargetObject.transform.position - transform.position).sqrMagnitude;
             // Damage is applied only if the target is still in range when the attack lands, not
             // when it started.
-            if (dist <= stoppingDistanceSqr) {
+            if (dist <= (template.tame.canUnderwater ? stoppingDistanceSqr * 2 : stoppingDistanceSqr)) {
                 MusicController.instance.SetMusicTypeBATTLE();
                 MyPlayer.instance.Attack(TargetObject, template.stats.attack * ATTACK_SPEED, string.Empty, template.name);
             }
