@@ -77,12 +77,17 @@ public class PigInPokeOffer : MonoBehaviour
 			star.transform.localScale = Vector3.one;
 		}
 
-		// Unlike OnEnable, these lines have no null checks, so both effect references must be
-		// assigned.
-		CaveShineEffect.DOKill();
-		GlowEffect.transform.DOKill();
-		GlowEffect.color = Color.white;
-		GlowEffect.transform.localScale = Vector3.one;
+		// As in OnEnable, effect references that are not assigned are skipped.
+		if (CaveShineEffect != null)
+		{
+			CaveShineEffect.DOKill();
+		}
+		if (GlowEffect != null)
+		{
+			GlowEffect.transform.DOKill();
+			GlowEffect.color = Color.white;
+			GlowEffect.transform.localScale = Vector3.one;
+		}
 	}
 	
 	private void StarsAnimation(float delay)
