@@ -77,7 +77,7 @@ public class PlayerAutoTarget : MonoBehaviour
 		}
 
 		float num = float.MaxValue;
-		int result = 0;
+		int result = -1;
 		for (int i = 0; i < Resources.Count; i++)
 		{
 			// Destroyed or inactive targets are pruned during the scan; i-- keeps the loop from
@@ -92,7 +92,7 @@ public class PlayerAutoTarget : MonoBehaviour
 				Vector3 position = Resources[i].position;
 				float sqrMagnitude = (thisTransform.position - position).sqrMagnitude;
 				// Only targets within 60 degrees of forward qualify. If none qualify, result stays
-				// 0 and the first remaining entry is returned even though it is outside the cone.
+				// -1 and null is returned.
 				if (sqrMagnitude < num && Vector3.Angle(thisTransform.forward, position - thisTransform.position) <= 60f)
 				{
 					result = i;
@@ -101,7 +101,7 @@ public class PlayerAutoTarget : MonoBehaviour
 			}
 		}
 
-		if (Resources.Count <= 0)
+		if (result < 0)
         {
 			return null;
 		}
