@@ -110,6 +110,6 @@ public class PlayerItemsTemplate
 		{
 			return -1;
 		}
-		return itemCount.CompareTo(other.itemCount);
+		return 1;
 	}
 }
