@@ -40,7 +40,7 @@ public class PlayerPet
 
         // If terrain lies within stopping distance ahead, swimming or underwater pets are placed
         // behind the player instead of in front.
-        if (Physics.Raycast(new Ray(position, forward), out hit, template.properties.stopping_distance, mask))
+        if (template != null && Physics.Raycast(new Ray(position, forward), out hit, template.properties.stopping_distance, mask))
         {
             if (template.tame.canUnderwater || template.tame.canSwim)
             {
@@ -53,7 +53,7 @@ public class PlayerPet
         }
         else
         {
-            this.position = position + forward * template.properties.stopping_distance;
+            this.position = template == null ? position : position + forward * template.properties.stopping_distance;
         }
 
         this.rotation = rotation;
@@ -99,7 +99,7 @@ public class PlayerPet
             NavMeshHit hit2;
             // Only the first navmesh hit within spawn_radius is used; with no hit in ten tries the
             // offset position is kept.
-            if (NavMesh.SamplePosition(this.position, out hit2, template.properties.spawn_radius, NavMesh.AllAreas))
+            if (NavMesh.SamplePosition(pos, out hit2, template.properties.spawn_radius, NavMesh.AllAreas))
             {
                 this.position = hit2.position;
                 break;

@@ -39,11 +39,12 @@ public static partial class SceneTable
         terrain.transform.position = new Vector3(spawn.x, top - 0.5f, spawn.z);
         terrain.GetComponent<BoxCollider>().size = new Vector3(2000, 1, 2000);
 
-        // A sea north of the spawn: its surface 20 above the ground (the water line CheckWaterStatus reads from the object).
+        // A sea north of the spawn: its surface 20 above the ground (the water line CheckWaterStatus reads from the object),
+        // wide enough that a swimmer called at its middle lands in it (PlayerPet.SetPet: up to 4 × stopping distance² away).
         var sea = b.Root("Sea", typeof(BoxCollider)).Tagged("Water");
         sea.layer = LayerMask.NameToLayer("Water");
         sea.transform.position = new Vector3(spawn.x + SeaOffset.x, top + SeaDepth, spawn.z + SeaOffset.z);
-        sea.Set<BoxCollider>(c => { c.isTrigger = true; c.size = new Vector3(60, 0.1f, 60); });
+        sea.Set<BoxCollider>(c => { c.isTrigger = true; c.size = new Vector3(140, 0.1f, 140); });
 
         // The character: pivot at the feet; the two models carry the animators and the animation-event receiver.
         player.GetComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
