@@ -82,6 +82,10 @@ public class ResourcesAddItemList
 
 	public bool FindItem(string item_name)
 	{
+		if (items == null)
+		{
+			return false;
+		}
 		foreach (ResourcesActionAddItem item in items)
 		{
 			if (item.item_name.CompareTo(item_name) == 0)
