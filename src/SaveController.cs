@@ -103,12 +103,13 @@ public class SaveController
 
         Thread tr = new Thread((ThreadStart)delegate ()
         {
-            SaveByte(
-                saveData,
-                tempSavePath);
-        } + delegate
-        {
-            MoveTempSave(tempSavePath, path, oldPath);
+            lock (_lock)
+            {
+                SaveByte(
+                    saveData,
+                    tempSavePath);
+                MoveTempSave(tempSavePath, path, oldPath);
+            }
         });
 
         tr.IsBackground = true;
