@@ -96,11 +96,13 @@ public class ShootController : MonoBehaviour
         bulletObj = PullObjects.Get(arrow.itemInfo.itemName);
         if (bulletObj == null)
         {
+            isShoot = false;
             return;
         }
         bulletCmp = bulletObj.GetComponent<Bullet>();
         if (bulletCmp == null)
         {
+            isShoot = false;
             return;
         }
     }
