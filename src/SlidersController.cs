@@ -199,8 +199,8 @@ public class SlidersController : MonoBehaviour
     }
 
     /// <summary>
-    /// The panel is closed before the ad is requested. If showRewardedVideo returns false, nothing
-    /// restores timeScale here, so the game stays paused.
+    /// The panel is closed before the ad is requested. If showRewardedVideo returns false, timeScale
+    /// is restored to 1 so the game resumes.
     /// </summary>
     public void BtnAddStatYes()
     {
@@ -229,6 +229,7 @@ public class SlidersController : MonoBehaviour
                 return;
             }
         }
+        Time.timeScale = 1f;
     }
 
     /// <summary>
