@@ -157,7 +157,7 @@ public class SpawnController : MonoBehaviour
         List<Vector3> list = new List<Vector3>();
         for (int i = 0; i < objects.Count; i++)
         {
-            if (objects[i].typeId == typeId)
+            if (objects[i] != null && objects[i].typeId == typeId)
             {
                 if(objects[i].gameObject.activeInHierarchy)
                 {
