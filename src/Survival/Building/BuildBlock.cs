@@ -190,8 +190,8 @@ namespace Survival.Building
 
         /// <summary>
         /// Reduces a direction to one signed unit axis, for example (0.2, 0.1, -0.9) gives (0, 0,
-        /// -1). A y-dominant vector with |z| &gt;= |x| falls to the z branch, and an all-zero input
-        /// stays zero.
+        /// -1). A vector whose largest component is not strictly x or y falls to the z branch, and
+        /// an all-zero input stays zero.
         /// </summary>
         public virtual Vector3 FindMaxValue(Vector3 newPos)
         {
@@ -202,7 +202,7 @@ namespace Survival.Building
             }
             else
             {
-                if ((Mathf.Abs(newPos.y) > Mathf.Abs(newPos.x)) && (Mathf.Abs(newPos.x) > Mathf.Abs(newPos.z)))
+                if ((Mathf.Abs(newPos.y) > Mathf.Abs(newPos.x)) && (Mathf.Abs(newPos.y) > Mathf.Abs(newPos.z)))
                 {
                     newPos.y = newPos.y / Mathf.Abs(newPos.y);
                     newPos.x = newPos.z = 0;
