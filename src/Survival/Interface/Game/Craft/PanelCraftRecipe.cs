@@ -56,9 +56,9 @@ namespace Survival.Interface.Game.Craft
 
 		public bool FindOnPage (string craft_place, string selectType, byte page, string recipe_name)
 		{
-			// This key leaves out craft_place, so it can differ from the key ShowItems builds for
+			// This key includes craft_place, so it matches the key ShowItems builds for
 			// the same page.
-			string key = selectType + page;
+			string key = craft_place + selectType + page;
 
 			if (!dict.ContainsKey(key))
 			{				
