@@ -211,10 +211,9 @@ namespace Survival.Interface.Game.Inventory
           // matching the filter this gives 40 - 10 + 4 + 1 = 35 cells.
           itemCountAll = MyPlayer.instance.bag.size - currentInventoryCount + ancillaryCount + 1;
           // With the extra item occupying slot 0 of page 0, the list shifts back by one: page 0
-          // skips -1 (treated as 0) and shows 15 items after the extra item, page 1 skips 14. Note
-          // that page 0 therefore takes 15 items while only 14 fit beside the extra item; the slot
-          // loop caps what is shown.
-          itemsSelect = MyPlayer.instance.items.Items.Where(itm => ItemTemplate.ItemInventoryCategory[currentFilter].Contains(itm.itemInfo.type)).Skip(currentPage * itemsToPage - 1).Take(itemsToPage).ToList();
+          // skips -1 (treated as 0) and shows 14 items after the extra item, page 1 skips 14. Page
+          // 0 therefore takes only the 14 items that fit beside the extra item.
+          itemsSelect = MyPlayer.instance.items.Items.Where(itm => ItemTemplate.ItemInventoryCategory[currentFilter].Contains(itm.itemInfo.type)).Skip(currentPage * itemsToPage - 1).Take(currentPage == 0 ? itemsToPage - 1 : itemsToPage).ToList();
 
           if (currentPage == 0)
           {
@@ -591,9 +590,10 @@ namespace Survival.Interface.Game.Inventory
 
     public Transform GetSelectedTutorialImage()
     {
-      // Finds the slot holding the tutorial's selected item. Every slot searched must have a
-      // template with item info.
-      return childObject.Find(itm => MyPlayer.instance.tutorial.SelectItemId == itm.GetComponent<PanelInventoySlotTemplate>().myItem.itemInfo.itemId).GetComponent<PanelInventoySlotTemplate>().imgIcon.transform;
+      // Finds the slot holding the tutorial's selected item. Empty slots are skipped, and null is
+      // returned when the item is not on the page.
+      var slot = childObject.Find(itm => itm.GetComponent<PanelInventoySlotTemplate>().myItem != null && MyPlayer.instance.tutorial.SelectItemId == itm.GetComponent<PanelInventoySlotTemplate>().myItem.itemInfo.itemId);
+      return slot != null ? slot.GetComponent<PanelInventoySlotTemplate>().imgIcon.transform : null;
     }
 
     public Transform GetFastSlotImage()
@@ -610,7 +610,11 @@ namespace Survival.Interface.Game.Inventory
         if (currentFilter == ItemInventoryType.All || currentFilter == ItemInventoryType.Other)
         {
           SceneTutorial.instance.tutorialController.ResetStepValues();
-          SceneTutorial.instance.tutorialController.GlowEffect(GetSelectedTutorialImage(), GlowTarget.Apple);
+          var selectedImage = GetSelectedTutorialImage();
+          if (selectedImage != null)
+          {
+            SceneTutorial.instance.tutorialController.GlowEffect(selectedImage, GlowTarget.Apple);
+          }
         }
         else
         {
