@@ -100,9 +100,9 @@ namespace Survival.Interface.Game.Offer
                 this.AdsProperty.DelayStop = offer.AdsProperty.DelayStop;
             }
             
-            // Expects the source to carry AdsProperty whenever this offer does; a null source here
-            // throws.
-            if (AdsProperty != null)
+            // Copies only when the source also carries AdsProperty; otherwise the existing values
+            // stay.
+            if (AdsProperty != null && offer.AdsProperty != null)
             {
                 AdsProperty.Count = offer.AdsProperty.Count;
                 AdsProperty.Delay = offer.AdsProperty.Delay;
@@ -119,9 +119,9 @@ namespace Survival.Interface.Game.Offer
                 TimeParams = new OfferTimeParams();
                 TimeParams.ActualStartTime = offer.TimeParams.ActualStartTime;
             }
-            // Like the ads block, this reads offer.TimeParams and throws if only the source lacks
+            // Like the ads block, this reads offer.TimeParams only when the source carries
             // it.
-            if (TimeParams != null)
+            if (TimeParams != null && offer.TimeParams != null)
             {
                 TimeParams.AfterStart = offer.TimeParams.AfterStart;
                 TimeParams.EndTime = offer.TimeParams.EndTime;
