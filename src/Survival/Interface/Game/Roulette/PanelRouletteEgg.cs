@@ -39,8 +39,8 @@ namespace Survival.Interface.Game.Roulette
         bool isInit = false;
 
         /// <summary>
-        /// The spin count is kept per currency, while NextRouletteTime below is a single key shared
-        /// by every currency.
+        /// The spin count is kept per currency, and so is the NextRouletteTime key below; a currency
+        /// without its own key yet reads the key once shared by every currency.
         /// </summary>
         int count
         {
@@ -53,10 +53,10 @@ namespace Survival.Interface.Game.Roulette
         }
         long rouletteTime
         {
-            get { return PlayerPrefsX.GetLong("NextRouletteTime"); }
+            get { return PlayerPrefsX.GetLong("NextRouletteTime" + currency.ToString(), PlayerPrefsX.GetLong("NextRouletteTime")); }
             set
             {
-                PlayerPrefsX.SetLong("NextRouletteTime", value);
+                PlayerPrefsX.SetLong("NextRouletteTime" + currency.ToString(), value);
                 PlayerPrefs.Save();
             }
         }
