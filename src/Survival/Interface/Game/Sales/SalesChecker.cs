@@ -296,15 +296,13 @@ namespace Survival.Interface.Game.Sales
             // Every change of HasSales shows or hides the button and picks its sprite from
             // _saleType, which SaleCheck sets first.
             this.HasSales.Subscribe(x => this.SalesButtonShow(x));
-            this.CheckSales();
-            // CurrentSale is assigned only after the first CheckSales; that call relies on the
-            // fallback in SalesPanelAddon.UpdateCurrentSale.
+            // CurrentSale is assigned before the first CheckSales, which reads it in SaleCheck.
             this.CurrentSale = ParseObjects.instance.CurrentUserSale;
+            this.CheckSales();
             // Polls every 3 seconds; the subscription ends when a scene unloads or the app quits.
             Observable.Interval(TimeSpan.FromSeconds(3.0)).Subscribe(x => CheckSales()).AddTo(_disposables);
-            // Starts hidden even if the first check found a sale; the next change of HasSales
-            // shows it.
-            this.SalesButtonShow(false);
+            // Matches the result of the first check; later changes of HasSales update it.
+            this.SalesButtonShow(this.HasSales.Value);
         }
 
         /// <summary>
