@@ -140,12 +140,12 @@ namespace Survival.Interface.Game.Sales
                     {
                         float num2 = ((float)shopItem.items[0].amount) * params2.SaleQuantityCoef;
                         // Keeps the bonus at least one unit: amount 3 with coef 1.2 gives 3.6,
-                        // less than one extra, so 4 is shown.
+                        // less than one extra, so the total becomes 4 and +1 is shown.
                         if ((num2 - ((float)shopItem.items[0].amount)) < 1f)
                         {
                             num2 = shopItem.items[0].amount + 1;
                         }
-                        addAmount = Mathf.FloorToInt(num2);
+                        addAmount = Mathf.FloorToInt(num2) - shopItem.items[0].amount;
                     }
                     else
                     {
