@@ -110,9 +110,9 @@ namespace Survival.Interface.Game.Shop
                 string name = shopTemplate.items[i].name;
                 int amount = shopTemplate.items[i].amount;
                 amount = amount + addAmount;
-                // addAmount is added twice before the bag check, so an item of 5 with multiply 2
-                // is checked as 9.
-                if (!MyPlayer.instance.CheckAddItem(name, amount + addAmount))
+                // addAmount is added once before the bag check, so an item of 5 with multiply 2
+                // is checked as 7.
+                if (!MyPlayer.instance.CheckAddItem(name, amount))
                 {
                     return false;
                 }
