@@ -90,6 +90,14 @@ namespace UniRx
             container.Add(disposable);
             return disposable;
         }
+
+        // Disposes it when the component's game object is destroyed.
+        public static T AddTo<T>(this T disposable, Component gameObjectComponent) where T : IDisposable
+        {
+            if (disposable == null) throw new ArgumentNullException(nameof(disposable));
+            ObservableDestroyTrigger.GetOrAdd(gameObjectComponent.gameObject).OnDestroyAsObservable().Subscribe(_ => disposable.Dispose());
+            return disposable;
+        }
     }
 
     public static class ObservableExtensions

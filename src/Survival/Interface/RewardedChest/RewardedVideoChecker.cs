@@ -107,7 +107,7 @@ namespace Survival.Interface.RewardedChest
                             
                         }
 
-                    });
+                    }).AddTo(this);
 
         }
 
