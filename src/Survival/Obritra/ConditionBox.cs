@@ -50,6 +50,8 @@ namespace Survival.Obritra
         public Action Action;
         public int Index;
 
+        private SerialDisposable skipClickSubscription = new SerialDisposable();
+
         private void SetSprite(string path)
         {
             // The path is relative to the "icon/" folder, so "wood" loads "icon/wood".
@@ -116,12 +118,11 @@ namespace Survival.Obritra
 
                         break;
 
-                    // Each switch into Cost adds another click subscription to the same trigger;
-                    // entering this state several times makes one click call SkipAction that many
-                    // times.
+                    // Each switch into Cost replaces the previous click subscription on the trigger,
+                    // so one click calls SkipAction once.
                     case CheckConditionVisualState.Cost:
                         SkipButton.transform.parent.gameObject.SetActive(true);
-                        SkipButton.OnPointerClickAsObservable().Subscribe(y =>
+                        skipClickSubscription.Disposable = SkipButton.OnPointerClickAsObservable().Subscribe(y =>
                         {
                             // Action is passed by ref, so SkipAction can replace the row's Action
                             // field.

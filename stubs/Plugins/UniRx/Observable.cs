@@ -81,6 +81,31 @@ namespace UniRx
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    // Holds one disposable at a time: setting another disposes the one held before.
+    public sealed class SerialDisposable : IDisposable
+    {
+        IDisposable current;
+        bool isDisposed;
+
+        public IDisposable Disposable
+        {
+            get => current;
+            set
+            {
+                var old = current;
+                current = value;
+                old?.Dispose();
+                if (isDisposed) value?.Dispose();
+            }
+        }
+
+        public void Dispose()
+        {
+            isDisposed = true;
+            Disposable = null;
+        }
+    }
+
     public static class DisposableExtensions
     {
         public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable
