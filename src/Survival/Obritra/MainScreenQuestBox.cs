@@ -98,14 +98,15 @@ namespace Survival.Obritra
 		}
 
 		void ProcessIndicators(QuestIndicatorState x) {
+			_disposables.Clear();
 			switch (x) {
 				case QuestIndicatorState.Time:
 					Indicator.gameObject.SetActive(false);
 					TimerBack.SetActive(true);
 					TimerText.text = Scroll.QuestPanel.ObritraChecker.ParseTimer(Obritra);
 
-					// Each Time notification adds another one-second subscription; they are only
-					// cleared on application quit.
+					// Each Time notification adds a one-second subscription; any previous one is
+					// cleared on every state change and on destroy.
 					Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale)
 					.Subscribe(y => {
 						float remSeconds;
@@ -195,6 +196,7 @@ namespace Survival.Obritra
 		/// otherwise touch.
 		/// </summary>
 		void OnDestroy() {
+			_disposables.Clear();
 			Scroll.QuestBoxesList.Remove(this);
 		}
 	}
