@@ -132,7 +132,8 @@ namespace Survival.Obritra
             // Repeats the wiggle every 15 s for as long as the badge stays Complete. It ignores
             // time scale.
             Observable.Interval(TimeSpan.FromSeconds(15), Scheduler.MainThreadIgnoreTimeScale)
-                .Where(x => IndicatorState.Value == QuestIndicatorState.Complete).Subscribe(x => { CompleteJolting(); });
+                .Where(x => IndicatorState.Value == QuestIndicatorState.Complete).Subscribe(x => { CompleteJolting(); })
+                .AddTo(_disposables);
             
             // Fires with the initial value and then on each change, so the Complete case also
             // wiggles once when it is first reached.
@@ -324,6 +325,11 @@ namespace Survival.Obritra
         private void OnApplicationQuit()
         {
             // Stops the polling and the deferred callbacks added to the composite.
+            _disposables.Clear();
+        }
+
+        private void OnDestroy()
+        {
             _disposables.Clear();
         }
     }
