@@ -119,6 +119,8 @@ public class QuestsOtherTests : GameTest
         Frames(60);
         Assert.NotNull(CompletedQuest("quest_001"));
         Assert.Null(StartedQuest("quest_001"));
+        // An apple eaten before quest_002 starts does not count for it.
+        EatApple();
 
         float gold = Balance.golds;
         OpenQuest("quest_001");
@@ -133,8 +135,23 @@ public class QuestsOtherTests : GameTest
         Run("call RewardPanel.ClaimReward");
         Frames(30);
         Assert.Equal(gold + 50, Balance.golds);
-        // The claim is logged, which starts the next quest.
+        // The claim is logged, which starts the next quest; it is done by an apple eaten after its start.
         Assert.NotNull(StartedQuest("quest_002"));
+        Frames(60);
+        Assert.Null(CompletedQuest("quest_002"));
+        EatApple();
+        Assert.NotNull(CompletedQuest("quest_002"));
+    }
+
+    // An apple eaten from the bag, as its Use button does.
+    static void EatApple()
+    {
+        Assert.StartsWith("clicked", Run("click BtnInventory"));
+        Frames(10);
+        Run("click " + Cell("Apple"));
+        Assert.StartsWith("clicked", Run("click btnUse"));
+        Run("click PanelOption/CloseButton");
+        Frames(60);
     }
 
     // The saves are written on background threads: wait until their temp files are swapped in.

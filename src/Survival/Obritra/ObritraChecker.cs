@@ -120,13 +120,13 @@ namespace Survival.Obritra
         #region TimeChecker
 
         /// <summary>
-        /// True when the current network UTC time lies within [startTime, endTime], with both ends
-        /// inclusive. The time of the action itself is not compared.
+        /// True when the action time lies within [startTime, endTime], with both ends
+        /// inclusive.
         /// </summary>
         public bool CheckTime(DateTime startTime, DateTime endTime, DateTime actTime)
         {
             var currTime = MyNetworkTime.Instance.GetTimeUTC();
-            return (currTime <= endTime && startTime <= currTime);
+            return (actTime <= endTime && startTime <= actTime);
 
         }
 
@@ -690,7 +690,7 @@ namespace Survival.Obritra
             if (act.Check)
                 return true;
             var coordCol = FillAtomicActionList(list, act, obritra);
-            return (act.Check = CheckWhatAmount(coordCol, act.Amount));
+            return (act.Check = CheckWhatAmount(coordCol, RequiredAmount(act)));
         }
 
         /// <summary>
@@ -722,8 +722,8 @@ namespace Survival.Obritra
         /// </summary>
         private bool CheckTimer<T>(List<T> list, Time time,Obritra obritra) where T : AtomicAction
         {
-            var isTimerZero = _timerChecker.CheckTimer(time.TimerGuid, time.Amount) ??
-                              _timerChecker.CheckTimer(_timerChecker.Timers.GamestartTimers[SaveController.CurrentSlot], time.Amount) ??
+            var isTimerZero = _timerChecker.CheckTimer(time.TimerGuid, RequiredAmount(time)) ??
+                              _timerChecker.CheckTimer(_timerChecker.Timers.GamestartTimers[SaveController.CurrentSlot], RequiredAmount(time)) ??
                               throw new ArgumentOutOfRangeException();
 
             // For accumulating timers, a death since the quest started fails the whole quest. The
@@ -769,7 +769,7 @@ namespace Survival.Obritra
                         sum += MyPlayer.instance.items.GetSubtypeCountByTemplateSubtype(whatItemGet.Subtype);
                 }
             }
-            return sum / get.Amount;
+            return sum / RequiredAmount(get);
         }
 
         /// <summary>
@@ -791,7 +791,7 @@ namespace Survival.Obritra
                         sum += MyPlayer.instance.items.GetSubtypeCountByTemplateSubtype(whatItemGet.Subtype);
                 }
             }
-            return sum >= get.Amount;
+            return sum >= RequiredAmount(get);
         }
 
         /// <summary>
@@ -920,6 +920,15 @@ namespace Survival.Obritra
             }
             var randomAmount = UnityEngine.Random.Range(action.Amount, action.MaxAmount.Value);
             action.CurrentAmount = randomAmount;
+        }
+
+        /// <summary>
+        /// The target an action must reach: the amount rolled at start when MaxAmount is set,
+        /// otherwise Amount.
+        /// </summary>
+        public float RequiredAmount(Action act)
+        {
+            return (act.MaxAmount.HasValue && act.CurrentAmount > act.Amount) ? act.CurrentAmount : act.Amount;
         }
 
         /// <summary>
@@ -1264,7 +1273,7 @@ namespace Survival.Obritra
             var coordCol = FillAtomicActionList(_atomicChecker.Log.AtomicActionsSlot[SaveController.CurrentSlot], act, obritra);
 
             float difference, sum;
-            CheckWhatAmount(coordCol, act.Amount, out difference, out sum);
+            CheckWhatAmount(coordCol, RequiredAmount(act), out difference, out sum);
             return difference;
         }
 
@@ -1358,6 +1367,12 @@ namespace Survival.Obritra
                 return PercentGenericEntities(callPet, obritra, out sum);
             }
 
+            ButtonAction buttonAction;
+            if (ActionCastHelper.Cast(action, out buttonAction))
+            {
+                return PercentGenericEntities(buttonAction, obritra, out sum);
+            }
+
             Time time;
             ActionCastHelper.Cast(action, out time);
 
@@ -1377,7 +1392,7 @@ namespace Survival.Obritra
         public float PercentTimer(Time time, out float sum)
         {
             sum = _timerChecker.ProceedTimer(time.TimerGuid);
-            return sum/time.Amount;
+            return sum/RequiredAmount(time);
         }
 
         public float PercentGenericEntities<T>(T act, Obritra obritra) where T : Action, new()
@@ -1394,8 +1409,8 @@ namespace Survival.Obritra
             var coordCol = FillAtomicActionList(_atomicChecker.Log.AtomicActionsSlot[SaveController.CurrentSlot], act, obritra);
 
             float difference;
-            CheckWhatAmount(coordCol, act.Amount, out difference, out sum);
-            return sum/act.Amount;
+            CheckWhatAmount(coordCol, RequiredAmount(act), out difference, out sum);
+            return sum/RequiredAmount(act);
         }
 
         /// <summary>
@@ -1471,7 +1486,8 @@ namespace Survival.Obritra
         private void FailObritra(int i)
         {
             var obritra = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i];
-            obritra.Properties.Repeats.Repeats = obritra.Properties.Repeats.Repeats - 1;
+            if (obritra.Properties.Repeats != null)
+                obritra.Properties.Repeats.Repeats = obritra.Properties.Repeats.Repeats - 1;
             ParseObjects.instance.CurrentUserObritras.Failed[SaveController.CurrentSlot].Add(obritra);
             ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].RemoveAt(i);
             WorldEvents.EventCompleteQuest();
@@ -1484,6 +1500,7 @@ namespace Survival.Obritra
         public void FailObritra(Obritra obritra)
         {
             var failedObritra = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].ToList().Find(x => x.Name == obritra.Name);
+            if (failedObritra == null) return;
             if (failedObritra.Properties.Repeats != null && failedObritra.Properties.Repeats.Repeats != null)
                 failedObritra.Properties.Repeats.Repeats -= 1;
             ParseObjects.instance.CurrentUserObritras.Failed[SaveController.CurrentSlot].Add(failedObritra);
@@ -1831,7 +1848,10 @@ namespace Survival.Obritra
             for (int i = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot].Count - 1; i > (-1); --i)
             {
                 var obritra = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot][i];
-                if (CheckObritraComplete(_atomicChecker.Log.AtomicActionsSlot[SaveController.CurrentSlot], ref obritra))
+                var isComplete = CheckObritraComplete(_atomicChecker.Log.AtomicActionsSlot[SaveController.CurrentSlot], ref obritra);
+                var started = ParseObjects.instance.CurrentUserObritras.Started[SaveController.CurrentSlot];
+                if (i >= started.Count || !ReferenceEquals(started[i], obritra)) continue;
+                if (isComplete)
                 {
                     CompleteObritra(i);
                 }

@@ -373,9 +373,9 @@ namespace Survival.Obritra
                 newModel.Action = act;
 
                 ComputeActionPercentage(act, out currPerc);
-                // currPerc is the raw progress sum from the checker, shown as "sum/Amount"; the
+                // currPerc is the raw progress sum from the checker, shown as "sum/target"; the
                 // returned percentage is ignored.
-                newModel.ConditionCount = currPerc + "/" + act.Amount;
+                newModel.ConditionCount = currPerc + "/" + ObritraChecker.RequiredAmount(act);
 
                 newModel.MainText = act.Text;
 
