@@ -71,13 +71,13 @@ namespace Survival.Obritra
             _timerChecker = timerChecker;
         }
         /// <summary>
-        /// Each call adds another one-second progress subscription and another claim-button
-        /// subscription (via UpdateInfo), so Show should be paired with Hide, which clears them;
-        /// two Shows without a Hide make a claim run twice.
+        /// Each call clears the previous subscriptions, then adds a one-second progress
+        /// subscription and a claim-button subscription (via UpdateInfo); Hide clears them too.
         /// </summary>
         public void Show(Obritra obritra)
         {
             ClickSound.instance.PlayClick5();
+            _disposables.Clear();
             CurrentObritra = obritra;
             UpdateInfo();
             UpdatePercentage();
