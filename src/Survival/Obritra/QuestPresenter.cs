@@ -44,7 +44,8 @@ namespace Survival.Obritra
 					.AsEnumerable()
 					.Where(q => !(q.Quest == null
 					              || q.Quest.Claimed)
-					            || q.Properties.Repeats != null
+					            || q.Properties != null
+					            && q.Properties.Repeats != null
 					            && (q.Properties.Repeats.Repeats == null
 					                || q.Properties.Repeats.Repeats.Value > 0)))
 				.ToReactiveCollection();
@@ -81,7 +82,7 @@ namespace Survival.Obritra
 			}
 
 			// Null when the quest has no timer, which skips both timer branches below.
-			var canExecuteQuest = obritra.Properties.Timer != null 
+			var canExecuteQuest = obritra.Properties != null && obritra.Properties.Timer != null 
 				? timerChecker.CheckTimer(obritra.Properties.Timer.TimerGuid, obritra.Properties.Timer.Timer) 
 				: default(bool?); 
 			
@@ -161,42 +162,42 @@ namespace Survival.Obritra
 				.ObserveAdd().Subscribe(x =>
 				{
 					UpdateQuestScroll();
-				});
+				}).AddTo(this);
 
 			ParseObjects.instance
 				.CurrentUserObritras.Completed[SaveController.CurrentSlot]
 				.ObserveAdd().Subscribe(x =>
 				{
 					UpdateQuestScroll();
-				});
+				}).AddTo(this);
 
 			ParseObjects.instance
 				.CurrentUserObritras.Failed[SaveController.CurrentSlot]
 				.ObserveAdd().Subscribe(x =>
 				{
 					UpdateQuestScroll();
-				});
+				}).AddTo(this);
 
 			ParseObjects.instance
 				.CurrentUserObritras.Started[SaveController.CurrentSlot]
 				.ObserveRemove().Subscribe(x =>
 				{
 					UpdateQuestScroll();
-				});
+				}).AddTo(this);
 
 			ParseObjects.instance
 				.CurrentUserObritras.Completed[SaveController.CurrentSlot]
 				.ObserveRemove().Subscribe(x =>
 				{
 					UpdateQuestScroll();
-				});
+				}).AddTo(this);
 
 			ParseObjects.instance
 				.CurrentUserObritras.Failed[SaveController.CurrentSlot]
 				.ObserveRemove().Subscribe(x =>
 				{
 					UpdateQuestScroll();
-				});
+				}).AddTo(this);
 		}
 	}
 }
