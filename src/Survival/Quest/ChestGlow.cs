@@ -98,7 +98,11 @@ namespace Survival.Quest
                 star.transform.localScale = Vector3.one;
             }
 
-            GlowEffect.DOKill();
+            if (GlowEffect != null)
+            {
+                GlowEffect.DOKill();
+                GlowEffect.transform.DOKill();
+            }
             _disposables.Clear();
         }
 
