@@ -19,25 +19,25 @@ namespace Survival.Save
         private static void NewTestCollections(string path)
         {
             PetsData offers = new PetsData();
-            XmlSerializer serializer = new XmlSerializer(typeof(BalanceDataCollection), new XmlRootAttribute("pets_data"));
-            // path is treated as a directory, and the file inside it is pets_data.xml.
-            TextWriter tw = new StreamWriter(path + "/" + "pets_data.xml", false);
+            XmlSerializer serializer = new XmlSerializer(typeof(PetsData), new XmlRootAttribute("pets_data"));
+            // path is the full path of the file to write.
+            TextWriter tw = new StreamWriter(path, false);
             serializer.Serialize(tw, offers);
             tw.Close();
         }
 
-        public static BalanceDataCollection LoadFromPersistentData(string path)
+        public static PetsData LoadFromPersistentData(string path)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(BalanceDataCollection), new XmlRootAttribute("balance"));
+            XmlSerializer serializer = new XmlSerializer(typeof(PetsData), new XmlRootAttribute("pets_data"));
             DirectoryInfo data = new DirectoryInfo(path);
             if (!data.Exists)
                 data.Create();
             // After this call, path is either the readable file chosen by CheckCurrentAndOld or
             // the current file path.
-            if (!LoadSaveHelper.CheckCurrentAndOld("data/balance", out path, serializer))
+            if (!LoadSaveHelper.CheckCurrentAndOld("data/pets_data", out path, serializer))
                 NewTestCollections(path);
             XmlReader reader = XmlReader.Create(path);
-            var res = serializer.Deserialize(reader) as BalanceDataCollection;
+            var res = serializer.Deserialize(reader) as PetsData;
             reader.Close();
             return res;
         }
