@@ -450,6 +450,7 @@ public class UnityCallSDK : MonoBehaviour
     {
 
         Thread thr = new Thread(ThreadTimeEight);
+        threadEight = thr;
         thr.Start();
     }
 
@@ -469,7 +470,7 @@ public class UnityCallSDK : MonoBehaviour
 
     public void StopThread()
     {
-        threadEight.Abort();
+        threadEight?.Abort();
         Debug.Log("停止线程");
     }
 
