@@ -20,7 +20,7 @@ namespace frame8.Logic.Misc.Reflection
         public string TargetPath
         {
             get { return _TargetPath; }
-            set { _TargetPath = value; }
+            set { _TargetPath = value; _DataNode = null; }
         }
 
         /// <summary>
