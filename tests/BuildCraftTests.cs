@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Playing on the island (issue 11, J12-J17, J20, J21): a new game through the menu, then the HUD's and the menu's buttons,
+// Playing on the island (J12-J17, J20, J21): a new game through the menu, then the HUD's and the menu's buttons,
 // the buildings, the altars and the world's clock.
 public class BuildCraftTests : GameTest
 {

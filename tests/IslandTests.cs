@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Playing on the island (issue 11, J06-J11): a new game through the menu, then the HUD's buttons, the animation events
+// Playing on the island (J06-J11): a new game through the menu, then the HUD's buttons, the animation events
 // and the player's input.
 public class IslandTests : GameTest
 {

@@ -14,7 +14,7 @@ using Xunit;
 using Time = UnityEngine.Time;
 
 // Quests, tutorial, news, rate us, share, about, other apps, Google Play Games, analytics, admin panel and native ads
-// (issue 14, J31-J44): from the menu through the game's own handlers, as the Player joins them.
+// (J31-J44): from the menu through the game's own handlers, as the Player joins them.
 public class QuestsOtherTests : GameTest
 {
     static MyPlayer P => MyPlayer.instance;
