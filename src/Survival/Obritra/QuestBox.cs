@@ -165,7 +165,7 @@ namespace Survival.Obritra {
 		}
 
 		void ProcessIndicators(QuestIndicatorState x){
-			_timer.Disposable = null;
+			_disposables.Clear ();
 			switch (x) {
 			case QuestIndicatorState.Time:
 				Indicator.gameObject.SetActive (false);
@@ -173,7 +173,7 @@ namespace Survival.Obritra {
 				TimerText.text = Scroll.QuestPanel.ObritraChecker.ParseTimer (Obritra);
 				// Ticks every second on real time, so the timer keeps running while the game is
 				// paused by time scale.
-				_timer.Disposable = Observable
+				Observable
 					.Interval (TimeSpan.FromSeconds (1), Scheduler.MainThreadIgnoreTimeScale)
 					.Subscribe (y => {
 					float ct;
@@ -190,7 +190,8 @@ namespace Survival.Obritra {
 					if (ct <= 0) {
 						IndicatorState.SetValueAndForceNotify (QuestPresenter.CheckIndicator (Obritra, Scroll.QuestPanel.TimerCheck));
 					}
-				});
+				})
+					.AddTo (_disposables);
 				break;
 			case QuestIndicatorState.Alert:
 				Indicator.sprite = MyLoad.sprite ("icon/quest/indicators/indicator-attention", false);
@@ -289,13 +290,11 @@ namespace Survival.Obritra {
 		}
 
 		private CompositeDisposable _disposables = new CompositeDisposable ();
-		private SerialDisposable _timer = new SerialDisposable ();
 
 		void OnDestroy ()
 		{
 			Scroll.QuestBoxesList.Remove (this);
 			_disposables.Clear ();
-			_timer.Dispose ();
 		}
 	}
 

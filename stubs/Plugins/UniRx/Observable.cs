@@ -89,7 +89,6 @@ namespace UniRx
 
         public IDisposable Disposable
         {
-            get => current;
             set
             {
                 var old = current;
