@@ -43,9 +43,8 @@ using UnityEngine;
 		{
 			List<NPCTemplate> list = new List<NPCTemplate>();
 			foreach (NPCTemplate temp in NPCs) {
-				// tame is initialised by default, so this includes every template unless the XML
-				// leaves it null.
-				if(temp.tame != null){
+				// tame is initialised by default, so a template without the tame element has no egg item.
+				if(temp.tame != null && temp.tame.item != null){
 					list.Add(temp);
 				}
 			}

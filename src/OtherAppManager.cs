@@ -99,12 +99,12 @@ public class OtherAppManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys this object when more than one BannerManager exists. Otherwise it keeps this object
+    /// Destroys this object when more than one OtherAppManager exists. Otherwise it keeps this object
     /// across scene loads.
     /// </summary>
     bool DontDestroyOnLoad()
     {
-        if (FindObjectsOfType<BannerManager>().Length > 1)
+        if (FindObjectsOfType<OtherAppManager>().Length > 1)
         {
             Destroy(gameObject);
             return false;

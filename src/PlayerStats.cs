@@ -175,7 +175,7 @@ public class PlayerStats
 
             foreach (StatEnum stat in dictByItem.Keys)
             {
-                AddValueInDict(result, stat, dictByItem[stat]);
+                AddValueInDict(result, stat, dictByItem[stat], true);
             }
         }
 
@@ -201,9 +201,8 @@ public class PlayerStats
         if (curItem.itemInfo.stats != null)
             foreach (ItemStat item in curItem.itemInfo.stats)
             {
-                // Base stats are applied before modifiers. With the add-or-multiply rule in
-                // AddValueInDict, this order decides the result.
-                AddValueInDict(result, item.name, item.value);
+                // Base stats are added as they are, before the modifiers.
+                AddValueInDict(result, item.name, item.value, true);
             }
 
         //Secound look at other item - they can add modificator to stat
@@ -224,17 +223,16 @@ public class PlayerStats
         return result;
     }
 
-    private void AddValueInDict(Dictionary<StatEnum, float> dict, StatEnum name, float value)
+    private void AddValueInDict(Dictionary<StatEnum, float> dict, StatEnum name, float value, bool add = false)
     {
         if (!dict.ContainsKey(name))
         {
             dict.Add(name, 0);
         }
 
-        // A magnitude above 1 adds and anything else multiplies. New entries start at 0, so order
-        // matters. 10 then 1.2 gives 12, but 1.2 then 10 gives 0 * 1.2 + 10 = 10. A lone base
-        // value of 0.5 stays 0.
-        dict[name] = (Mathf.Abs(value) > 1) ? dict[name] + value : dict[name] * value;
+        // A value that is added (a base stat, or an item's total) always adds. For a modifier a
+        // magnitude above 1 adds and anything else multiplies: 10 then 1.2 gives 12.
+        dict[name] = (add || Mathf.Abs(value) > 1) ? dict[name] + value : dict[name] * value;
     }
 
     public override string ToString()

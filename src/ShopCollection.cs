@@ -90,7 +90,7 @@ public class ShopCollection
             int itemLength = templates[i].items.Length;
             for (int u = 0; u < itemLength; u++)
             {
-                if (templates[i].items[u].name.CompareTo(item_name) == 0)
+                if (templates[i].items[u].name.CompareTo(item_name) == 0 && templates[i].items[u].amount >= minCount)
                 {
                     return templates[i];
                 }

@@ -181,12 +181,16 @@ public class IslandTests : GameTest
         P.AddItem("CrystallSword", 1);
         Assert.StartsWith("clicked", Run("click BtnInventory"));
         var sword = P.items.GetItemWithName("CrystallSword");
+        // A base stat of magnitude up to 1 counts as it is.
+        sword.itemInfo.stats = sword.itemInfo.stats.Append(new ItemStat { name = StatEnum.DEFENSE, value = 0.5f }).ToArray();
+        float defense = Stat(StatEnum.DEFENSE);
         Select("CrystallSword");
         Assert.Contains("panelInfo/textName: " + sword.itemInfo.GetNameLocalization(), Run("ui"));
         Assert.StartsWith("clicked", Run("click btnUse"));
         Assert.True(sword.isEquipped);
         Assert.Same(sword, P.items.GetItemInSlot(EquipedSlot.RightArm));
         Assert.Equal(20f, Stat(StatEnum.ATTACK));
+        Assert.Equal(defense + 0.5f, Stat(StatEnum.DEFENSE));
         // Still selected: Use again takes it off; bare hands hit with the default attack.
         Run("click btnUse");
         Assert.False(sword.isEquipped);

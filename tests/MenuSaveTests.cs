@@ -167,6 +167,12 @@ public class MenuSaveTests : GameTest
         // Outside the EU the menu's privacy-policy button stays hidden.
         Menu.ResetType();
         Assert.False(Field<GameObject>(Menu, "PRIVACY_POLICY").activeSelf);
+        // The dialog shown anyway reads consent as on, and a click on accept turns it off.
+        Menu.PRIVACYPOLICYOpen();
+        Assert.True(Dialog.imageAccept.activeSelf);
+        Run("call GDPRCanvas.ClickBtnAccept");
+        Assert.False(Settings.Consent);
+        Run("call GDPRCanvas.ClickBtnOk");
     }
 
     // ---- J02 Menu, J03 Buy pixel mode ----
@@ -495,6 +501,9 @@ public class MenuSaveTests : GameTest
         Settle();
         Assert.True(SaveController.LoadFromDisk(1, out _));
         Assert.False(slot.btnCloudLoad.activeSelf);
+        // The cloud save's icon (its cover image) is shown on the slot.
+        for (int i = 0; i < 100 && slot.imageCloudIcon.sprite == null; i++) { Frames(1); Thread.Sleep(10); }
+        Assert.NotNull(slot.imageCloudIcon.sprite);
         Assert.StartsWith("clicked", Run("click PanelLoad/Slot2"));
         Frames(60);
         Assert.Equal("Island", Active);

@@ -58,6 +58,9 @@ public class PetTests : GameTest
     public void J18_PetPanelListsTameablesTamingSpendsEggsThePetIsCalledAndDismissed()
     {
         NewGame();
+        // A template without a tame element (a wild animal) is not listed.
+        var npcs = ParseObjects.instance.npcs;
+        npcs.NPCs = npcs.NPCs.Append(new NPCTemplate { npc_id = 1, name = "Wild" }).ToArray();
         OpenPet("Galimim");
         var names = Panel.GetComponentsInChildren<PanelPetTemplate>().Select(r => r.npc.name).ToArray();
         Assert.Equal(new[] { "Litopterna", "Lion", "Galimim", "Pteranodon", "Mosasaurus" }, names);

@@ -76,9 +76,10 @@ namespace Survival
             var isCollectionsCheck = false;
             try
             {
-                XmlReader reader = XmlReader.Create(path);
-                serializer.Deserialize(reader);
-                reader.Close();
+                using (XmlReader reader = XmlReader.Create(path))
+                {
+                    serializer.Deserialize(reader);
+                }
                 isCollectionsCheck = true;
             }
             catch

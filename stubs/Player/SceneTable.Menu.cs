@@ -1,6 +1,6 @@
 // The menu's screens, save slots and pixel offer, and the settings page, as their scenes hold them (called from
-// SceneTable.cs): each slot's button calls its ClickSlot and a load slot's cloud button its LoadFromCloud, as their
-// inspector wiring does; the reward panel that the pixel offer shows (RewardPanel.Instance while no island is loaded); the
+// SceneTable.cs): each slot's button calls its ClickSlot and a load slot's cloud button its LoadFromCloud (its image shows the
+// cloud save's icon), as their inspector wiring does; the reward panel that the pixel offer shows (RewardPanel.Instance while no island is loaded); the
 // settings page's controls, each calling its handler on a change, its buttons, and its language icons, one sprite a
 // language of Localization's table, named as the table names it.
 using Survival.Interface.Game.Offer;
@@ -61,6 +61,7 @@ public static partial class SceneTable
             slot.textNotEnable.text = "空存档";
             slot.btnCloudLoad = slot.gameObject.Add("btnCloudLoad", typeof(Image), typeof(Button));
             slot.btnCloudLoad.GetComponent<Button>().onClick.AddListener(slot.LoadFromCloud);
+            slot.imageCloudIcon = slot.gameObject.Add("imageCloudIcon", typeof(Image)).GetComponent<Image>();
         }
         var reward = canvas.Add("RewardPanel", typeof(RewardPanel)).Inactive().GetComponent<RewardPanel>();
         var offer = canvas.transform.Find("PixelOffer").gameObject.Field<MenuOffer>("rewardPanel", reward);

@@ -87,8 +87,8 @@ namespace NORBENIA.GDPR
 		/// </summary>
 		public void ClickBtnAccept()
 		{
-			Settings.ConsentIsSelect = true;
 			var value = !Settings.Consent;
+			Settings.ConsentIsSelect = true;
 			Settings.Consent = value;
 			imageAccept.SetActive(value);
 			btnOkEnable.SetActive(value);

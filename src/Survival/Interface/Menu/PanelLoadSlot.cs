@@ -10,6 +10,7 @@ namespace Survival.Interface.Menu
 	{
         public PanelMenu panelMenu;
         public GameObject btnCloudLoad;
+        public Image imageCloudIcon;
         public override void UpdateSlot()
         {
             base.UpdateSlot();
@@ -74,7 +75,7 @@ namespace Survival.Interface.Menu
                 yield return req;
             if (!string.IsNullOrEmpty(req.error))
                 yield break;
-            Sprite.Create(req.texture,
+            imageCloudIcon.sprite = Sprite.Create(req.texture,
                             new Rect(0, 0, req.texture.width, req.texture.height),
                             new Vector2(.5f, .5f)
                             );

@@ -120,8 +120,8 @@ namespace Survival.Interface.Game.Craft
 
             UseToggle = true;
 
-            page = p;
             ToogleOnValueChanged();
+            page = p;
             ShowPage();
         }
 
