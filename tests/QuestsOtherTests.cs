@@ -740,9 +740,13 @@ public class QuestsOtherTests : GameTest
         SaveAndExit();
         Restart();
         NewGame(boot: false);
+        // A template without a tame element (a wild animal) is no pet to add.
+        var npcs = ParseObjects.instance.npcs;
+        npcs.NPCs = npcs.NPCs.Append(new NPCTemplate { npc_id = 1, name = "Wild" }).ToArray();
         Run("call JoystickController.ShowPanelAdmin");
         var admin = Live<PanelAdmin>();
         Assert.True(admin.gameObject.activeSelf);
+        Assert.Equal(5, admin.petDropDown.options.Count);
 
         int rock = Array.FindIndex(ParseObjects.instance.items.Items, i => i.itemName == "Rock");
         UIHost.Choose(admin.itemDropDown.gameObject, rock);
