@@ -408,10 +408,10 @@ public class PanelAdmin : MonoBehaviour
         FillPetDropDownIsinit = true;
         petDropDown.ClearOptions();
 
-        // Only tameable NPCs (with a tame egg item) are listed; BtnAddPet must filter the same way
-        // to keep indexes aligned.
-        foreach(var npc in ParseObjects.instance.npcs.NPCs)
-            if (npc.tame != null && npc.tame.item != null)
+        // Only tameable NPCs (GetTame) are listed; BtnAddPet must take the same list to keep
+        // indexes aligned.
+        foreach(var npc in ParseObjects.instance.npcs.GetTame())
+            if (npc.tame != null)
             {
                 var data = new Dropdown.OptionData();
                 data.text = npc.GetNameLocalization();
@@ -428,7 +428,7 @@ public class PanelAdmin : MonoBehaviour
     {
         // ElementAtOrDefault gives null for an out-of-range index instead of throwing, which the
         // next check handles.
-        NPCTemplate npc = ParseObjects.instance.npcs.NPCs.Where(n => n.tame != null && n.tame.item != null).ElementAtOrDefault(petDropDown.value);
+        NPCTemplate npc = ParseObjects.instance.npcs.GetTame().ElementAtOrDefault(petDropDown.value);
 
         if (npc == null)
             return;

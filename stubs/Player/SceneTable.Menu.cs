@@ -1,8 +1,8 @@
 // The menu's screens, save slots and pixel offer, and the settings page, as their scenes hold them (called from
-// SceneTable.cs): each slot's button calls its ClickSlot and a load slot's cloud button its LoadFromCloud (its image shows the
-// cloud save's icon), as their inspector wiring does; the reward panel that the pixel offer shows (RewardPanel.Instance while no island is loaded); the
-// settings page's controls, each calling its handler on a change, its buttons, and its language icons, one sprite a
-// language of Localization's table, named as the table names it.
+// SceneTable.cs): each slot's button calls its ClickSlot and a load slot's cloud button its LoadFromCloud, as their
+// inspector wiring does (a load slot's image shows the cloud save's icon); the reward panel that the pixel offer shows
+// (RewardPanel.Instance while no island is loaded); the settings page's controls, each calling its handler on a change,
+// its buttons, and its language icons, one sprite a language of Localization's table, named as the table names it.
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.Settings;
 using Survival.Interface.Menu;
